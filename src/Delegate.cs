@@ -1,0 +1,3 @@
+/// Generic delegate declarations
+
+	public delegate void Delegate();

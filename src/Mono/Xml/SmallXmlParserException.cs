@@ -1,0 +1,25 @@
+using System;
+namespace Mono.Xml {
+	internal class SmallXmlParserException : SystemException {
+		int line, column;
+
+		/// <summary>
+		/// The message carries the position as "msg. At (line,column)", so callers can show it
+		/// without reading Line and Column.
+		/// </summary>
+		public SmallXmlParserException (string msg, int line, int column)
+			: base (String.Format ("{0}. At ({1},{2})", msg, line, column))
+		{
+			this.line = line;
+			this.column = column;
+		}
+
+		public int Line {
+			get { return line; }
+		}
+
+		public int Column {
+			get { return column; }
+		}
+	}
+}

@@ -1,0 +1,4 @@
+/// CallBack with arguments
+
+
+public delegate void ObjectCallBack( object sender );

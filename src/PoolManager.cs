@@ -1,0 +1,1 @@
+using UnityEngine;using System.Collections.Generic;using System.Collections;public class PoolManager:MonoBehaviour{public delegate void PoolEvent();public static PoolEvent resetPools;public static void ResetPools(){if(resetPools!=null)resetPools();}}

@@ -1,0 +1,270 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Pooled time-bonus pickup that weaves sideways and rises; collecting grants seconds.
+/// </summary>
+public class SecondsCog : MonoBehaviour 
+{
+    private const float COLLECT_TIME = 1;
+    private const float MIN_SPEED = 50;
+    private const float MAX_SPEED = 100;
+
+	private static Object secondsPrefab;
+    
+    private static List<SecondsCog> seconds = new List<SecondsCog>();
+
+    public ParticleSystem particles;
+    private static AudioClip clip;
+    public FloatingSprite floatingSprite;
+
+    public bool init;
+
+    /// <summary>
+    /// Activates the first inactive pooled cog; if none is free, nothing spawns.
+    /// </summary>
+    public static void Spawn()
+    {
+        for(int j = 0; j < seconds.Count; j++)
+        {
+            if(!seconds[j].gameObject.active)
+            {
+                seconds[j].gameObject.SetActiveRecursively(true);
+                seconds[j].gameObject.transform.parent = (Object.FindObjectOfType(typeof(Level))as Level).transform;
+                seconds[j].Initialize();
+                return;
+            }
+        }
+    }
+
+	void Awake()
+    {
+        if(clip == null)
+            clip = Resources.Load("Sfx/New_17_October/GD_lifeheart2") as AudioClip;
+
+        seconds.Add(this);
+
+        T = transform;
+        
+        sprite = GetComponentInChildren<PackedSprite>();
+        sprite.SetAnimFrameDelegate(FrameDelegate);
+        spriteT = sprite.transform;
+
+        trail = GetComponentInChildren<TronTrail>();
+	}
+
+    /// <summary>
+    /// Flips the sprite at frame 5 and back at frame 0, so the cog appears to spin around its Y
+    /// axis.
+    /// </summary>
+    private void FrameDelegate(SpriteBase sprite, int frame)
+    {
+        if(frame == 5)
+        {
+            spriteT.rotation = Quaternion.Euler(0,180,0);
+        }
+        else if(frame == 0)
+        {
+            spriteT.rotation = Quaternion.Euler(0,0,0);
+        }
+    }
+
+	// Use this for initialization
+	void Start ()
+    {
+        if(init)
+        {
+            // Only the instance with init set builds the pool of 5; each new one registers itself
+            // in Awake.
+            secondsPrefab = Resources.Load("Prefabs/SecondsCog");
+            for (int i = 0; i < 5; i++)   
+            {
+                GameObject gameObject = Instantiate(secondsPrefab) as GameObject;
+                gameObject.SetActiveRecursively(false);
+            }        
+        }
+
+        gameObject.SetActiveRecursively(false);
+        floatingSprite = SecondCollectedSprite.Instance;        
+	}
+
+    private float collectTimer;
+    private Color c;
+
+    void Update()
+    {
+        if(collected)
+        {
+            collectTimer += Time.deltaTime;
+
+            // t goes from 0 to 1 over one second; the trail fades linearly while the sprite fades
+            // with t to the fourth power.
+            float t = Mathf.Clamp01(collectTimer/COLLECT_TIME);
+
+            sprite.SetFramerate(Mathf.SmoothStep(90, 180, t));
+            c = Color.Lerp(Color.gray, Color.white*8, t);
+            c.a = 1-t*t*t*t;
+            ySpeed -= Time.deltaTime*MIN_SPEED;
+            sprite.renderer.sharedMaterial.SetColor("_Color", c);
+
+            c.a = 1-t;
+            trail.startColor = c;
+
+            if(collectTimer > COLLECT_TIME)
+            {
+                sprite.renderer.enabled = false;
+                particles.enableEmission = false;
+                trail.trailActive = false;
+            }
+        }
+
+        if(PauseManager.Paused || Player.Singleton.Dead)
+            return;
+
+        p = T.position;
+        
+        if(pullToPlayer)
+        {
+            pullTime += Time.deltaTime*2;
+            // pullTime grows 2 per second and is squared, so the cog snaps to the player within
+            // about half a second.
+            p = Vector3.Lerp(p, Player.Singleton.Position, Mathf.Pow(pullTime, 2));            
+        }
+        else
+        {
+            movementTime += Time.deltaTime*xSpeed;
+            // Sideways position is absolute: a sine of amplitude 110 around x = 0.
+            p.x = Mathf.Sin(movementTime)*110;
+        
+            p.y += Time.deltaTime*(-groundSpeed+ySpeed);
+
+            // Cogs rising above y = 300 leave play and go back to the pool.
+            if(p.y > 300)
+                Deactivate();
+            else if(!pullToPlayer && Player.UpgradeActive(Upgrade.TIME_ATTRACTOR, false))
+            {
+                // Attraction radius by upgrade level: 100, 150 or 200; r stays 0 for an unknown
+                // level.
+                int r = 0;
+                switch(Inventory.GetUpgradeLevel(Upgrade.TIME_ATTRACTOR))
+                {
+                    case 1:
+                        r = 100;
+                        break;
+                    case 2:
+                        r = 150;
+                        break;
+                    case 3:
+                        r = 200;
+                        break;
+                    default:
+                        Debug.LogError("Equipped upgrade (time attractor), but no level active in inventory");
+                        break;
+                }
+
+                if(Vector3.Distance(p, Player.Singleton.Position) <= r)
+                {
+                    Player.Singleton.ShowMagnet();
+                    Collect();
+                }
+            }
+        }
+
+        T.position = p;
+    }
+
+    private float xSpeed;
+    private float ySpeed;
+
+    private float movementTime;
+    private Transform T;
+        
+    private Transform spriteT;
+    private PackedSprite sprite;
+    private TronTrail trail;
+    private Vector3 p;
+
+    private float groundSpeed;
+    
+    void Initialize ()
+    {
+        xSpeed = Random.Range(1,3);
+        // Random direction: negative roughly half the time, since MIN_SPEED is half of MAX_SPEED.
+        if(Random.Range(0,MAX_SPEED) < MIN_SPEED)
+            xSpeed *= -1;
+
+        ySpeed = Random.Range(MIN_SPEED,MAX_SPEED);
+        groundSpeed = Ground.speed;
+
+        // Spawns below the view at y = -500 and rises.
+        T.position = new Vector3(0, -500, 0);
+        movementTime += Random.Range(0, 2*Mathf.PI);
+
+        trail.Clear();        
+        trail.startColor = Color.white;
+        Invoke("ActivateTrail", COLLECT_TIME);
+
+        sprite.renderer.enabled = true;
+        collected = false;
+        sprite.renderer.sharedMaterial.SetColor("_Color", Color.gray);
+        sprite.SetFramerate(15);
+
+        // Subscribed on each Initialize and never removed, so one reset may call Deactivate
+        // several times for a reused cog.
+        PoolManager.resetPools += Deactivate;
+    }
+
+    private void ActivateTrail()
+    {
+        trail.trailActive = true;
+    }
+
+    private bool pullToPlayer;
+    private float pullTime;
+
+    private bool collected;
+
+    void OnTriggerEnter(Collider other)
+    {
+        if(collected)
+            return;
+
+        if(Player.Singleton.Falling)
+            return;
+
+        Player.Singleton.CollectSecond();
+
+        // The Girl character gets two seconds per pickup.
+        if(Player.Singleton.Character == Characters.Girl)
+            Player.Singleton.CollectSecond();
+
+        // Deactivation waits for the trail time so the trail can finish fading.
+        InvokeManager.Invoke(Deactivate, trail.time);
+
+        collectTimer = 0;
+        collected = true;
+
+        particles.enableEmission = true;
+
+        if(clip)
+            SFX.Play(ref clip);
+
+        Vector3 screenPoint = Camera.main.WorldToScreenPoint(transform.position);
+        // Converts through screen space to place the HUD popup over the cog.
+        floatingSprite.Animate(HudManager.UICamera.ScreenToWorldPoint(screenPoint));
+    }
+
+    private void Deactivate()
+    {
+        pullToPlayer = false;
+
+        trail.Clear();        
+        gameObject.SetActiveRecursively(false);
+    }
+
+    private void Collect()
+    {
+        pullToPlayer = true;
+        pullTime = 0;
+    }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class StringUtils : MonoBehaviour {
+
+	/// <summary>
+	/// The object is activated while measuring so renderer bounds are valid, then its prior state
+	/// is restored.
+	/// </summary>
+	public static void SetTextWordWrapped(TextMesh mesh, TextSize ts, string text, float maxWidth)
+	{
+		bool wasActive = mesh.gameObject.active;
+		mesh.gameObject.active = true;
+
+		string[] words = text.Split(new char[]{' '});
+		float len = 0;
+		string tmp = string.Empty;
+		string wrappedLines = string.Empty;
+
+		for(int i=0; i<words.Length; i++){
+			// The candidate line is measured without the trailing space, so a word fits up to
+			// maxWidth exactly.
+			len=ts.GetTextWidth(tmp+words[i]);
+			if(len>maxWidth){
+				wrappedLines+=tmp+"\n";
+				// A single word wider than maxWidth still gets its own line, and an overflow on
+				// the first word adds an empty line.
+				tmp=words[i]+" ";
+			}else{
+				tmp+=words[i]+" ";
+			}
+		}
+		wrappedLines+=tmp;
+		
+		mesh.text=wrappedLines;
+
+		if(!wasActive)
+		{
+			mesh.gameObject.active = false;
+		}
+	}
+
+
+}
