@@ -1,0 +1,7 @@
+using Xunit;
+
+public class StringUtilsTests
+{
+	[Fact]
+	public void Placeholder() { }
+}
