@@ -516,7 +516,7 @@ public class Ground : MonoBehaviour
 			distTravelled += deltaTime;
 			ObjectiveData.currentRun.distanceReached = (int)(distTravelled * 0.1f);
 			
-			if(Input.GetAxis("Fire1") <= 0 && Player.Singleton.currentMode == GameMode.LEAN)
+			if(Input.GetAxis("Fire1") <= 0 && Player.Singleton.currentMode == GameMode.NORMAL)
 			{
 				distNotSteering += deltaTime * 0.1f;
 				if(distNotSteering > ObjectiveData.currentRun.distanceNotSteering)

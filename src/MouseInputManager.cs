@@ -34,7 +34,7 @@ public class MouseInputManager : MonoBehaviour
 	/// While the UI has registered a hit this frame, only callers passing UIPriority true see
 	/// input. The same rule applies to MouseDown and MousePressed.
 	/// </summary>
-	public static bool MouseReleased(bool UIPriority)
+	public static bool MouseReleased(bool UIPriority = false)
 	{
 		if(UICollision && !UIPriority)
 		{
@@ -44,7 +44,7 @@ public class MouseInputManager : MonoBehaviour
 		return mouseReleased;
 	}
 	
-	public static bool MouseDown(bool UIPriority)
+	public static bool MouseDown(bool UIPriority = false)
 	{
 		if(UICollision && !UIPriority)
 		{

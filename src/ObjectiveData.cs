@@ -157,26 +157,26 @@ public class ObjectiveData : MonoBehaviour
             // is submitted as 1234. Nothing is submitted while signed out.
             PlayGameServices.submitScore("LEADERBOARD_ID_PLACEHOLDER", (long)currentRun.distanceReached);
         }
-        ObjectiveData.runningTotals.boostsUsed = ObjectiveData.runningTotals.boostsUsed + currentRun.boostsUsed;
+        ObjectiveData.runningTotals.boostsUsed = (short)(ObjectiveData.runningTotals.boostsUsed + currentRun.boostsUsed);
         ObjectiveData.runningTotals.currentDrill = currentRun.currentDrill;
         ObjectiveData.runningTotals.currentPilot = currentRun.currentPilot;
         ObjectiveData.runningTotals.currentWagon = currentRun.currentWagon;
         ObjectiveData.runningTotals.distanceNotSteering = ObjectiveData.runningTotals.distanceNotSteering + currentRun.distanceNotSteering;
         ObjectiveData.runningTotals.distanceReached = ObjectiveData.runningTotals.distanceReached + currentRun.distanceReached;
         ObjectiveData.runningTotals.distanceThroughLava = ObjectiveData.runningTotals.distanceThroughLava + currentRun.distanceThroughLava;
-        ObjectiveData.runningTotals.flamePillarsKilled = ObjectiveData.runningTotals.flamePillarsKilled + currentRun.flamePillarsKilled;
-        ObjectiveData.runningTotals.flamePillarsNearMiss = ObjectiveData.runningTotals.flamePillarsNearMiss + currentRun.flamePillarsNearMiss;
-        ObjectiveData.runningTotals.laneSwitches = ObjectiveData.runningTotals.laneSwitches + currentRun.laneSwitches;
-        ObjectiveData.runningTotals.layersPassed = ObjectiveData.runningTotals.layersPassed + currentRun.layersPassed;
-        ObjectiveData.runningTotals.motherWormHits = ObjectiveData.runningTotals.motherWormHits + currentRun.motherWormHits;
-        ObjectiveData.runningTotals.motherWormNearMiss = ObjectiveData.runningTotals.motherWormNearMiss + currentRun.motherWormNearMiss;
-        ObjectiveData.runningTotals.numberOfTimesHit = ObjectiveData.runningTotals.numberOfTimesHit + currentRun.numberOfTimesHit;
-        ObjectiveData.runningTotals.pillarsZigZagged = ObjectiveData.runningTotals.pillarsZigZagged + currentRun.pillarsZigZagged;
-        ObjectiveData.runningTotals.secondsCollected = ObjectiveData.runningTotals.secondsCollected + currentRun.secondsCollected;
+        ObjectiveData.runningTotals.flamePillarsKilled = (short)(ObjectiveData.runningTotals.flamePillarsKilled + currentRun.flamePillarsKilled);
+        ObjectiveData.runningTotals.flamePillarsNearMiss = (short)(ObjectiveData.runningTotals.flamePillarsNearMiss + currentRun.flamePillarsNearMiss);
+        ObjectiveData.runningTotals.laneSwitches = (short)(ObjectiveData.runningTotals.laneSwitches + currentRun.laneSwitches);
+        ObjectiveData.runningTotals.layersPassed = (short)(ObjectiveData.runningTotals.layersPassed + currentRun.layersPassed);
+        ObjectiveData.runningTotals.motherWormHits = (short)(ObjectiveData.runningTotals.motherWormHits + currentRun.motherWormHits);
+        ObjectiveData.runningTotals.motherWormNearMiss = (short)(ObjectiveData.runningTotals.motherWormNearMiss + currentRun.motherWormNearMiss);
+        ObjectiveData.runningTotals.numberOfTimesHit = (short)(ObjectiveData.runningTotals.numberOfTimesHit + currentRun.numberOfTimesHit);
+        ObjectiveData.runningTotals.pillarsZigZagged = (short)(ObjectiveData.runningTotals.pillarsZigZagged + currentRun.pillarsZigZagged);
+        ObjectiveData.runningTotals.secondsCollected = (short)(ObjectiveData.runningTotals.secondsCollected + currentRun.secondsCollected);
         ObjectiveData.runningTotals.upgradesEquipped = currentRun.upgradesEquipped;
-        ObjectiveData.runningTotals.wormNearMiss = ObjectiveData.runningTotals.wormNearMiss + currentRun.wormNearMiss;
-        ObjectiveData.runningTotals.wormsHit = ObjectiveData.runningTotals.wormsHit + currentRun.wormsHit;
-        ObjectiveData.runningTotals.goldCollected = ObjectiveData.runningTotals.goldCollected + currentRun.goldCollected;
+        ObjectiveData.runningTotals.wormNearMiss = (short)(ObjectiveData.runningTotals.wormNearMiss + currentRun.wormNearMiss);
+        ObjectiveData.runningTotals.wormsHit = (short)(ObjectiveData.runningTotals.wormsHit + currentRun.wormsHit);
+        ObjectiveData.runningTotals.goldCollected = (short)(ObjectiveData.runningTotals.goldCollected + currentRun.goldCollected);
         // The reset must come after every field has been added to the totals. Otherwise the run is
         // lost.
         ObjectiveData.currentRun = default(SessionData);

@@ -234,8 +234,8 @@ public class SecondsCog : MonoBehaviour
 
         Player.Singleton.CollectSecond();
 
-        // The Girl character gets two seconds per pickup.
-        if(Player.Singleton.Character == Characters.Girl)
+        // The blonde gets two seconds per pickup.
+        if(Player.Singleton.Character == Character.BLONDE)
             Player.Singleton.CollectSecond();
 
         // Deactivation waits for the trail time so the trail can finish fading.

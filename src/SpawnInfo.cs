@@ -1,14 +1,6 @@
 using System;
 using UnityEngine;
 
-public enum MountainType
-{
-        Volcano = 0,
-        HouseBig = 1,
-        HouseSmall = 2,
-        Ramp = 3
-}
-
 [Serializable]
 public class NormalObstacle
 {
@@ -147,7 +139,7 @@ public class SpawnMountain : Spawnable
        public override Transform Spawn ()
         {
                 int obstacleCounter = 0;
-                // args[0] is cast straight to MountainType, so it must be 0 to 3 for a named type.
+                // args[0] is cast straight to MountainType, so it must be 0 to 4 for a named type.
                 int index = (int)args[obstacleCounter++];
 
                 bool flip = false;

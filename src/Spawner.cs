@@ -1553,11 +1553,11 @@ public class Spawner : MonoBehaviour
 			
 			if(chosenX == xMin)
 			{
-				obj.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.LEFT_ONE : (int)MountainType.LEFT_TWO));
+				obj.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.LEFT : (int)MountainType.LEFT_BIG));
 			}
 			else
 			{
-				obj.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.RIGHT_ONE : (int)MountainType.RIGHT_TWO));
+				obj.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.RIGHT : (int)MountainType.RIGHT_BIG));
 			}
 			
 			PackedSprite sprite = obj.GetComponent<PackedSprite>();

@@ -72,9 +72,9 @@ public class Worm : MonoBehaviour {
 		if (PauseManager.Paused)
 			return;
 		
-		// The warning phase is abandoned if the player leaves RUN mode.
+		// The warning phase is abandoned if the player leaves NORMAL mode.
 		if (timer > 0f) {
-			if(Player.Singleton.currentMode != GameMode.RUN)
+			if(Player.Singleton.currentMode != GameMode.NORMAL)
 				Destroy(gameObject);
 			
 			timer -= Time.deltaTime;
