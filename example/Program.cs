@@ -1,0 +1,67 @@
+// The start: plays the engine's part. Builds the scenes, runs frames at 30 a second and turns typed lines into input.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+	public const float Frame = 1f / 30f;
+	static Vector3 mouse;
+
+	public static void Main()
+	{
+		Scenes.Register();
+		Engine.LoadLevel("graphics_select");
+		Run(Frame * 2);
+		Status();
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null && Command(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)))
+			Status();
+	}
+
+	// tap X Y, hold X Y, release, key NAME, wait SECONDS, quit; X and Y are screen pixels from the bottom left.
+	static bool Command(string[] w)
+	{
+		switch (w.Length == 0 ? "" : w[0])
+		{
+			case "tap": Mouse(w, true); Run(Frame * 2); Input.SetMouse(mouse, false); Run(Frame * 6); break;
+			case "hold": Mouse(w, true); Run(Frame * 2); break;
+			case "release": Input.SetMouse(mouse, false); Run(Frame * 6); break;
+			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Run(Frame * 2); break;
+			case "wait": Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
+			case "quit": return false;
+			case "": break;
+			default: Console.WriteLine("commands: tap X Y, hold X Y, release, key Escape, wait SECONDS, quit"); break;
+		}
+		return true;
+	}
+
+	static void Mouse(string[] w, bool down)
+	{
+		mouse = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0f);
+		Input.SetMouse(mouse, down);
+	}
+
+	public static void Run(float seconds)
+	{
+		for (int i = (int)Math.Round(seconds / Frame); i > 0 && !Engine.QuitRequested; i--)
+			Engine.RunFrame(Frame);
+	}
+
+	// Screen, overlay, game state, gold, distance, then the buttons that can be tapped now, at their screen pixels.
+	static void Status()
+	{
+		UIScreen ui = HudManager.GetActiveUI(), overlay = HudManager.GetActiveOverlay();
+		string s = "[" + Application.loadedLevelName + " | " + (ui ? ui.name : "-") + " | overlay " + (overlay ? overlay.name : "-") + " | " + GameState.gameState +
+			" | gold " + GoldManager.Gold + " | " + ObjectiveData.currentRun.distanceReached + " m]";
+		UIScreen top = overlay ? overlay : ui;
+		if (top)
+			foreach (HudElement h in top.GetComponentsInChildren<HudElement>())
+				if (h.Clickable && (h.mouseReleased != null || h.mousePressed != null))
+				{
+					Vector3 p = HudManager.UICamera.WorldToScreenPoint(h.transform.position);
+					s += " " + h.name + "@" + (int)p.x + "," + (int)p.y;
+				}
+		Console.WriteLine(s);
+	}
+}

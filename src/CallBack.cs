@@ -1,0 +1,3 @@
+/// Callback without arguments
+
+public delegate void CallBack();

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's current state; SetState switches to the screen and objects of the new state.
+/// </summary>
+public class GameState
+{
+	public static GState gameState = GState.STARTUP;
+
+	public static void SetState(GState state)
+	{
+		gameState = state;
+		switch (state)
+		{
+			case GState.CHARACTER_SELECT:
+				TextureManager.Load(MaterialIndex.CHARACTER_SELECT);
+				TextureManager.Load(MaterialIndex.CHARACTER_SELECT_ADDITIVE);
+				Player.Singleton.Hide();
+				StartupGraphics.Hide();
+				HudManager.ActivateUIScreen(typeof(CharacterSelectUI));
+				break;
+			case GState.STARTUP:
+			case GState.START_MENU:
+				TextureManager.Unload(MaterialIndex.CHARACTER_SELECT);
+				TextureManager.Unload(MaterialIndex.CHARACTER_SELECT_ADDITIVE);
+				Player.Singleton.Show();
+				StartupGraphics.Show();
+				HudManager.ActivateUIScreen(typeof(StartUI));
+				break;
+			case GState.PLAY:
+				Ground.Go();
+				HudManager.ActivateUIScreen(typeof(InGameUI));
+				Music.PlayTrack(MusicTrack.STREET);
+				break;
+			case GState.MINIGAME:
+				TextureManager.Load(MaterialIndex.MINIGAME);
+				Minigame.Show();
+				Player.Singleton.Hide();
+				StartupGraphics.Hide();
+				HudManager.ActivateUIScreen(typeof(MiniGameUI));
+				break;
+			case GState.CREDITS:
+				HudManager.ActivateUIScreen(typeof(CreditsUI));
+				break;
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// The player's gold, kept in PlayerPrefs "gold". The bought gold doubler (Cloud "golddoubler")
+/// doubles the gold of pickups.
+/// </summary>
+public class GoldManager {
+
+	public static CallBack goldChanged;
+	public static bool goldDoubler = Cloud.GetInt("golddoubler") == 1;
+	
+	public static int Gold {
+		get {
+			return PlayerPrefs.GetInt("gold");
+		}
+		set {
+			PlayerPrefs.SetInt("gold", value);
+			if(goldChanged != null) {
+				goldChanged();
+			}
+		}
+	}
+	
+	public static int GoldMultiplier {
+		get {
+			return goldDoubler ? 2 : 1;
+		}
+	}
+}

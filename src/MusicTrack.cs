@@ -1,0 +1,8 @@
+/// <summary>
+/// Music tracks, loaded from Resources "Music/" plus the name. STREET opens a run and is followed
+/// by Level.
+/// </summary>
+public enum MusicTrack
+{
+	Menu, STREET, Level,
+}

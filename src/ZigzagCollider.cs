@@ -1,0 +1,70 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Zigzag objective: pillars queue up with the side the player must pass them on. The first one
+/// is marked with the arrows; when it rises past the player it counts as zigzagged if the player
+/// is on that side, and the next one is marked. Destroyed pillars are skipped.
+/// </summary>
+public class ZigzagCollider : MonoBehaviour
+{
+	private const float ARROW_OFFSET = 60f;
+	private static List<PositionData> queue = new List<PositionData>();
+	private static Vector3 lastPosition;
+
+	/// <summary>
+	/// Level position of the pillar queued last.
+	/// </summary>
+	public static Vector3 LastPosition
+	{
+		get { return lastPosition; }
+	}
+
+	public static void SetPosition(Side side, Destructible pillar)
+	{
+		lastPosition = Level.Singleton.transform.InverseTransformPoint(pillar.transform.position);
+		queue.Add(new PositionData(side, pillar));
+		if (queue.Count == 1)
+			ShowArrows();
+	}
+
+	private static void ShowArrows()
+	{
+		Vector3 p = queue[0].dObject.transform.position;
+		p.x += queue[0].side == Side.LEFT ? -ARROW_OFFSET : ARROW_OFFSET;
+		ZigzagArrows.Show(p, queue[0].side);
+	}
+
+	private void Awake()
+	{
+		PoolManager.resetPools += Reset;
+	}
+
+	private void OnDestroy()
+	{
+		PoolManager.resetPools -= Reset;
+	}
+
+	private void Reset()
+	{
+		queue.Clear();
+		lastPosition = Vector3.zero;
+		ZigzagArrows.Hide();
+	}
+
+	private void Update()
+	{
+		if (queue.Count == 0 || PauseManager.Paused)
+			return;
+		PositionData next = queue[0];
+		if (next.dObject.health > 0 && next.dObject.transform.position.y < Player.Singleton.Position.y)
+			return;
+		if (next.dObject.health > 0 && (next.side == Side.LEFT) == (Player.Singleton.Position.x < next.dObject.transform.position.x))
+			ObjectiveData.currentRun.pillarsZigZagged++;
+		queue.RemoveAt(0);
+		if (queue.Count > 0)
+			ShowArrows();
+		else
+			ZigzagArrows.Hide();
+	}
+}

@@ -1,0 +1,26 @@
+// Stand-in for the SpriteManager 2 sprite library: UVAnimation, a named run of frames (set up by the scene).
+[System.Serializable]
+public class UVAnimation
+{
+	public string name;
+	public int frameCount = 1;
+	public float framerate = 15f;
+	public bool loop;
+
+	public int GetFrameCount()
+	{
+		return frameCount;
+	}
+
+	// Seconds for one pass through the frames.
+	public float GetLength()
+	{
+		return frameCount / framerate;
+	}
+
+	// Seconds until the animation ends; -1 when it loops for ever.
+	public float GetDuration()
+	{
+		return loop ? -1f : GetLength();
+	}
+}

@@ -1,0 +1,92 @@
+// Stand-in for the Unity engine: colliders (shapes for triggers and rays) and Rigidbody (no forces).
+using System;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled = true;
+
+		internal bool Live { get { return enabled && !destroyed && go.Running; } }
+
+		// The rigidbody on this object or its nearest ancestor with one.
+		internal Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+				{
+					Rigidbody r = t.GetComponent<Rigidbody>();
+					if (r != null) return r;
+				}
+				return null;
+			}
+		}
+
+		// World centre and radius for spheres; world box (min, max) for the others.
+		internal virtual bool Sphere(out Vector3 c, out float r) { c = Vector3.zero; r = 0f; return false; }
+		internal virtual bool Box(out Vector3 min, out Vector3 max) { min = max = Vector3.zero; return false; }
+
+		protected bool CornersBox(Vector3 center, Vector3 size, out Vector3 min, out Vector3 max)
+		{
+			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+			max = -min;
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 p = transform.TransformPoint(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1)));
+				min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+				max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+			}
+			return true;
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+
+		internal override bool Sphere(out Vector3 c, out float r)
+		{
+			Vector3 s = transform.lossyScale;
+			c = transform.TransformPoint(center);
+			r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+			return true;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+
+		internal override bool Box(out Vector3 min, out Vector3 max) { return CornersBox(center, size, out min, out max); }
+	}
+
+	// Taken as the box around its mesh.
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh;
+
+		internal override bool Box(out Vector3 min, out Vector3 max)
+		{
+			min = max = Vector3.zero;
+			if (sharedMesh == null || sharedMesh.vertices.Length == 0) return false;
+			Vector3 lo = sharedMesh.vertices[0], hi = lo;
+			foreach (Vector3 v in sharedMesh.vertices)
+			{
+				lo = new Vector3(Math.Min(lo.x, v.x), Math.Min(lo.y, v.y), Math.Min(lo.z, v.z));
+				hi = new Vector3(Math.Max(hi.x, v.x), Math.Max(hi.y, v.y), Math.Max(hi.z, v.z));
+			}
+			return CornersBox((lo + hi) * 0.5f, hi - lo, out min, out max);
+		}
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public bool isKinematic;
+
+		public void WakeUp() { }
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: Gizmos (draws nothing).
+namespace UnityEngine
+{
+	public static class Gizmos
+	{
+		public static Matrix4x4 matrix = Matrix4x4.identity;
+
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+		public static void DrawGUITexture(Rect screenRect, Texture texture) { }
+	}
+}

@@ -1,0 +1,20 @@
+// Stand-in for the Unity engine: Matrix4x4 (column vectors, as Unity).
+namespace UnityEngine
+{
+	public struct Matrix4x4
+	{
+		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+
+		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; } }
+
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		{
+			Vector3 c0 = q * new Vector3(s.x, 0f, 0f), c1 = q * new Vector3(0f, s.y, 0f), c2 = q * new Vector3(0f, 0f, s.z);
+			return new Matrix4x4 {
+				m00 = c0.x, m10 = c0.y, m20 = c0.z,
+				m01 = c1.x, m11 = c1.y, m21 = c1.z,
+				m02 = c2.x, m12 = c2.y, m22 = c2.z,
+				m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1f };
+		}
+	}
+}

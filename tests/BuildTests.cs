@@ -1,7 +1,0 @@
-using Xunit;
-
-public class StringUtilsTests
-{
-	[Fact]
-	public void Placeholder() { }
-}
