@@ -15,8 +15,17 @@ public static class Scenes
 	// Array and list lengths as the scenes hold them; any other holds four.
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int> {
 		{ "particleList", 16 }, { "entries", 3 }, { "groundLayers", 1 }, { "characters", 3 }, { "icons", 3 },
-		{ "pretouchObjects", 1 }, { "textDisplays", 1 }, { "materials", 44 },
+		{ "pretouchObjects", 1 }, { "textDisplays", 1 }, { "materials", 44 }, { "flames", 10 },
 	};
+	// Components that objects made for a field hold besides what the field asks for, by field name.
+	static readonly Dictionary<string, string> holds = new Dictionary<string, string> {
+		{ "Diamond", "PackedSprite" }, { "Nugget", "PackedSprite" }, { "centerPart", "Destructible SphereCollider" },
+		{ "wormSections", "WormPiece PackedSprite SphereCollider" }, { "wall", "WallCollision" },
+		{ "entryCollider", "BoxCollider" }, { "exitCollider", "BoxCollider" }, { "window", "Animation" }, { "explodeEffect", "Animation" },
+		{ "nearMiss", "BoxCollider" },
+	};
+	// Fields that hold a subclass of their type, by field name.
+	static readonly Dictionary<string, string> kinds = new Dictionary<string, string> { { "options", "OptionsCollapsable" } };
 	// References the scenes leave empty: the code checks them or sets them itself.
 	static readonly HashSet<string> empty = new HashSet<string> { "container", "relative", "T", "dObject", "gameCenterButton" };
 
@@ -26,7 +35,7 @@ public static class Scenes
 		"smile_blonde smile_redhead smile_richdude sfx_on sfx_off music_on music_off");
 
 	static Vector3 origin;
-	static int slot = 36;
+	static int slot = 36, seeds;
 
 	public static void Register()
 	{
@@ -53,6 +62,8 @@ public static class Scenes
 	{
 		Component tm = Go("TextureManager", null, "TextureManager").GetComponent(Type("TextureManager"));
 		Set(tm, "textureNames", Array.ConvertAll(Enum.GetNames(Type("MaterialIndex")), n => "Textures/Android/" + n));
+		foreach (string n in Enum.GetNames(Type("MaterialIndex")))
+			Resources.Register("Textures/Android/" + n, new Texture2D(2, 2) { name = n });
 		Fill(tm);
 		GameObject root = Go("Preloader", null, "Preloader");
 		Behaviour pre = (Behaviour)root.GetComponent(Type("Preloader"));
@@ -70,10 +81,11 @@ public static class Scenes
 	{
 		Cam("UICamera", "UICamera", UI);
 		Cam("Main Camera", "MainCamera", Vector3.zero, "AudioListener", "Animation", "CameraAnimation");
-		// Awake runs in this order once the level is built: the HUD and the letter pools first, as the others write text.
-		Fill(Go("HudManager", null, "HudManager", "MouseInputManager").GetComponent(Type("HudManager")));
+		// Awake and Update run in the order made: input first, then the HUD and the letter pools, as the others write text.
+		Go("MouseInputManager", null, "MouseInputManager");
+		Fill(Go("HudManager", null, "HudManager").GetComponent(Type("HudManager")));
 		foreach (string f in new[] { "FontSprite", "ShopFontSprite", "ScoreFontSprite", "MinigameFontSprite" })
-			Pool(f, 40, "PackedSprite");
+			Pool(f, 10, "PackedSprite");
 		GameObject level = Go("Level", null, "Level");
 		Fill(Go("Sidebars", level.transform, "Sidebars").GetComponent(Type("Sidebars")));
 
@@ -82,8 +94,12 @@ public static class Scenes
 		Component su = start.GetComponent(Type("StartUI"));
 		Fill(Add(((Component)Get(su, "grantooButton")).gameObject, "GrantooButton"));
 		Go("tapToStart", ((Component)Get(su, "start")).transform, "TextSprite");
-		Menu("ObjectiveScreen", false, "entries");
-		foreach (string s in new[] { "InGameUI", "PauseUI", "ScoreScreen", "MiniGameUI", "ShopMenu", "UpgradeSelect", "CharacterSelectUI", "CreditsUI", "RateScreen" })
+		Component options = (Component)Get(su, "options");
+		foreach (string b in new[] { "soundButton", "musicButton", "creditsButton" })
+			((Component)Get(options, b)).transform.parent = ((GameObject)Get(options, "items")).transform;
+		Menu("ObjectiveScreen", false, new[] { "entries" });
+		Menu("CharacterSelectUI", false, new string[0], "CharacterSelect");
+		foreach (string s in new[] { "InGameUI", "PauseUI", "ScoreScreen", "MiniGameUI", "ShopMenu", "UpgradeSelect", "CreditsUI", "RateScreen" })
 			Menu(s);
 		Go("BlackScreen", null, "Sprite", "BlackScreen").transform.position = UI;
 		Go("WhiteScreen", null, "Sprite", "WhiteScreen").transform.position = UI;
@@ -91,9 +107,20 @@ public static class Scenes
 		GameObject player = Go("Player", null, "Player", "AudioSource");
 		Component p = player.GetComponent(Type("Player"));
 		Set(p, "LevelTransform", level.transform);
+		Set(p, "machineExplosion", Prefab("machineExplosion", "ParticleEmitter"));
+		Set(p, "digHole", Prefab("digHole"));
 		Fill(p);
-		foreach (Transform chain in (IEnumerable)Get(p, "drillChains"))
-			((Animation)chain.gameObject.AddComponent(typeof(Animation))).clip = new AnimationClip { name = "wobble", length = 1f };
+		// Each wagon of the chain swings on its own animation and carries a hit sphere; the near-miss sphere rides the first.
+		IList chains = (IList)Get(p, "drillChains");
+		SphereCollider[] hits = (SphereCollider[])Get(p, "colliders");
+		for (int i = 0; i < chains.Count; i++)
+		{
+			Transform chain = (Transform)chains[i];
+			chain.localPosition = new Vector3(0f, 20f * i, 0f);
+			((Animation)chain.gameObject.AddComponent(typeof(Animation))).clip = new AnimationClip { name = "swing", length = 1f };
+			Attach(hits[i], chain, 10f).gameObject.AddComponent(typeof(Rigidbody));
+		}
+		Attach((SphereCollider)Get(p, "nearMissCollider"), (Transform)chains[0], 30f);
 		GameObject turret = Go("RailgunTurret", player.transform);
 		turret.tag = "RailgunTurret";
 		Go("RailgunShoot", turret.transform).tag = "RailgunShoot";
@@ -113,11 +140,19 @@ public static class Scenes
 		GameObject spawner = Go("Spawner", null, "Spawner");
 		Component sp = spawner.GetComponent(Type("Spawner"));
 		Set(sp, "LevelTransform", level.transform);
-		Set(sp, "wormObject", Prefab("Worm", "Worm"));
-		Set(sp, "specialObject", Prefab("Special", "Special"));
+		Set(sp, "wormObject", Engine.Prefab(() => {
+			GameObject w = Go("Worm", null, "Worm");
+			Go("shield", w.transform, "Destructible", "SphereCollider");
+			Fill(w.GetComponent(Type("Worm")));
+			return w;
+		}));
+		Set(sp, "specialObject", Prefab("Special", "SphereCollider", "Special"));
 		Set(sp, "caveParralaxItems", new List<Object> { Prefab("CaveItem", "Parralax") });
 		Fill(sp);
 
+		Component mw = Go("MotherWorm", level.transform, "MotherWorm").GetComponent(Type("MotherWorm"));
+		Set(mw, "lavaParticle", Prefab("lavaParticle", "ParticleEmitter"));
+		Fill(mw);
 		foreach (string s in new[] { "MenuEnvironment", "StartupGraphics", "Minigame", "Notification", "StartupConsumables" })
 			Fill(Go(s, null, s).GetComponent(Type(s)));
 		Go("SparkleParticle", null, "ParticleEmitter", "SparkleParticle");
@@ -125,7 +160,7 @@ public static class Scenes
 
 		// The pools: a seed object with init set fills each from its prefab.
 		foreach (string s in new[] { "Obstacle", "Pickup", "HeartPickup", "Booster", "Bullet", "SideMountain", "DigHole", "RailObstacle", "TrackSection", "FloatingText", "BouncyIcon" })
-			Pool(s, 10, "SphereCollider");
+			Pool(s, 10, s == "Obstacle" ? "BoxCollider" : "SphereCollider", "PackedSprite");
 		Component gc = Go("GoldCluster pool", null, "GoldCluster").GetComponent(Type("GoldCluster"));
 		Set(gc, "init", true);
 		Set(gc, "prefabs", new Object[] { Shape("line", 0, 20, 40, 60), Shape("pair", 0, 30) });
@@ -134,11 +169,16 @@ public static class Scenes
 		Resources.Register("Prefabs/Railgun", Prefab("Railgun", "Railgun"));
 		Resources.Register("Prefabs/RailgunHit", Prefab("RailgunHit", "PackedSprite"));
 		Resources.Register("Prefabs/goldParticles", Prefab("goldParticles", "ParticleEmitter"));
+		foreach (string clip in new[] { "SFX/New_17_October/GD_firetrap-break2", "Sfx/Effects/GD_gold3", "Sfx/Effects/laserSound",
+			"Sfx/New_17_October/GD_lifeheart2", "Sfx/New_17_October/GD_worm-death2", "Sfx/New_17_October/GD_worm" })
+			Resources.Register(clip, new AudioClip { name = clip });
 	}
 
-	// A screen of the UI, its buttons on a grid of 4 x 9 slots. The fields named first are made before the screen, so they start first.
-	static GameObject Menu(string type, bool activateOnStart = false, params string[] first)
+	// A screen of the UI, its buttons on a grid of 4 x 9 slots. The fields named first are made before the screen, so they start
+	// first; the components named in children get objects of their own under the screen.
+	static GameObject Menu(string type, bool activateOnStart = false, string[] first = null, params string[] children)
 	{
+		first = first ?? new string[0];
 		origin = UI;
 		slot = 0;
 		object[] made = Array.ConvertAll(first, f => Make(Type(type).GetField(f).FieldType, f, null, 0));
@@ -152,14 +192,24 @@ public static class Scenes
 		}
 		Set(c, "ActivateOnStart", activateOnStart);
 		Fill(c);
+		foreach (string k in children) Fill(Go(k, go.transform, k).GetComponent(Type(k)));
 		slot = 36;
 		return go;
 	}
 
-	// A pool's seed object with init set; its prefab an asset.
+	static SphereCollider Attach(SphereCollider c, Transform to, float radius)
+	{
+		c.transform.parent = to;
+		c.transform.localPosition = Vector3.zero;
+		c.radius = radius;
+		return c;
+	}
+
+	// A pool's seed object with init set, out of the way until it goes; its prefab an asset.
 	static void Pool(string type, int size, params string[] with)
 	{
 		Component c = Go(type + " pool", null, type).GetComponent(Type(type));
+		c.transform.position = new Vector3(-5000f - 1000f * seeds++, 0f, 0f);
 		Set(c, Field(c, "selfInit") != null ? "selfInit" : "init", true);
 		Set(c, Field(c, "pickupPrefab") != null ? "pickupPrefab" : "prefab", Prefab(type, new List<string>(with) { type }.ToArray()));
 		if (Field(c, "poolSize") != null) Set(c, "poolSize", size);
@@ -229,7 +279,7 @@ public static class Scenes
 	static Component Add(GameObject go, string type)
 	{
 		Component c = go.AddComponent(Type(type));
-		if (c == null) throw new Exception("no component " + type);
+		if (Type("Destructible").IsInstanceOfType(c)) go.layer = 16;
 		SpriteRoot s = c as SpriteRoot;
 		if (s != null)
 		{
@@ -264,7 +314,7 @@ public static class Scenes
 
 	static object Owner(Transform from, Type type)
 	{
-		if (!typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+		if (!typeof(MonoBehaviour).IsAssignableFrom(type) || typeof(SpriteRoot).IsAssignableFrom(type)) return null;
 		for (Transform t = from; t != null; t = t.parent)
 			if (t.GetComponent(type) != null) return t.GetComponent(type);
 		return null;
@@ -286,12 +336,15 @@ public static class Scenes
 			}
 			return list;
 		}
-		if (type == typeof(GameObject)) return Go(name, parent);
-		if (type == typeof(Transform)) return Go(name, parent).transform;
+		string field = new string(name.Substring(name.LastIndexOf('.') + 1).TrimEnd("0123456789".ToCharArray())), extra;
+		string[] with = holds.TryGetValue(field, out extra) ? extra.Split(' ') : new string[0];
+		if (type == typeof(GameObject)) return Go(name, parent, with);
+		if (type == typeof(Transform)) return Go(name, parent, with).transform;
 		if (type == typeof(Renderer)) return Go(name, parent).renderer;
 		if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && depth < 3)
 		{
-			Component c = Add(Go(name, parent), type.FullName);
+			Component c = Add(Go(name, parent), kinds.TryGetValue(field, out extra) ? extra : type.FullName);
+			foreach (string w in with) Fill(Add(c.gameObject, w));
 			if (type.Assembly.GetName().Name == "Game") Fill(c, depth + 1);
 			return c;
 		}

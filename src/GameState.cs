@@ -9,6 +9,7 @@ public class GameState
 
 	public static void SetState(GState state)
 	{
+		GState previous = gameState;
 		gameState = state;
 		switch (state)
 		{
@@ -21,8 +22,11 @@ public class GameState
 				break;
 			case GState.STARTUP:
 			case GState.START_MENU:
-				TextureManager.Unload(MaterialIndex.CHARACTER_SELECT);
-				TextureManager.Unload(MaterialIndex.CHARACTER_SELECT_ADDITIVE);
+				if (previous == GState.CHARACTER_SELECT)
+				{
+					TextureManager.Unload(MaterialIndex.CHARACTER_SELECT);
+					TextureManager.Unload(MaterialIndex.CHARACTER_SELECT_ADDITIVE);
+				}
 				Player.Singleton.Show();
 				StartupGraphics.Show();
 				HudManager.ActivateUIScreen(typeof(StartUI));

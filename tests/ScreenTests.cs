@@ -39,9 +39,13 @@ public class ScreenTests
 		Engine.LoadLevel("graphics_select");
 		Engine.RunFrame(Program.Frame);
 		Tap(new Vector3(64f, 240f, 0f));
-		for (int i = 0; i < 600 && !(HudManager.GetActiveUI() is StartUI); i++)
+		// Compared with Unity's ==, so a destroyed screen left active by an earlier test does not count.
+		StartUI start = null;
+		for (int i = 0; i < 600 && start == null; i++)
+		{
 			Engine.RunFrame(Program.Frame);
-		StartUI start = (StartUI)HudManager.GetActiveUI();
+			start = HudManager.GetActiveUI() as StartUI;
+		}
 		Program.Run(1f);
 
 		Tap(HudManager.UICamera.WorldToScreenPoint(start.options.button.transform.position));
@@ -55,6 +59,8 @@ public class ScreenTests
 		Input.PressKey(KeyCode.Escape);
 		Program.Run(Program.Frame * 2);
 		Assert.True(Engine.QuitRequested);
+		// HudManager's registry outlives Engine.Reset; later tests wait for a new start screen.
+		HudManager.UIScreenDeactivated(start);
 	}
 
 	static void Tap(Vector3 screen)

@@ -24,7 +24,7 @@ namespace UnityEngine
 			foreach (Type t in components) AddComponent(t);
 		}
 
-		internal GameObject(string name, bool register)
+		internal GameObject(string name, bool unregistered)
 		{
 			this.name = name;
 			_transform = new Transform();
