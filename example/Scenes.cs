@@ -15,14 +15,14 @@ public static class Scenes
 	// Array and list lengths as the scenes hold them; any other holds four.
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int> {
 		{ "particleList", 16 }, { "entries", 3 }, { "groundLayers", 1 }, { "characters", 3 }, { "icons", 3 },
-		{ "pretouchObjects", 1 }, { "textDisplays", 1 }, { "materials", 44 }, { "flames", 10 },
+		{ "pretouchObjects", 1 }, { "textDisplays", 1 }, { "materials", 44 }, { "flames", 10 }, { "upgradeButtons", 9 },
 	};
 	// Components that objects made for a field hold besides what the field asks for, by field name.
 	static readonly Dictionary<string, string> holds = new Dictionary<string, string> {
 		{ "Diamond", "PackedSprite" }, { "Nugget", "PackedSprite" }, { "centerPart", "Destructible SphereCollider" },
 		{ "wormSections", "WormPiece PackedSprite SphereCollider" }, { "wall", "WallCollision" },
 		{ "entryCollider", "BoxCollider" }, { "exitCollider", "BoxCollider" }, { "window", "Animation" }, { "explodeEffect", "Animation" },
-		{ "nearMiss", "BoxCollider" },
+		{ "nearMiss", "BoxCollider" }, { "cacheInButton", "TextSprite" },
 	};
 	// Fields that hold a subclass of their type, by field name.
 	static readonly Dictionary<string, string> kinds = new Dictionary<string, string> { { "options", "OptionsCollapsable" } };
@@ -32,7 +32,8 @@ public static class Scenes
 	// Every sprite holds the animations the code plays by name or number.
 	static readonly UVAnimation[] anims = Anims("Explosion ObstacleFlame SpecialPickup Diamond Nugget Sparkle warning death final " +
 		"blonde_shop redhead_shop richdude_shop epic_blonde epic_redhead epic_richdude scared_blonde scared_redhead scared_richdude " +
-		"smile_blonde smile_redhead smile_richdude sfx_on sfx_off music_on music_off");
+		"smile_blonde smile_redhead smile_richdude sfx_on sfx_off music_on music_off " +
+		"afterburner adamantite_drill auto_railgun carbon_hull escape_pod shield_generator worm_repellor recycle_bin time_attractor");
 
 	static Vector3 origin;
 	static int slot = 36, seeds;
@@ -54,7 +55,7 @@ public static class Scenes
 		Set(cam, "GraphicSelect", "allObjects", all);
 		Go("SD", all.transform, "BoxCollider").transform.position = new Vector3(-60f, 0f, 0f);
 		Go("HD", all.transform, "BoxCollider").transform.position = new Vector3(60f, 0f, 0f);
-		foreach (Transform t in all.transform) t.localScale = new Vector3(100f, 60f, 10f);
+		foreach (BoxCollider b in all.GetComponentsInChildren<BoxCollider>()) b.size = new Vector3(100f, 60f, 10f);
 	}
 
 	// The loading scene: the leader splash, then Preloader loads the atlases and level "1" and goes with its children.
@@ -90,6 +91,7 @@ public static class Scenes
 		Fill(Go("Sidebars", level.transform, "Sidebars").GetComponent(Type("Sidebars")));
 
 		// The screens, each on the UI camera with its buttons on a grid.
+		Go("ObjectiveData", null, "ObjectiveData");
 		GameObject start = Menu("StartUI", true);
 		Component su = start.GetComponent(Type("StartUI"));
 		Fill(Add(((Component)Get(su, "grantooButton")).gameObject, "GrantooButton"));
@@ -99,8 +101,22 @@ public static class Scenes
 			((Component)Get(options, b)).transform.parent = ((GameObject)Get(options, "items")).transform;
 		Menu("ObjectiveScreen", false, new[] { "entries" });
 		Menu("CharacterSelectUI", false, new string[0], "CharacterSelect");
-		foreach (string s in new[] { "InGameUI", "PauseUI", "ScoreScreen", "MiniGameUI", "ShopMenu", "UpgradeSelect", "CreditsUI", "RateScreen" })
+		foreach (string s in new[] { "InGameUI", "PauseUI", "ScoreScreen", "MiniGameUI", "CreditsUI", "RateScreen" })
 			Menu(s);
+		// The shop's rows are items of its list; the upgrade buttons show their upgrade's icon, in Upgrade order.
+		Component shop = Menu("ShopMenu").GetComponent(Type("ShopMenu"));
+		foreach (Component row in (IEnumerable)Get(shop, "itemFieldButtons"))
+		{
+			row.transform.parent = ((Component)Get(shop, "itemList")).transform;
+			Fill(Add(row.gameObject, "ItemField"));
+		}
+		int u = 0;
+		foreach (PackedSprite b in (IEnumerable)Get(Menu("UpgradeSelect").GetComponent(Type("UpgradeSelect")), "upgradeButtons"))
+		{
+			b.playAnimOnStart = true;
+			b.defaultAnim = Array.FindIndex(anims, a => a.name == Enum.GetName(Type("Upgrade"), u).ToLower());
+			u++;
+		}
 		Go("BlackScreen", null, "Sprite", "BlackScreen").transform.position = UI;
 		Go("WhiteScreen", null, "Sprite", "WhiteScreen").transform.position = UI;
 
@@ -127,6 +143,7 @@ public static class Scenes
 		Go("RailgunDummy", player.transform).tag = "RailgunDummy";
 
 		GameObject ground = Go("Ground", level.transform, "Ground");
+		ground.transform.position = new Vector3(0f, 0f, 50f);
 		Component g = ground.GetComponent(Type("Ground"));
 		Set(g, "level", level.GetComponent(Type("Level")));
 		Set(g, "player", player);
@@ -153,19 +170,23 @@ public static class Scenes
 		Component mw = Go("MotherWorm", level.transform, "MotherWorm").GetComponent(Type("MotherWorm"));
 		Set(mw, "lavaParticle", Prefab("lavaParticle", "ParticleEmitter"));
 		Fill(mw);
-		foreach (string s in new[] { "MenuEnvironment", "StartupGraphics", "Minigame", "Notification", "StartupConsumables" })
+		foreach (string s in new[] { "MenuEnvironment", "StartupGraphics", "Minigame", "Notification", "StartupConsumables", "ZigzagCollider" })
 			Fill(Go(s, null, s).GetComponent(Type(s)));
+		Go("ZigzagArrows", level.transform, "Sprite", "ZigzagArrows");
+		Go("TronTrail", Go("HeadstartTrail", player.transform, "Sprite", "HeadstartTrail").transform, "TronTrail");
 		Go("SparkleParticle", null, "ParticleEmitter", "SparkleParticle");
 		Go("text", Go("SecondCollectedSprite", null, "SecondCollectedSprite").transform, "TextSprite");
 
 		// The pools: a seed object with init set fills each from its prefab.
 		foreach (string s in new[] { "Obstacle", "Pickup", "HeartPickup", "Booster", "Bullet", "SideMountain", "DigHole", "RailObstacle", "TrackSection", "FloatingText", "BouncyIcon" })
-			Pool(s, 10, s == "Obstacle" ? "BoxCollider" : "SphereCollider", "PackedSprite");
+			Pool(s, s == "DigHole" ? 60 : 10, s == "Obstacle" ? "BoxCollider" : "SphereCollider", "PackedSprite");
 		Component gc = Go("GoldCluster pool", null, "GoldCluster").GetComponent(Type("GoldCluster"));
 		Set(gc, "init", true);
 		Set(gc, "prefabs", new Object[] { Shape("line", 0, 20, 40, 60), Shape("pair", 0, 30) });
-		Set(Go("SecondsCog pool", null, "PackedSprite", "TronTrail", "SecondsCog"), "SecondsCog", "init", true);
-		Resources.Register("Prefabs/SecondsCog", Prefab("SecondsCog", "PackedSprite", "TronTrail", "SecondsCog"));
+		Component cog = Go("SecondsCog pool", null, "PackedSprite", "TronTrail", "SphereCollider", "SecondsCog").GetComponent(Type("SecondsCog"));
+		Set(cog, "init", true);
+		Fill(cog);
+		Resources.Register("Prefabs/SecondsCog", Prefab("SecondsCog", "PackedSprite", "TronTrail", "SphereCollider", "SecondsCog"));
 		Resources.Register("Prefabs/Railgun", Prefab("Railgun", "Railgun"));
 		Resources.Register("Prefabs/RailgunHit", Prefab("RailgunHit", "PackedSprite"));
 		Resources.Register("Prefabs/goldParticles", Prefab("goldParticles", "ParticleEmitter"));
@@ -270,6 +291,7 @@ public static class Scenes
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
+		go.transform.localPosition = Vector3.zero;
 		Add(go, "MeshRenderer");
 		go.renderer.sharedMaterial = new Material();
 		foreach (string w in with) Add(go, w);
@@ -280,6 +302,9 @@ public static class Scenes
 	{
 		Component c = go.AddComponent(Type(type));
 		if (Type("Destructible").IsInstanceOfType(c)) go.layer = 16;
+		// Things here are tens of units across.
+		if (c is SphereCollider) ((SphereCollider)c).radius = 10f;
+		if (c is BoxCollider) ((BoxCollider)c).size = new Vector3(20f, 20f, 200f);
 		SpriteRoot s = c as SpriteRoot;
 		if (s != null)
 		{

@@ -10,7 +10,6 @@ public class BlackScreen : MonoBehaviour
 
 	private const float FADE_TIME = 0.3f;
 
-	private static bool fading;
 	private static FadeState state = FadeState.NONE;
 	private static CallBack callback;
 	private static float alpha;
@@ -22,14 +21,13 @@ public class BlackScreen : MonoBehaviour
 	/// </summary>
 	public static bool Fading
 	{
-		get { return fading; }
+		get { return state != FadeState.NONE; }
 	}
 
 	public static void Fade(CallBack onBlack)
 	{
 		callback = onBlack;
 		state = FadeState.OUT;
-		fading = true;
 	}
 
 	/// <summary>
@@ -45,7 +43,6 @@ public class BlackScreen : MonoBehaviour
 	{
 		sprite = GetComponent<SpriteRoot>();
 		state = FadeState.NONE;
-		fading = false;
 		alpha = 0f;
 		Apply();
 	}
@@ -63,8 +60,7 @@ public class BlackScreen : MonoBehaviour
 				// Cleared before the call, as the callback may start the next fade itself.
 				CallBack onBlack = callback;
 				callback = null;
-				if (onBlack != null)
-					onBlack();
+				onBlack();
 				return;
 			}
 		}
@@ -75,7 +71,6 @@ public class BlackScreen : MonoBehaviour
 			{
 				alpha = 0f;
 				state = FadeState.NONE;
-				fading = false;
 			}
 		}
 		Apply();

@@ -15,6 +15,7 @@ public class EconomyTests : IDisposable
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", dir);
 		Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", dir);
 		Engine.Reset();
+		GoldManager.goldChanged = null;
 	}
 
 	public void Dispose()

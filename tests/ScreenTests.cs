@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+[Collection("Engine")]
 public class ScreenTests
 {
 	[Fact]
@@ -59,8 +60,8 @@ public class ScreenTests
 		Input.PressKey(KeyCode.Escape);
 		Program.Run(Program.Frame * 2);
 		Assert.True(Engine.QuitRequested);
-		// HudManager's registry outlives Engine.Reset; later tests wait for a new start screen.
-		HudManager.UIScreenDeactivated(start);
+		// Leaves HudManager and GoldManager, which outlive Engine.Reset, without this screen.
+		start.Deactivate();
 	}
 
 	static void Tap(Vector3 screen)
