@@ -22,12 +22,14 @@ public static class Scenes
 		{ "Diamond", "PackedSprite" }, { "Nugget", "PackedSprite" }, { "centerPart", "Destructible SphereCollider" },
 		{ "wormSections", "WormPiece PackedSprite SphereCollider" }, { "wall", "WallCollision" },
 		{ "entryCollider", "BoxCollider" }, { "exitCollider", "BoxCollider" }, { "window", "Animation" }, { "explodeEffect", "Animation" },
-		{ "nearMiss", "BoxCollider" }, { "cacheInButton", "TextSprite" },
+		{ "nearMiss", "BoxCollider" }, { "cacheInButton", "TextSprite" }, { "Top", "PositionRelative" }, { "Bottom", "PositionRelative" },
+		{ "nugget", "PositionRelative" }, { "leftUpgradeIcon", "PositionRelative" }, { "rightUpgradeIcon", "PositionRelative" },
+		{ "leftUpgrade", "PositionRelative" }, { "rightUpgrade", "PositionRelative" },
 	};
 	// Fields that hold a subclass of their type, by field name.
 	static readonly Dictionary<string, string> kinds = new Dictionary<string, string> { { "options", "OptionsCollapsable" } };
 	// References the scenes leave empty: the code checks them or sets them itself.
-	static readonly HashSet<string> empty = new HashSet<string> { "container", "relative", "T", "dObject", "gameCenterButton" };
+	static readonly HashSet<string> empty = new HashSet<string> { "container", "relative", "T", "dObject", "gameCenterButton", "relativeTo" };
 
 	// Every sprite holds the animations the code plays by name or number.
 	static readonly UVAnimation[] anims = Anims("Explosion ObstacleFlame SpecialPickup Diamond Nugget Sparkle warning death final " +
@@ -212,6 +214,8 @@ public static class Scenes
 			Set(c, first[i], made[i]);
 		}
 		Set(c, "ActivateOnStart", activateOnStart);
+		// Shown or hidden a frame late, once its children have started.
+		Set(c, "framesToWait", 1);
 		Fill(c);
 		foreach (string k in children) Fill(Go(k, go.transform, k).GetComponent(Type(k)));
 		slot = 36;
