@@ -8,8 +8,10 @@ public static class Program
 	public const float Frame = 1f / 30f;
 	static Vector3 mouse;
 
-	public static void Main()
+	// An optional number seeds the game's random numbers, so the same typed lines play the same game.
+	public static void Main(string[] args)
 	{
+		if (args.Length > 0) UnityEngine.Random.InitState(int.Parse(args[0]));
 		Scenes.Register();
 		Engine.LoadLevel("graphics_select");
 		Run(Frame * 2);
@@ -17,6 +19,8 @@ public static class Program
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null && Command(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)))
 			Status();
+		// Leaving the program closes the game, which saves its preferences.
+		if (!Engine.QuitRequested) Application.Quit();
 	}
 
 	// tap X Y, hold X Y, release, key NAME, wait SECONDS, quit; X and Y are screen pixels from the bottom left.
@@ -60,7 +64,7 @@ public static class Program
 				if (h.Clickable && (h.mouseReleased != null || h.mousePressed != null))
 				{
 					Vector3 p = HudManager.UICamera.WorldToScreenPoint(h.transform.position);
-					s += " " + h.name + "@" + (int)p.x + "," + (int)p.y;
+					if (p.x >= 0f && p.x < Screen.width && p.y >= 0f && p.y < Screen.height) s += " " + h.name + "@" + (int)p.x + "," + (int)p.y;
 				}
 		Console.WriteLine(s);
 	}

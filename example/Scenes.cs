@@ -12,24 +12,33 @@ public static class Scenes
 	// The UI lies apart from the game world; both cameras show 200 x 300 units.
 	static readonly Vector3 UI = new Vector3(1000f, 0f, 0f);
 
-	// Array and list lengths as the scenes hold them; any other holds four.
+	// Array and list lengths as the scenes hold them, by field name; any other holds four.
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int> {
-		{ "particleList", 16 }, { "entries", 3 }, { "groundLayers", 1 }, { "characters", 3 }, { "icons", 3 },
-		{ "pretouchObjects", 1 }, { "textDisplays", 1 }, { "materials", 44 }, { "flames", 10 }, { "upgradeButtons", 9 },
+		{ "particleList", (int)WagonType.NUM_WAGONS }, { "entries", 3 }, { "groundLayers", 1 }, { "characters", 3 }, { "icons", 3 },
+		{ "pretouchObjects", 1 }, { "textDisplays", 1 }, { "materials", 44 }, { "flames", 10 }, { "upgradeButtons", (int)Upgrade.AMOUNT },
+		{ "itemFieldButtons", 5 },
 	};
-	// Components that objects made for a field hold besides what the field asks for, by field name.
-	static readonly Dictionary<string, string> holds = new Dictionary<string, string> {
-		{ "Diamond", "PackedSprite" }, { "Nugget", "PackedSprite" }, { "centerPart", "Destructible SphereCollider" },
-		{ "wormSections", "WormPiece PackedSprite SphereCollider" }, { "wall", "WallCollision" },
-		{ "entryCollider", "BoxCollider" }, { "exitCollider", "BoxCollider" }, { "window", "Animation" }, { "explodeEffect", "Animation" },
-		{ "nearMiss", "BoxCollider" }, { "cacheInButton", "TextSprite" }, { "Top", "PositionRelative" }, { "Bottom", "PositionRelative" },
-		{ "nugget", "PositionRelative" }, { "leftUpgradeIcon", "PositionRelative" }, { "rightUpgradeIcon", "PositionRelative" },
-		{ "leftUpgrade", "PositionRelative" }, { "rightUpgrade", "PositionRelative" },
+	// What objects made for a field hold besides what the field asks for, by field name ("owner.field" where the name is common).
+	static readonly Dictionary<string, Type[]> holds = new Dictionary<string, Type[]> {
+		{ "Diamond", new[] { typeof(PackedSprite) } }, { "Nugget", new[] { typeof(PackedSprite) } },
+		{ "centerPart", new[] { typeof(Destructible), typeof(SphereCollider) } }, { "nearMiss", new[] { typeof(BoxCollider) } },
+		{ "wormSections", new[] { typeof(WormPiece), typeof(PackedSprite), typeof(SphereCollider) } }, { "wall", new[] { typeof(WallCollision) } },
+		{ "entryCollider", new[] { typeof(BoxCollider) } }, { "exitCollider", new[] { typeof(BoxCollider) } },
+		{ "window", new[] { typeof(Animation) } }, { "explodeEffect", new[] { typeof(Animation) } },
+		{ "Top", new[] { typeof(PositionRelative) } }, { "Bottom", new[] { typeof(PositionRelative) } }, { "nugget", new[] { typeof(PositionRelative) } },
+		{ "leftUpgrade", new[] { typeof(PositionRelative) } }, { "rightUpgrade", new[] { typeof(PositionRelative) } },
+		{ "leftUpgradeIcon", new[] { typeof(PositionRelative) } }, { "rightUpgradeIcon", new[] { typeof(PositionRelative) } },
+		{ "icons.icon", new[] { typeof(BoxCollider) } }, { "goldMound", new[] { typeof(BoxCollider) } },
 	};
-	// Fields that hold a subclass of their type, by field name.
-	static readonly Dictionary<string, string> kinds = new Dictionary<string, string> { { "options", "OptionsCollapsable" } };
+	// Names the code looks objects up by, by field name.
+	static readonly Dictionary<string, string> names = new Dictionary<string, string> {
+		{ "diggersButton", "DiggersIcon" }, { "goldButton", "GoldIcon" }, { "utilityButton", "UtilityIcon" },
+		{ "upgradeButton", "UpgradeIcon" }, { "drillsButton", "DrillsIcon" }, { "wagonsButton", "WagonsIcon" },
+	};
+	// Layers the code's rays look on: the consumable icons and the minigame's mound.
+	static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "icons.icon", 17 }, { "goldMound", 22 } };
 	// References the scenes leave empty: the code checks them or sets them itself.
-	static readonly HashSet<string> empty = new HashSet<string> { "container", "relative", "T", "dObject", "gameCenterButton", "relativeTo" };
+	static readonly HashSet<string> empty = new HashSet<string> { "container", "relative", "relativeTo", "T", "dObject", "gameCenterButton" };
 
 	// Every sprite holds the animations the code plays by name or number.
 	static readonly UVAnimation[] anims = Anims("Explosion ObstacleFlame SpecialPickup Diamond Nugget Sparkle warning death final " +
@@ -37,7 +46,6 @@ public static class Scenes
 		"smile_blonde smile_redhead smile_richdude sfx_on sfx_off music_on music_off " +
 		"afterburner adamantite_drill auto_railgun carbon_hull escape_pod shield_generator worm_repellor recycle_bin time_attractor");
 
-	static Vector3 origin;
 	static int slot = 36, seeds;
 
 	public static void Register()
@@ -52,174 +60,198 @@ public static class Scenes
 	// Level 0: SD or HD is tapped on the main camera's view.
 	static void GraphicsSelect()
 	{
-		GameObject cam = Cam("Main Camera", "MainCamera", Vector3.zero, "GraphicSelect", "AudioListener");
 		GameObject all = Go("allObjects", null);
-		Set(cam, "GraphicSelect", "allObjects", all);
-		Go("SD", all.transform, "BoxCollider").transform.position = new Vector3(-60f, 0f, 0f);
-		Go("HD", all.transform, "BoxCollider").transform.position = new Vector3(60f, 0f, 0f);
+		Cam("Main Camera", "MainCamera", Vector3.zero, typeof(GraphicSelect), typeof(AudioListener)).GetComponent<GraphicSelect>().allObjects = all;
+		Go("SD", all.transform, typeof(BoxCollider)).transform.position = new Vector3(-60f, 0f, 0f);
+		Go("HD", all.transform, typeof(BoxCollider)).transform.position = new Vector3(60f, 0f, 0f);
 		foreach (BoxCollider b in all.GetComponentsInChildren<BoxCollider>()) b.size = new Vector3(100f, 60f, 10f);
 	}
 
 	// The loading scene: the leader splash, then Preloader loads the atlases and level "1" and goes with its children.
 	static void Loading()
 	{
-		Component tm = Go("TextureManager", null, "TextureManager").GetComponent(Type("TextureManager"));
-		Set(tm, "textureNames", Array.ConvertAll(Enum.GetNames(Type("MaterialIndex")), n => "Textures/Android/" + n));
-		foreach (string n in Enum.GetNames(Type("MaterialIndex")))
-			Resources.Register("Textures/Android/" + n, new Texture2D(2, 2) { name = n });
+		TextureManager tm = Go("TextureManager", null, typeof(TextureManager)).GetComponent<TextureManager>();
+		tm.textureNames = Array.ConvertAll(Enum.GetNames(typeof(MaterialIndex)), n => "Textures/Android/" + n);
+		foreach (string n in tm.textureNames) Resources.Register(n, new Texture2D(2, 2) { name = n });
 		Fill(tm);
-		GameObject root = Go("Preloader", null, "Preloader");
-		Behaviour pre = (Behaviour)root.GetComponent(Type("Preloader"));
+		Preloader pre = Go("Preloader", null, typeof(Preloader)).GetComponent<Preloader>();
 		pre.enabled = false;
 		Fill(pre);
-		((GameObject[])Get(pre, "pretouchObjects"))[0].active = false;
-		Cam("Loading Camera", "MainCamera", Vector3.zero).transform.parent = root.transform;
-		GameObject leader = Go("Leader", root.transform, "LeaderFade");
-		Set(leader, "LeaderFade", "leader", leader.renderer);
-		Set(leader, "LeaderFade", "preloaderScript", pre);
+		pre.pretouchObjects[0].active = false;
+		Cam("Loading Camera", "MainCamera", Vector3.zero).transform.parent = pre.transform;
+		LeaderFade leader = Go("Leader", pre.transform, typeof(LeaderFade)).GetComponent<LeaderFade>();
+		leader.leader = leader.renderer;
+		leader.preloaderScript = pre;
 	}
 
-	// Level "1": the menus, the run and the minigame.
+	// Level "1": the menus, the run and the minigame. Awake and Update run in the order made: input first, then the HUD
+	// and the letter pools, as the others write text.
 	static void Game()
 	{
 		Cam("UICamera", "UICamera", UI);
-		Cam("Main Camera", "MainCamera", Vector3.zero, "AudioListener", "Animation", "CameraAnimation");
-		// Awake and Update run in the order made: input first, then the HUD and the letter pools, as the others write text.
-		Go("MouseInputManager", null, "MouseInputManager");
-		Fill(Go("HudManager", null, "HudManager").GetComponent(Type("HudManager")));
-		foreach (string f in new[] { "FontSprite", "ShopFontSprite", "ScoreFontSprite", "MinigameFontSprite" })
-			Pool(f, 10, "PackedSprite");
-		GameObject level = Go("Level", null, "Level");
-		Fill(Go("Sidebars", level.transform, "Sidebars").GetComponent(Type("Sidebars")));
+		Cam("Main Camera", "MainCamera", Vector3.zero, typeof(AudioListener), typeof(Animation), typeof(CameraAnimation));
+		Go("MouseInputManager", null, typeof(MouseInputManager));
+		Fill(Go("HudManager", null, typeof(HudManager)).GetComponent<HudManager>());
+		foreach (Type f in new[] { typeof(FontSprite), typeof(ShopFontSprite), typeof(ScoreFontSprite), typeof(MinigameFontSprite) })
+			Pool(f, 10, typeof(PackedSprite));
+		Level level = Go("Level", null, typeof(Level)).GetComponent<Level>();
+		Fill(Go("Sidebars", level.transform, typeof(Sidebars)).GetComponent<Sidebars>());
+		Go("ObjectiveData", null, typeof(ObjectiveData));
 
-		// The screens, each on the UI camera with its buttons on a grid.
-		Go("ObjectiveData", null, "ObjectiveData");
-		GameObject start = Menu("StartUI", true);
-		Component su = start.GetComponent(Type("StartUI"));
-		Fill(Add(((Component)Get(su, "grantooButton")).gameObject, "GrantooButton"));
-		Go("tapToStart", ((Component)Get(su, "start")).transform, "TextSprite");
-		Component options = (Component)Get(su, "options");
-		foreach (string b in new[] { "soundButton", "musicButton", "creditsButton" })
-			((Component)Get(options, b)).transform.parent = ((GameObject)Get(options, "items")).transform;
-		Menu("ObjectiveScreen", false, new[] { "entries" });
-		Menu("CharacterSelectUI", false, new string[0], "CharacterSelect");
-		foreach (string s in new[] { "InGameUI", "PauseUI", "ScoreScreen", "MiniGameUI", "CreditsUI", "RateScreen" })
-			Menu(s);
-		// The shop's rows are items of its list; the upgrade buttons show their upgrade's icon, in Upgrade order.
-		Component shop = Menu("ShopMenu").GetComponent(Type("ShopMenu"));
-		foreach (Component row in (IEnumerable)Get(shop, "itemFieldButtons"))
+		// The screens, on the UI camera with their buttons on a grid; the options' buttons fold away with its items.
+		StartUI start = Menu<StartUI>(true);
+		Fill(start.grantooButton.gameObject.AddComponent<GrantooButton>());
+		Go("tapToStart", start.start.transform, typeof(TextSprite));
+		OptionsCollapsable options = (OptionsCollapsable)start.options;
+		foreach (HudElement b in new[] { options.soundButton, options.musicButton, options.creditsButton }) b.transform.parent = options.items.transform;
+		Menu<ObjectiveScreen>(false, "entries");
+		Menu<CharacterSelectUI>(false, null, typeof(CharacterSelect));
+		Menu<InGameUI>();
+		Menu<PauseUI>();
+		Menu<ScoreScreen>();
+		Menu<CreditsUI>();
+		Menu<RateScreen>();
+		Go("text", Menu<MiniGameUI>().cacheInButton.transform, typeof(TextSprite));
+		// The shop's category buttons belong to its category view; its rows stand in a column, the first above the screen,
+		// each a field of its item list with the buy button to its right.
+		ShopMenu shop = Menu<ShopMenu>();
+		foreach (HudElement b in new[] { shop.diggersButton, shop.goldButton, shop.utilityButton, shop.upgradeButton, shop.drillsButton, shop.wagonsButton })
+			b.transform.parent = shop.categoryView.transform;
+		foreach (HudElement b in new[] { shop.leftUpgrade, shop.leftUpgradeIcon, shop.rightUpgrade, shop.rightUpgradeIcon })
+			b.GetComponent<PositionRelative>().offset = new Vector2(b == shop.leftUpgrade || b == shop.leftUpgradeIcon ? -0.25f : 0.25f, 0f);
+		for (int i = 0; i < shop.itemFieldButtons.Length; i++)
 		{
-			row.transform.parent = ((Component)Get(shop, "itemList")).transform;
-			Fill(Add(row.gameObject, "ItemField"));
+			Transform row = shop.itemFieldButtons[i].transform;
+			row.parent = shop.itemList.transform;
+			row.position = UI + new Vector3(-70f, i == 0 ? 200f : 125f - 55f * i, 0f);
+			ItemField field = row.gameObject.AddComponent<ItemField>();
+			Fill(field, 1);
+			field.button.transform.localPosition = new Vector3(140f, 0f, 0f);
 		}
-		int u = 0;
-		foreach (PackedSprite b in (IEnumerable)Get(Menu("UpgradeSelect").GetComponent(Type("UpgradeSelect")), "upgradeButtons"))
+		// The upgrade buttons show their upgrade's icon, in Upgrade order.
+		HudElement[] upgrades = Menu<UpgradeSelect>().upgradeButtons;
+		for (int i = 0; i < upgrades.Length; i++)
 		{
-			b.playAnimOnStart = true;
-			b.defaultAnim = Array.FindIndex(anims, a => a.name == Enum.GetName(Type("Upgrade"), u).ToLower());
-			u++;
+			upgrades[i].playAnimOnStart = true;
+			upgrades[i].defaultAnim = Array.FindIndex(anims, a => a.name == Inventory.AnimationFromUpgrade((Upgrade)i));
 		}
-		Go("BlackScreen", null, "Sprite", "BlackScreen").transform.position = UI;
-		Go("WhiteScreen", null, "Sprite", "WhiteScreen").transform.position = UI;
+		Go("BlackScreen", null, typeof(Sprite), typeof(BlackScreen)).transform.position = UI;
+		Go("WhiteScreen", null, typeof(Sprite), typeof(WhiteScreen)).transform.position = UI;
 
-		GameObject player = Go("Player", null, "Player", "AudioSource");
-		Component p = player.GetComponent(Type("Player"));
-		Set(p, "LevelTransform", level.transform);
-		Set(p, "machineExplosion", Prefab("machineExplosion", "ParticleEmitter"));
-		Set(p, "digHole", Prefab("digHole"));
-		Fill(p);
-		// Each wagon of the chain swings on its own animation and carries a hit sphere; the near-miss sphere rides the first.
-		IList chains = (IList)Get(p, "drillChains");
-		SphereCollider[] hits = (SphereCollider[])Get(p, "colliders");
-		for (int i = 0; i < chains.Count; i++)
+		// The digger: each wagon of its chain swings on an animation and carries a hit sphere; the near-miss sphere rides the first.
+		Player player = Go("Player", null, typeof(Player), typeof(AudioSource)).GetComponent<Player>();
+		player.LevelTransform = level.transform;
+		player.machineExplosion = Prefab("machineExplosion", typeof(ParticleEmitter));
+		player.digHole = Prefab("digHole");
+		Fill(player);
+		for (int i = 0; i < player.drillChains.Count; i++)
 		{
-			Transform chain = (Transform)chains[i];
+			Transform chain = player.drillChains[i];
 			chain.localPosition = new Vector3(0f, 20f * i, 0f);
-			((Animation)chain.gameObject.AddComponent(typeof(Animation))).clip = new AnimationClip { name = "swing", length = 1f };
-			Attach(hits[i], chain, 10f).gameObject.AddComponent(typeof(Rigidbody));
+			chain.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "swing", length = 1f };
+			Attach(player.colliders[i], chain, 10f).gameObject.AddComponent<Rigidbody>();
 		}
-		Attach((SphereCollider)Get(p, "nearMissCollider"), (Transform)chains[0], 30f);
+		Attach(player.nearMissCollider, player.drillChains[0], 30f);
 		GameObject turret = Go("RailgunTurret", player.transform);
 		turret.tag = "RailgunTurret";
 		Go("RailgunShoot", turret.transform).tag = "RailgunShoot";
 		Go("RailgunDummy", player.transform).tag = "RailgunDummy";
+		Go("TronTrail", Go("HeadstartTrail", player.transform, typeof(Sprite), typeof(HeadstartTrail)).transform, typeof(TronTrail));
 
-		GameObject ground = Go("Ground", level.transform, "Ground");
+		// The ground behind the digger, its layers one prefab per LayerType.
+		Ground ground = Go("Ground", level.transform, typeof(AudioSource), typeof(Ground)).GetComponent<Ground>();
 		ground.transform.position = new Vector3(0f, 0f, 50f);
-		Component g = ground.GetComponent(Type("Ground"));
-		Set(g, "level", level.GetComponent(Type("Level")));
-		Set(g, "player", player);
-		Set(g, "layerPrefabs", new List<Object> { Layer(0), Layer(1), Layer(2), Layer(3) });
-		Set(g, "dirtCaveTransition", Prefab("DirtCave"));
-		Set(g, "caveDirtTransition", Prefab("CaveDirt"));
-		Set(g, "lavaPath", Prefab("LavaPath", "PathMesh"));
-		Fill(g);
-		Dress(((Component)((IList)Get(g, "groundLayers"))[0]).gameObject, 0);
+		ground.level = level;
+		ground.player = player.gameObject;
+		ground.layerPrefabs = new List<Object>();
+		for (int i = 0; i < (int)LayerType.NUM_LAYERS; i++)
+		{
+			LayerType type = (LayerType)i;
+			ground.layerPrefabs.Add(Engine.Prefab(() => Dress(Go(type.ToString(), null, typeof(GroundLayer)).GetComponent<GroundLayer>(), type)));
+		}
+		ground.dirtCaveTransition = Prefab("DirtCave");
+		ground.caveDirtTransition = Prefab("CaveDirt");
+		ground.lavaPath = Prefab("LavaPath", typeof(PathMesh));
+		Fill(ground);
+		Dress(ground.groundLayers[0], LayerType.DIRT);
+		// The lava paths that the lava mode shows in turn; each builds its mesh at start and hides.
+		PathMesh.pathMeshes = new GameObject[2];
+		for (int i = 0; i < PathMesh.pathMeshes.Length; i++)
+		{
+			PathMesh.pathMeshes[i] = Go("LavaPath" + i, null, typeof(PathMesh));
+			Fill(PathMesh.pathMeshes[i].GetComponent<PathMesh>());
+		}
 
-		GameObject spawner = Go("Spawner", null, "Spawner");
-		Component sp = spawner.GetComponent(Type("Spawner"));
-		Set(sp, "LevelTransform", level.transform);
-		Set(sp, "wormObject", Engine.Prefab(() => {
-			GameObject w = Go("Worm", null, "Worm");
-			Go("shield", w.transform, "Destructible", "SphereCollider");
-			Fill(w.GetComponent(Type("Worm")));
+		Spawner spawner = Go("Spawner", null, typeof(Spawner)).GetComponent<Spawner>();
+		spawner.LevelTransform = level.transform;
+		spawner.wormObject = Engine.Prefab(() => {
+			GameObject w = Go("Worm", null, typeof(Worm));
+			Go("shield", w.transform, typeof(Destructible), typeof(SphereCollider));
+			Fill(w.GetComponent<Worm>());
 			return w;
-		}));
-		Set(sp, "specialObject", Prefab("Special", "SphereCollider", "Special"));
-		Set(sp, "caveParralaxItems", new List<Object> { Prefab("CaveItem", "Parralax") });
-		Fill(sp);
+		});
+		spawner.specialObject = Prefab("Special", typeof(SphereCollider), typeof(Special));
+		spawner.caveParralaxItems = new List<Object> { Prefab("CaveItem", typeof(Parralax)) };
+		Fill(spawner);
+		MotherWorm mother = Go("MotherWorm", level.transform, typeof(MotherWorm)).GetComponent<MotherWorm>();
+		mother.lavaParticle = Prefab("lavaParticle", typeof(ParticleEmitter));
+		Fill(mother);
 
-		Component mw = Go("MotherWorm", level.transform, "MotherWorm").GetComponent(Type("MotherWorm"));
-		Set(mw, "lavaParticle", Prefab("lavaParticle", "ParticleEmitter"));
-		Fill(mw);
-		foreach (string s in new[] { "MenuEnvironment", "StartupGraphics", "Minigame", "Notification", "StartupConsumables", "ZigzagCollider" })
-			Fill(Go(s, null, s).GetComponent(Type(s)));
-		Go("ZigzagArrows", level.transform, "Sprite", "ZigzagArrows");
-		Go("TronTrail", Go("HeadstartTrail", player.transform, "Sprite", "HeadstartTrail").transform, "TronTrail");
-		Go("SparkleParticle", null, "ParticleEmitter", "SparkleParticle");
-		Go("text", Go("SecondCollectedSprite", null, "SecondCollectedSprite").transform, "TextSprite");
+		foreach (Type t in new[] { typeof(MenuEnvironment), typeof(StartupGraphics), typeof(Minigame), typeof(Notification), typeof(ZigzagCollider) })
+			Fill(Go(t.Name, null, t).GetComponent(t));
+		GameObject consumables = Go("StartupConsumables", null);
+		consumables.transform.position = UI;
+		Fill(consumables.AddComponent<StartupConsumables>());
+		Go("ZigzagArrows", level.transform, typeof(Sprite), typeof(ZigzagArrows));
+		Go("SparkleParticle", null, typeof(ParticleEmitter), typeof(SparkleParticle));
+		Go("text", Go("SecondCollectedSprite", null, typeof(SecondCollectedSprite)).transform, typeof(TextSprite));
 
 		// The pools: a seed object with init set fills each from its prefab.
-		foreach (string s in new[] { "Obstacle", "Pickup", "HeartPickup", "Booster", "Bullet", "SideMountain", "DigHole", "RailObstacle", "TrackSection", "FloatingText", "BouncyIcon" })
-			Pool(s, s == "DigHole" ? 60 : 10, s == "Obstacle" ? "BoxCollider" : "SphereCollider", "PackedSprite");
-		Component gc = Go("GoldCluster pool", null, "GoldCluster").GetComponent(Type("GoldCluster"));
-		Set(gc, "init", true);
-		Set(gc, "prefabs", new Object[] { Shape("line", 0, 20, 40, 60), Shape("pair", 0, 30) });
-		Component cog = Go("SecondsCog pool", null, "PackedSprite", "TronTrail", "SphereCollider", "SecondsCog").GetComponent(Type("SecondsCog"));
-		Set(cog, "init", true);
-		Fill(cog);
-		Resources.Register("Prefabs/SecondsCog", Prefab("SecondsCog", "PackedSprite", "TronTrail", "SphereCollider", "SecondsCog"));
-		Resources.Register("Prefabs/Railgun", Prefab("Railgun", "Railgun"));
-		Resources.Register("Prefabs/RailgunHit", Prefab("RailgunHit", "PackedSprite"));
-		Resources.Register("Prefabs/goldParticles", Prefab("goldParticles", "ParticleEmitter"));
+		Pool(typeof(Obstacle), 10, typeof(BoxCollider), typeof(PackedSprite));
+		Pool(typeof(DigHole), 60, typeof(PackedSprite));
+		foreach (Type t in new[] { typeof(Pickup), typeof(HeartPickup), typeof(Booster), typeof(Bullet), typeof(SideMountain), typeof(RailObstacle),
+			typeof(TrackSection), typeof(BouncyIcon) })
+			Pool(t, 10, typeof(SphereCollider), typeof(PackedSprite));
+		Seed(typeof(FloatingText), 5, Engine.Prefab(() => {
+			GameObject go = Go("FloatingText", null, typeof(FloatingText));
+			Go("text", go.transform, typeof(TextSprite));
+			return go;
+		}));
+		GoldCluster clusters = Go("GoldCluster pool", null, typeof(GoldCluster)).GetComponent<GoldCluster>();
+		clusters.init = true;
+		clusters.prefabs = new Object[] { Shape("line", 0, 20, 40, 60), Shape("pair", 0, 30) };
+		Type[] cog = { typeof(PackedSprite), typeof(TronTrail), typeof(SphereCollider), typeof(SecondsCog) };
+		SecondsCog seed = Go("SecondsCog pool", null, cog).GetComponent<SecondsCog>();
+		seed.init = true;
+		Fill(seed);
+		Resources.Register("Prefabs/SecondsCog", Prefab("SecondsCog", cog));
+		Resources.Register("Prefabs/Railgun", Prefab("Railgun", typeof(Railgun)));
+		Resources.Register("Prefabs/RailgunHit", Prefab("RailgunHit", typeof(PackedSprite)));
+		Resources.Register("Prefabs/goldParticles", Prefab("goldParticles", typeof(ParticleEmitter)));
 		foreach (string clip in new[] { "SFX/New_17_October/GD_firetrap-break2", "Sfx/Effects/GD_gold3", "Sfx/Effects/laserSound",
 			"Sfx/New_17_October/GD_lifeheart2", "Sfx/New_17_October/GD_worm-death2", "Sfx/New_17_October/GD_worm" })
 			Resources.Register(clip, new AudioClip { name = clip });
 	}
 
-	// A screen of the UI, its buttons on a grid of 4 x 9 slots. The fields named first are made before the screen, so they start
-	// first; the components named in children get objects of their own under the screen.
-	static GameObject Menu(string type, bool activateOnStart = false, string[] first = null, params string[] children)
+	// A screen of the UI, its buttons on a grid of 4 x 9 slots, shown or hidden a frame late, once its children have started.
+	// The array field named first is made before the screen, so its items start first; a child component gets its own object.
+	static T Menu<T>(bool activateOnStart = false, string first = null, Type child = null) where T : UIScreen
 	{
-		first = first ?? new string[0];
-		origin = UI;
 		slot = 0;
-		object[] made = Array.ConvertAll(first, f => Make(Type(type).GetField(f).FieldType, f, null, 0));
-		GameObject go = Go(type, null, type);
-		go.transform.position = UI;
-		Component c = go.GetComponent(Type(type));
-		for (int i = 0; i < first.Length; i++)
+		object made = first == null ? null : Make(typeof(T).GetField(first).FieldType, first, null, 0);
+		T screen = Go(typeof(T).Name, null, typeof(T)).GetComponent<T>();
+		screen.transform.position = UI;
+		if (made != null)
 		{
-			foreach (Component e in (IEnumerable)made[i]) e.transform.parent = go.transform;
-			Set(c, first[i], made[i]);
+			foreach (Component e in (IEnumerable)made) e.transform.parent = screen.transform;
+			typeof(T).GetField(first).SetValue(screen, made);
 		}
-		Set(c, "ActivateOnStart", activateOnStart);
-		// Shown or hidden a frame late, once its children have started.
-		Set(c, "framesToWait", 1);
-		Fill(c);
-		foreach (string k in children) Fill(Go(k, go.transform, k).GetComponent(Type(k)));
+		screen.ActivateOnStart = activateOnStart;
+		screen.framesToWait = 1;
+		Fill(screen);
+		if (child != null) Fill(Go(child.Name, screen.transform, child).GetComponent(child));
 		slot = 36;
-		return go;
+		return screen;
 	}
 
 	static SphereCollider Attach(SphereCollider c, Transform to, float radius)
@@ -230,98 +262,89 @@ public static class Scenes
 		return c;
 	}
 
-	// A pool's seed object with init set, out of the way until it goes; its prefab an asset.
-	static void Pool(string type, int size, params string[] with)
+	static void Pool(Type type, int size, params Type[] with)
 	{
-		Component c = Go(type + " pool", null, type).GetComponent(Type(type));
+		Seed(type, size, Prefab(type.Name, new List<Type>(with) { type }.ToArray()));
+	}
+
+	// A pool's seed object with init set, out of the way until it goes; its prefab an asset.
+	static void Seed(Type type, int size, GameObject prefab)
+	{
+		Component c = Go(type.Name + " pool", null, type).GetComponent(type);
 		c.transform.position = new Vector3(-5000f - 1000f * seeds++, 0f, 0f);
-		Set(c, Field(c, "selfInit") != null ? "selfInit" : "init", true);
-		Set(c, Field(c, "pickupPrefab") != null ? "pickupPrefab" : "prefab", Prefab(type, new List<string>(with) { type }.ToArray()));
-		if (Field(c, "poolSize") != null) Set(c, "poolSize", size);
+		type.GetField(type.GetField("selfInit") != null ? "selfInit" : "init").SetValue(c, true);
+		type.GetField(type.GetField("pickupPrefab") != null ? "pickupPrefab" : "prefab").SetValue(c, prefab);
+		if (type.GetField("poolSize") != null) type.GetField("poolSize").SetValue(c, size);
 		Fill(c);
 	}
 
-	static GameObject Prefab(string name, params string[] with)
+	static GameObject Prefab(string name, params Type[] with)
 	{
 		return Engine.Prefab(() => {
 			GameObject go = Go(name, null, with);
-			foreach (string w in with) Fill(go.GetComponent(Type(w)));
+			foreach (Type w in with) Fill(go.GetComponent(w));
 			return go;
 		});
 	}
 
-	// A ground layer prefab of the given LayerType.
-	static Object Layer(int type)
-	{
-		return Engine.Prefab(() => Dress(Go("Layer" + type, null, "GroundLayer"), type));
-	}
-
 	// A ground layer lies on layer 11, where the player's ray finds it.
-	static GameObject Dress(GameObject go, int type)
+	static GameObject Dress(GroundLayer layer, LayerType type)
 	{
-		go.AddComponent(typeof(BoxCollider));
-		go.layer = 11;
-		go.transform.localScale = new Vector3(400f, 1000f, 1f);
-		Set(go, "GroundLayer", "type", Enum.ToObject(Type("LayerType"), type));
-		return go;
+		layer.gameObject.AddComponent<BoxCollider>();
+		layer.gameObject.layer = 11;
+		layer.transform.localScale = new Vector3(400f, 1000f, 1f);
+		layer.type = type;
+		return layer.gameObject;
 	}
 
 	// A gold cluster shape: its children mark the nuggets.
 	static Object Shape(string name, params float[] ys)
 	{
 		return Engine.Prefab(() => {
-			GameObject go = Go(name, null, "GoldCluster");
-			foreach (float y in ys) new GameObject("mark").transform.parent = go.transform;
-			int i = 0;
-			foreach (Transform t in go.transform) t.localPosition = new Vector3(0f, -ys[i++], 0f);
+			GameObject go = Go(name, null, typeof(GoldCluster));
+			foreach (float y in ys) Go("mark", go.transform).transform.localPosition = new Vector3(0f, -y, 0f);
 			return go;
 		});
 	}
 
-	static GameObject Cam(string name, string tag, Vector3 position, params string[] with)
+	static GameObject Cam(string name, string tag, Vector3 position, params Type[] with)
 	{
-		GameObject go = Go(name, null, "Camera");
-		foreach (string w in with) Add(go, w);
+		GameObject go = Go(name, null, new List<Type>(with) { typeof(Camera) }.ToArray());
 		go.tag = tag;
 		go.transform.position = position - Vector3.forward * 100f;
-		Camera cam = (Camera)go.GetComponent(Type("Camera"));
-		cam.orthographic = true;
-		cam.orthographicSize = 150f;
+		go.camera.orthographic = true;
+		go.camera.orthographicSize = 150f;
 		return go;
 	}
 
-	// A new object with a renderer of its own material, and the components named.
-	static GameObject Go(string name, Transform parent, params string[] with)
+	// A new object with a renderer of its own material, and the components given.
+	static GameObject Go(string name, Transform parent, params Type[] with)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		go.transform.localPosition = Vector3.zero;
-		Add(go, "MeshRenderer");
+		Add(go, typeof(MeshRenderer));
 		go.renderer.sharedMaterial = new Material();
-		foreach (string w in with) Add(go, w);
+		foreach (Type w in with) Add(go, w);
 		return go;
 	}
 
-	static Component Add(GameObject go, string type)
+	// Things here are tens of units across; hit zones lie on layer 16, where bullets look.
+	static Component Add(GameObject go, Type type)
 	{
-		Component c = go.AddComponent(Type(type));
-		if (Type("Destructible").IsInstanceOfType(c)) go.layer = 16;
-		// Things here are tens of units across.
+		Component c = go.AddComponent(type);
+		if (c is Destructible) go.layer = 16;
 		if (c is SphereCollider) ((SphereCollider)c).radius = 10f;
-		if (c is BoxCollider) ((BoxCollider)c).size = new Vector3(20f, 20f, 200f);
-		SpriteRoot s = c as SpriteRoot;
-		if (s != null)
+		if (c is BoxCollider) ((BoxCollider)c).size = new Vector3(20f, 20f, 20f);
+		if (c is SpriteRoot) ((SpriteRoot)c).SetSize(40f, 24f);
+		if (c is PackedSprite)
 		{
-			s.SetSize(40f, 24f);
-			if (s is PackedSprite)
-			{
-				((PackedSprite)s).animations = anims;
-				go.AddComponent(typeof(Animation));
-			}
+			((PackedSprite)c).animations = anims;
+			go.AddComponent<Animation>();
 		}
 		if (c is HudElement && slot < 36)
 		{
-			go.transform.position = origin + new Vector3(-75f + 50f * (slot % 4), 120f - 30f * (slot / 4), 0f);
+			go.transform.position = UI + new Vector3(-75f + 50f * (slot % 4), 120f - 30f * (slot / 4), 0f);
 			slot++;
 		}
 		return c;
@@ -331,7 +354,7 @@ public static class Scenes
 	// or to a new child object holding what the field asks for.
 	static void Fill(Component c, int depth = 0)
 	{
-		for (Type t = c.GetType(); t != null && t.Assembly.GetName().Name == "Game" && !typeof(SpriteRoot).IsAssignableFrom(t); t = t.BaseType)
+		for (Type t = c.GetType(); t.Assembly == typeof(Player).Assembly && !typeof(SpriteRoot).IsAssignableFrom(t); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
 				object v = f.GetValue(c);
@@ -351,13 +374,14 @@ public static class Scenes
 
 	static object Make(Type type, string name, Transform parent, int depth)
 	{
+		string field = name.Substring(name.LastIndexOf('.') + 1).TrimEnd("0123456789".ToCharArray()), key = Last2(name), n;
 		Type e = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
 		if (e != null)
 		{
-			int n;
-			if (!lengths.TryGetValue(name.Substring(name.LastIndexOf('.') + 1), out n)) n = 4;
-			IList list = type.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(type);
-			for (int i = 0; i < n; i++)
+			int count;
+			if (!lengths.TryGetValue(field, out count)) count = 4;
+			IList list = type.IsArray ? Array.CreateInstance(e, count) : (IList)Activator.CreateInstance(type);
+			for (int i = 0; i < count; i++)
 			{
 				object item = Make(e, name + i, parent, depth);
 				if (item == null) return null;
@@ -365,21 +389,31 @@ public static class Scenes
 			}
 			return list;
 		}
-		string field = new string(name.Substring(name.LastIndexOf('.') + 1).TrimEnd("0123456789".ToCharArray())), extra;
-		string[] with = holds.TryGetValue(field, out extra) ? extra.Split(' ') : new string[0];
+		Type[] with;
+		if (!holds.TryGetValue(field, out with) && !holds.TryGetValue(key, out with)) with = new Type[0];
+		if (names.TryGetValue(field, out n)) name = n;
 		if (type == typeof(GameObject)) return Go(name, parent, with);
 		if (type == typeof(Transform)) return Go(name, parent, with).transform;
 		if (type == typeof(Renderer)) return Go(name, parent).renderer;
 		if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && depth < 3)
 		{
-			Component c = Add(Go(name, parent), kinds.TryGetValue(field, out extra) ? extra : type.FullName);
-			foreach (string w in with) Fill(Add(c.gameObject, w));
-			if (type.Assembly.GetName().Name == "Game") Fill(c, depth + 1);
+			Component c = Add(Go(name, parent), field == "options" ? typeof(OptionsCollapsable) : type);
+			foreach (Type w in with) Fill(Add(c.gameObject, w));
+			int layer;
+			if (layers.TryGetValue(field, out layer) || layers.TryGetValue(key, out layer)) c.gameObject.layer = layer;
+			if (type.Assembly == typeof(Player).Assembly) Fill(c, depth + 1);
 			return c;
 		}
 		if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(Object) && type != typeof(GameObject))
 			return Activator.CreateInstance(type);
 		return null;
+	}
+
+	// "icons0.icon" gives "icons.icon": the owning field and the field.
+	static string Last2(string name)
+	{
+		string[] parts = name.Split('.');
+		return parts.Length < 2 ? name : parts[parts.Length - 2].TrimEnd("0123456789".ToCharArray()) + "." + parts[parts.Length - 1];
 	}
 
 	static UVAnimation[] Anims(string names)
@@ -389,16 +423,4 @@ public static class Scenes
 		while (list.Count < 40) list.Add(new UVAnimation { name = "frame" + list.Count, frameCount = 6 });
 		return list.ToArray();
 	}
-
-	static Type Type(string name)
-	{
-		foreach (string a in new[] { "Game", "Stubs" })
-			foreach (string n in new[] { name, "UnityEngine." + name })
-				if (System.Type.GetType(n + ", " + a) != null) return System.Type.GetType(n + ", " + a);
-		throw new Exception("no type " + name);
-	}
-	static FieldInfo Field(object o, string name) { return o.GetType().GetField(name); }
-	static object Get(object o, string name) { return Field(o, name).GetValue(o); }
-	static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
-	static void Set(GameObject go, string type, string name, object value) { Set(go.GetComponent(Type(type)), name, value); }
 }

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Unlocked achievements are kept in PlayerPrefs ("achievement_" + name) and sent to Google Play
-/// games services, which takes them only while signed in; GetAchievements resends them after sign-in.
+/// Achievements kept in PlayerPrefs ("achievement_" + name), sent to Play games services; GetAchievements resends them after sign-in.
 /// </summary>
 public class Achievements {
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Full-screen black sprite. Fade darkens it, runs the callback once when black and waits there
-/// until Continue fades it back.
+/// Full-screen black sprite: Fade darkens it and calls back once when black; Continue fades it back.
 /// </summary>
 public class BlackScreen : MonoBehaviour
 {

@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pooled item icon that bounces in the middle of the screen for a moment when the minigame
-/// wins an item, then returns to the pool.
+/// Pooled item icon that bounces mid-screen for a moment when the minigame wins an item.
 /// </summary>
 public class BouncyIcon : MonoBehaviour
 {

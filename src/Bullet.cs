@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pooled shot of the special's gun: flies along the drill's down direction and takes one health
-/// from the first living destructible (layer 16) it touches; leaves below the screen.
+/// Pooled special-gun shot: flies along the drill's down direction, takes one health from the first live destructible it hits.
 /// </summary>
 public class Bullet : MonoBehaviour
 {

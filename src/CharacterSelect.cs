@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The three characters on the character select screen, in Character order. Tapping an owned one
-/// chooses it; the chosen one is drawn in full colour, the others greyed.
+/// The three characters on the select screen, in Character order; tapping an owned one chooses it, the others are greyed.
 /// </summary>
 public class CharacterSelect : MonoBehaviour
 {

@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// A menu whose items fold out when its button is tapped and fold away on a second tap or Hide.
-/// All live menus are listed in menus, so screens can close them together.
+/// Menu whose items fold out on a button tap and away on a second tap or Hide; menus lists all live ones.
 /// </summary>
 public class CollapsableMenu : MonoBehaviour
 {

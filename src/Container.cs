@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Drop target for draggable HudElements: holds up to capacity elements and lines them up in a
-/// row centred on itself.
+/// Drop target for draggable HudElements: holds up to capacity of them in a row centred on itself.
 /// </summary>
 public class Container : MonoBehaviour
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Hit zone of a pillar, worm or rail obstacle (layer 16). Bullets take health; at zero, or on Kill,
-/// the owner above gets DeathSound then Deactivate. A player touching it sets ignoreDeath, so its
-/// death is not the player's kill; with the adamantite drill the touch drills it away.
+/// Hit zone of an obstacle (layer 16): bullets or Kill end it (owner gets DeathSound, Deactivate); a player touch sets ignoreDeath.
 /// </summary>
 public class Destructible : MonoBehaviour
 {

@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pooled text that shows for a second, rising at the given speed and fading out, then returns
-/// to the pool. The prefab holds a TextSprite child placed by its own position.
+/// Pooled text that rises at the given speed and fades out over a second, then returns to the pool.
 /// </summary>
 public class FloatingText : MonoBehaviour
 {

@@ -10,8 +10,7 @@ public class FontSprite : MonoBehaviour, IFontSprite
 	public bool init = false;
 	public Object prefab;
 	/// <summary>
-	/// Static so pool growth after the seeding object destroys itself can still instantiate the
-	/// same prefab.
+	/// Static so pool growth can still instantiate the prefab after the seeding object is destroyed.
 	/// </summary>
 	private static Object runtimePrefab;
 	public int poolSize = 1;

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Opens the Propeller tournament SDK and hands its answers to the start screen: a match starts a
-/// tournament run, challenge counts go to the Grantoo button.
+/// Opens the Propeller tournament SDK: a match starts a tournament run, challenge counts go to the Grantoo button.
 /// </summary>
 public class GDPropellerListener : IPropellerSDKListener {
 

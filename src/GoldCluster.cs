@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pooled gold shape, one prefab per shape name: its children mark where Activate puts nuggets.
-/// Size is the depth the shape spans. Above the screen it returns to the pool with the nuggets
-/// not taken.
+/// Pooled gold shape whose children mark where Activate puts nuggets; Size is its depth; pooled again above the screen.
 /// </summary>
 public class GoldCluster : MonoBehaviour
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's gold, kept in PlayerPrefs "gold". The bought gold doubler (Cloud "golddoubler")
-/// doubles the gold of pickups.
+/// The player's gold (PlayerPrefs "gold"); the bought gold doubler (Cloud "golddoubler") doubles pickup gold.
 /// </summary>
 public class GoldManager {
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The Google Play store through the billing plug-in. Products bought again during a restore are
-/// confirmed silently.
+/// The Google Play store through the billing plug-in; products bought again during a restore are confirmed silently.
 /// </summary>
 public class GooglePlayStore : IStoreSystem {
 

@@ -1,6 +1,5 @@
 /// <summary>
-/// Graphics settings: FORCE_HIGHRES is the HD choice made in the graphics select scene;
-/// STAGED_LOADING makes the loading screen wait for a tap between stages.
+/// FORCE_HIGHRES is the HD choice of the graphics select scene; STAGED_LOADING makes loading wait for a tap between stages.
 /// </summary>
 public class HighresGraphicReplace
 {

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Owned item counts by unique name, kept in PlayerPrefs ("item_" + name, and the owned names in
-/// "inventory"), and the bought upgrade levels. Upgrade items are named
-/// "upgrade_" + animation name + "_" + level, e.g. "upgrade_afterburner_2".
+/// Owned item counts in PlayerPrefs ("item_" + name, names in "inventory"); upgrades are items "upgrade_" + animation + "_" + level.
 /// </summary>
 public class Inventory {
 

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Calls a callback after a delay in game time, so pending calls wait while the game is paused.
-/// Created on first use.
+/// Calls a callback after a delay in game time, so pending calls wait while paused; created on first use.
 /// </summary>
 public class InvokeManager : MonoBehaviour
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Picture of a shop item. Wagons, drills and diggers are drawn from the double-size icon atlas,
-/// everything else from the normal one; the animation is named after the item.
+/// Shop item picture, animation named after the item; wagons, drills and diggers come from the double-size atlas.
 /// </summary>
 public class ItemFieldIcon : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 /// <summary>
-/// Music tracks, loaded from Resources "Music/" plus the name. STREET opens a run and is followed
-/// by Level.
+/// Music tracks, loaded from Resources "Music/" + name; STREET opens a run and is followed by Level.
 /// </summary>
 public enum MusicTrack
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Game-wide pause. onPause and onResume are raised when the state changes; PauseForSeconds
-/// resumes by itself after the given real seconds.
+/// Game-wide pause raising onPause/onResume on change; PauseForSeconds resumes by itself after real seconds.
 /// </summary>
 public class PauseManager : MonoBehaviour
 {

@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pooled rock on the side of the shaft. SetType picks its animation and size by MountainType
-/// value (0..4, the sizes of SpawnMountainPrefab); the wall box is what the player bumps into.
+/// Pooled side rock: SetType picks animation and size by MountainType (0..4); its wall box is what the player bumps into.
 /// </summary>
 public class SideMountain : MonoBehaviour
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Special pickup placed by the spawner: touching it starts the shield-and-gun special. It is
-/// removed once taken, above the screen, or on a pool reset.
+/// Special pickup that starts the shield-and-gun special; removed once taken, above the screen or on a pool reset.
 /// </summary>
 public class Special : MonoBehaviour
 {

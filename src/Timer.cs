@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Calls back after a random time between minTime and maxTime; a looping timer then starts over
-/// with a new time. TimerManager advances it each frame.
+/// Calls back after a random time in [minTime, maxTime], starting over if looping; TimerManager advances it each frame.
 /// </summary>
 public class Timer
 {

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pooled 200-unit piece of rail, centred on its position. rails, starts and ends hold the left,
-/// middle and right rail and their buffers at the top and bottom; a buffer shows where the lane
-/// is missing in the piece before or after. A piece may follow any piece it shares a lane with.
+/// Pooled 200-unit rail piece; buffers mark lanes missing before or after, and it may follow any piece sharing a lane.
 /// </summary>
 public class TrackSection : MonoBehaviour
 {

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Ribbon behind a moving object: while trailActive a point is dropped every minDistance, and each
-/// point lives for time seconds, fading from startColor to endColor. Points are in world space,
-/// so Level shifts them by hand when it scrolls.
+/// Ribbon of world-space points dropped every minDistance, fading startColor to endColor over time; Level shifts them on scroll.
 /// </summary>
 [RequireComponent(typeof(MeshFilter))]
 [RequireComponent(typeof(MeshRenderer))]

@@ -13,8 +13,7 @@ public class WhiteScreen : MonoBehaviour
 	private float maxAlpha;
 
 	/// <summary>
-	/// Jumps to the given alpha and fades linearly to clear over the given seconds, in real frame
-	/// time so a pause does not hold the flash.
+	/// Jumps to the given alpha and fades linearly to clear, in real frame time so a pause does not hold the flash.
 	/// </summary>
 	public static void BlinkForSeconds(float seconds, float alpha)
 	{

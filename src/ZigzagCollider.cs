@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Zigzag objective: pillars queue up with the side the player must pass them on. The first one
-/// is marked with the arrows; when it rises past the player it counts as zigzagged if the player
-/// is on that side, and the next one is marked. Destroyed pillars are skipped.
+/// Zigzag objective: pillars queue with the side to pass; the marked one counts when it rises past with the player on that side.
 /// </summary>
 public class ZigzagCollider : MonoBehaviour
 {

@@ -115,10 +115,6 @@ public class PackedSprite : SpriteBase
 			{
 				ShowFrame(curFrame + 1);
 			}
-			else if (curAnim.loop)
-			{
-				ShowFrame(0);
-			}
 			else
 			{
 				playing = false;

@@ -8,9 +8,6 @@ public class SpriteRoot : MonoBehaviour
 	public Color color = Color.white;
 	public Camera renderCamera;
 	public float worldPixelRatio = 1f;
-	// Pixel-perfect sprites take their size from their frame's pixels times worldPixelRatio.
-	public bool pixelPerfect;
-	public Vector2 pixelDimensions;
 
 	public Transform T
 	{
@@ -32,12 +29,9 @@ public class SpriteRoot : MonoBehaviour
 		height = h;
 	}
 
+	// Sizes come from SetSize; no frame pixels here to size by.
 	public void CalcSize()
 	{
-		if (pixelPerfect)
-		{
-			SetSize(pixelDimensions.x * worldPixelRatio, pixelDimensions.y * worldPixelRatio);
-		}
 	}
 
 	public void SetColor(Color c)

@@ -5,7 +5,6 @@ public class UVAnimation
 	public string name;
 	public int frameCount = 1;
 	public float framerate = 15f;
-	public bool loop;
 
 	public int GetFrameCount()
 	{
@@ -18,9 +17,9 @@ public class UVAnimation
 		return frameCount / framerate;
 	}
 
-	// Seconds until the animation ends; -1 when it loops for ever.
+	// Seconds until the animation ends.
 	public float GetDuration()
 	{
-		return loop ? -1f : GetLength();
+		return GetLength();
 	}
 }

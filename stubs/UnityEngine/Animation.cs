@@ -26,8 +26,6 @@ namespace UnityEngine
 		float started;
 		string queued;
 
-		public void AddClip(AnimationClip c, string newName) { this[newName].clip = c; }
-
 		public AnimationState this[string name]
 		{
 			get

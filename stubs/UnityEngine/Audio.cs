@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: audio (holds playing state, makes no sound).
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Linear }
 
 	public class AudioClip : Object
 	{
-		public float length;
 	}
 
 	public class AudioListener : Behaviour
@@ -23,15 +22,14 @@ namespace UnityEngine
 		public float maxDistance = 500f;
 		public AudioRolloffMode rolloffMode;
 		bool playing;
-		float started;
 
-		// Playing from Play until Stop, or until the clip ends when its length is known.
+		// Playing from Play until Stop.
 		public bool isPlaying
 		{
-			get { return playing && (clip == null || clip.length <= 0f || (Time.time - started) * System.Math.Abs(pitch) < clip.length); }
+			get { return playing; }
 		}
 
-		public void Play() { playing = true; started = Time.time; }
+		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
 	}
 }

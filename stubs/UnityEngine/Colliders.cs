@@ -43,13 +43,12 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 
 		internal override bool Sphere(out Vector3 c, out float r)
 		{
 			Vector3 s = transform.lossyScale;
-			c = transform.TransformPoint(center);
+			c = transform.TransformPoint(Vector3.zero);
 			r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
 			return true;
 		}
@@ -57,10 +56,9 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 
-		internal override bool Box(out Vector3 min, out Vector3 max) { return CornersBox(center, size, out min, out max); }
+		internal override bool Box(out Vector3 min, out Vector3 max) { return CornersBox(Vector3.zero, size, out min, out max); }
 	}
 
 	// Taken as the box around its mesh.

@@ -1,10 +1,8 @@
-// Stand-in for the Unity engine: Handheld (no device here; vibrations are counted).
+// Stand-in for the Unity engine: Handheld (no device here, so nothing vibrates).
 namespace UnityEngine
 {
 	public static class Handheld
 	{
-		public static int vibrations;
-
-		public static void Vibrate() { vibrations++; }
+		public static void Vibrate() { }
 	}
 }

@@ -21,8 +21,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time }); }
 
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == (object)this); }
-
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
 	}
 

@@ -5,10 +5,9 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool emit = true;
-		public int particleCount;
 
-		public void Emit() { particleCount++; }
-		public void ClearParticles() { particleCount = 0; }
+		public void Emit() { }
+		public void ClearParticles() { }
 	}
 
 	public class ParticleSystem : Component

@@ -30,7 +30,7 @@ namespace UnityEngine
 				Vector3 size = transform.lossyScale;
 				TextMesh tm = GetComponent(typeof(TextMesh)) as TextMesh;
 				if (tm != null) size = Vector3.Scale(size, tm.Extent());
-				return new Bounds(transform.position, new Vector3(System.Math.Abs(size.x), System.Math.Abs(size.y), System.Math.Abs(size.z)));
+				return new Bounds { size = new Vector3(System.Math.Abs(size.x), System.Math.Abs(size.y), System.Math.Abs(size.z)) };
 			}
 		}
 	}

@@ -16,14 +16,12 @@ namespace UnityEngine
 
 	public enum ScreenOrientation
 	{
-		Unknown,
 		Portrait,
 		PortraitUpsideDown
 	}
 
 	public enum DeviceOrientation
 	{
-		Unknown,
 		Portrait,
 		PortraitUpsideDown
 	}
