@@ -2,13 +2,14 @@
 using System;
 using System.Globalization;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
 	public const float Frame = 1f / 30f;
 	static Vector3 mouse;
 
-	// An optional number seeds the game's random numbers, so the same typed lines play the same game.
+	// An optional number seeds the engine's random numbers, so the same typed lines play much the same game.
 	public static void Main(string[] args)
 	{
 		if (args.Length > 0) UnityEngine.Random.InitState(int.Parse(args[0]));
@@ -52,7 +53,8 @@ public static class Program
 			Engine.RunFrame(Frame);
 	}
 
-	// Screen, overlay, game state, gold, distance, then the buttons that can be tapped now, at their screen pixels.
+	// Screen, overlay, game state, gold, distance, then what can be tapped now at its screen pixels: the buttons (a shop row's
+	// named after its item) and the consumables offered at the start of a run.
 	static void Status()
 	{
 		UIScreen ui = HudManager.GetActiveUI(), overlay = HudManager.GetActiveOverlay();
@@ -63,9 +65,17 @@ public static class Program
 			foreach (HudElement h in top.GetComponentsInChildren<HudElement>())
 				if (h.Clickable && (h.mouseReleased != null || h.mousePressed != null))
 				{
-					Vector3 p = HudManager.UICamera.WorldToScreenPoint(h.transform.position);
-					if (p.x >= 0f && p.x < Screen.width && p.y >= 0f && p.y < Screen.height) s += " " + h.name + "@" + (int)p.x + "," + (int)p.y;
+					ItemField row = h.GetComponent<ItemField>() ?? h.transform.parent.GetComponent<ItemField>();
+					s += At(row && row.uniqueName != null ? row.uniqueName + (row.gameObject == h.gameObject ? "" : ".button") : h.name, h.transform.position);
 				}
+		foreach (ConsumableButton b in Object.FindObjectsOfType(typeof(ConsumableButton)))
+			s += At(b.icon.name, b.icon.transform.position);
 		Console.WriteLine(s);
+	}
+
+	static string At(string name, Vector3 world)
+	{
+		Vector3 p = HudManager.UICamera.WorldToScreenPoint(world);
+		return p.x >= 0f && p.x < Screen.width && p.y >= 0f && p.y < Screen.height ? " " + name + "@" + (int)p.x + "," + (int)p.y : "";
 	}
 }

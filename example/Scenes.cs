@@ -171,15 +171,14 @@ public static class Scenes
 		}
 		ground.dirtCaveTransition = Prefab("DirtCave");
 		ground.caveDirtTransition = Prefab("CaveDirt");
-		ground.lavaPath = Prefab("LavaPath", typeof(PathMesh));
 		Fill(ground);
 		Dress(ground.groundLayers[0], LayerType.DIRT);
-		// The lava paths that the lava mode shows in turn; each builds its mesh at start and hides.
-		PathMesh.pathMeshes = new GameObject[2];
-		for (int i = 0; i < PathMesh.pathMeshes.Length; i++)
+		// The lava paths, 2000 long, that the lava mode shows in turn; each builds its mesh at start and hides.
+		for (int i = 0; i < 2; i++)
 		{
-			PathMesh.pathMeshes[i] = Go("LavaPath" + i, null, typeof(PathMesh));
-			Fill(PathMesh.pathMeshes[i].GetComponent<PathMesh>());
+			PathMesh path = Go("LavaPath" + i, null, typeof(PathMesh)).GetComponent<PathMesh>();
+			path.length = 2000;
+			Fill(path);
 		}
 
 		Spawner spawner = Go("Spawner", null, typeof(Spawner)).GetComponent<Spawner>();

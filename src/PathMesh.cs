@@ -47,6 +47,14 @@ public class PathMesh : MonoBehaviour {
 		return pathMeshes[index];
 	}
 
+	private void Awake () {
+		// The prebuilt paths of a scene register themselves for Create; a new scene starts a new list.
+		if (pathMeshes == null || !pathMeshes[0])
+			pathMeshes = new GameObject[0];
+		System.Array.Resize(ref pathMeshes, pathMeshes.Length + 1);
+		pathMeshes[pathMeshes.Length - 1] = gameObject;
+	}
+
 	// Use this for initialization
 	private void Start () {
 		// The path sits at z 10, behind its edges and lava strips, which are placed 1 and 2 units
