@@ -25,7 +25,7 @@ public static class Program
 	}
 
 	// tap X Y, hold X Y, release, key NAME, wait SECONDS, quit; X and Y are screen pixels from the bottom left.
-	static bool Command(string[] w)
+	public static bool Command(string[] w)
 	{
 		switch (w.Length == 0 ? "" : w[0])
 		{

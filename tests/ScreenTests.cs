@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -34,41 +32,16 @@ public class ScreenTests
 	[Fact]
 	public void EscapeClosesOpenMenusBeforeQuitting()
 	{
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "screen-tests-" + Guid.NewGuid()));
-		Engine.Reset();
-		Scenes.Register();
-		Engine.LoadLevel("graphics_select");
-		Engine.RunFrame(Program.Frame);
-		Tap(new Vector3(64f, 240f, 0f));
-		// Compared with Unity's ==, so a destroyed screen left active by an earlier test does not count.
-		StartUI start = null;
-		for (int i = 0; i < 600 && start == null; i++)
-		{
-			Engine.RunFrame(Program.Frame);
-			start = HudManager.GetActiveUI() as StartUI;
-		}
-		Program.Run(1f);
-
-		Tap(HudManager.UICamera.WorldToScreenPoint(start.options.button.transform.position));
+		Host.Boot();
+		StartUI start = (StartUI)HudManager.GetActiveUI();
+		Host.Tap(start.options.button);
 		Assert.True(start.options.Open);
 
-		Input.PressKey(KeyCode.Escape);
-		Program.Run(Program.Frame * 2);
+		Host.Type("key Escape");
 		Assert.False(start.options.Open);
 		Assert.False(Engine.QuitRequested);
 
-		Input.PressKey(KeyCode.Escape);
-		Program.Run(Program.Frame * 2);
+		Host.Type("key Escape");
 		Assert.True(Engine.QuitRequested);
-		// Leaves HudManager and GoldManager, which outlive Engine.Reset, without this screen.
-		start.Deactivate();
-	}
-
-	static void Tap(Vector3 screen)
-	{
-		Input.SetMouse(screen, true);
-		Program.Run(Program.Frame * 2);
-		Input.SetMouse(screen, false);
-		Program.Run(Program.Frame * 6);
 	}
 }

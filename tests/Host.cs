@@ -1,0 +1,41 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+// Starts the game as the host does, with its own saved preferences, and types lines as a player would.
+static class Host
+{
+	public static string Prefs;
+
+	// A new folder starts a new player; the same folder starts the game again for the same player.
+	public static void Boot(int seed = 1, string prefs = null)
+	{
+		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Prefs);
+		Engine.Reset();
+		// Static handlers of the last game's screens outlive its objects.
+		GoldManager.goldChanged = null;
+		PauseManager.onPause = PauseManager.onResume = null;
+		UnityEngine.Random.InitState(seed);
+		Scenes.Register();
+		Engine.LoadLevel("graphics_select");
+		Program.Run(Program.Frame * 2);
+		Type("tap 64 240");
+		for (int i = 0; i < 600 && (HudManager.GetActiveUI() as StartUI) == null; i++)
+			Engine.RunFrame(Program.Frame);
+		Program.Run(1f);
+	}
+
+	public static void Type(params string[] lines)
+	{
+		foreach (string line in lines)
+			Program.Command(line.Split(' '));
+	}
+
+	public static void Tap(Component c)
+	{
+		Vector3 p = HudManager.UICamera.WorldToScreenPoint(c.transform.position);
+		Type(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
+	}
+}
