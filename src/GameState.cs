@@ -21,7 +21,6 @@ public class GameState
 				HudManager.ActivateUIScreen(typeof(CharacterSelectUI));
 				break;
 			case GState.STARTUP:
-			case GState.START_MENU:
 				if (previous == GState.CHARACTER_SELECT)
 				{
 					TextureManager.Unload(MaterialIndex.CHARACTER_SELECT);
@@ -30,11 +29,6 @@ public class GameState
 				Player.Singleton.Show();
 				StartupGraphics.Show();
 				HudManager.ActivateUIScreen(typeof(StartUI));
-				break;
-			case GState.PLAY:
-				Ground.Go();
-				HudManager.ActivateUIScreen(typeof(InGameUI));
-				Music.PlayTrack(MusicTrack.STREET);
 				break;
 			case GState.MINIGAME:
 				TextureManager.Load(MaterialIndex.MINIGAME);
