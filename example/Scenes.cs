@@ -91,29 +91,9 @@ public static class Scenes
 		Cam("UICamera", "UICamera", UI);
 		Cam("Main Camera", "MainCamera", Vector3.zero, typeof(AudioListener), typeof(Animation), typeof(CameraAnimation));
 		Go("MouseInputManager", null, typeof(MouseInputManager));
-		Fill(Go("HudManager", null, typeof(HudManager)).GetComponent<HudManager>());
-		foreach (Type f in new[] { typeof(FontSprite), typeof(ShopFontSprite), typeof(ScoreFontSprite), typeof(MinigameFontSprite) })
-			Pool(f, 10, typeof(PackedSprite));
-		Level level = Go("Level", null, typeof(Level)).GetComponent<Level>();
-		Fill(Go("Sidebars", level.transform, typeof(Sidebars)).GetComponent<Sidebars>());
-		Go("ObjectiveData", null, typeof(ObjectiveData));
-
-		// The screens, on the UI camera with their buttons on a grid; the options' buttons fold away with its items.
-		StartUI start = Menu<StartUI>(true);
-		Fill(start.grantooButton.gameObject.AddComponent<GrantooButton>());
-		Go("tapToStart", start.start.transform, typeof(TextSprite));
-		OptionsCollapsable options = (OptionsCollapsable)start.options;
-		foreach (HudElement b in new[] { options.soundButton, options.musicButton, options.creditsButton }) b.transform.parent = options.items.transform;
-		Menu<ObjectiveScreen>(false, "entries");
-		Menu<CharacterSelectUI>(false, null, typeof(CharacterSelect));
-		Menu<InGameUI>();
-		Menu<PauseUI>();
-		Menu<ScoreScreen>();
-		Menu<CreditsUI>();
-		Menu<RateScreen>();
-		Go("text", Menu<MiniGameUI>().cacheInButton.transform, typeof(TextSprite));
-		// The shop's category buttons belong to its category view; its rows stand in a column, the first above the screen,
-		// each a field of its item list with the buy button to its right.
+		// The shop is made before the HUD, so it updates first and sees the release that ends a drag before the HUD claims it.
+		// Its category buttons belong to its category view; its rows stand in a column, the first above the screen, each a
+		// field of its item list with the buy button to its right.
 		ShopMenu shop = Menu<ShopMenu>();
 		foreach (HudElement b in new[] { shop.diggersButton, shop.goldButton, shop.utilityButton, shop.upgradeButton, shop.drillsButton, shop.wagonsButton })
 			b.transform.parent = shop.categoryView.transform;
@@ -128,6 +108,29 @@ public static class Scenes
 			Fill(field, 1);
 			field.button.transform.localPosition = new Vector3(140f, 0f, 0f);
 		}
+		Fill(Go("HudManager", null, typeof(HudManager)).GetComponent<HudManager>());
+		foreach (Type f in new[] { typeof(FontSprite), typeof(ShopFontSprite), typeof(ScoreFontSprite), typeof(MinigameFontSprite) })
+			Pool(f, 10, typeof(PackedSprite));
+		Level level = Go("Level", null, typeof(Level)).GetComponent<Level>();
+		Fill(Go("Sidebars", level.transform, typeof(Sidebars)).GetComponent<Sidebars>());
+		Go("ObjectiveData", null, typeof(ObjectiveData));
+
+		// The screens, on the UI camera with their buttons on a grid; the options' buttons fold away with its items.
+		StartUI start = Menu<StartUI>(true);
+		Fill(start.grantooButton.gameObject.AddComponent<GrantooButton>());
+		Go("tapToStart", start.start.transform, typeof(TextSprite));
+		// The best distance stands on a frame sprite, which the screen shows before it writes the distance.
+		Add(start.personalBest.gameObject, typeof(Sprite));
+		OptionsCollapsable options = (OptionsCollapsable)start.options;
+		foreach (HudElement b in new[] { options.soundButton, options.musicButton, options.creditsButton }) b.transform.parent = options.items.transform;
+		Menu<ObjectiveScreen>(false, "entries");
+		Menu<CharacterSelectUI>(false, null, typeof(CharacterSelect));
+		Menu<InGameUI>();
+		Menu<PauseUI>();
+		Menu<ScoreScreen>();
+		Menu<CreditsUI>();
+		Menu<RateScreen>();
+		Go("text", Menu<MiniGameUI>().cacheInButton.transform, typeof(TextSprite));
 		// The upgrade buttons show their upgrade's icon, in Upgrade order.
 		HudElement[] upgrades = Menu<UpgradeSelect>().upgradeButtons;
 		for (int i = 0; i < upgrades.Length; i++)
@@ -190,7 +193,8 @@ public static class Scenes
 			return w;
 		});
 		spawner.specialObject = Prefab("Special", typeof(SphereCollider), typeof(Special));
-		spawner.caveParralaxItems = new List<Object> { Prefab("CaveItem", typeof(Parralax)) };
+		// Cave items left and right of the rails and one between; the spawner never picks the same one twice running.
+		spawner.caveParralaxItems = new List<Object> { Prefab("CaveLeft", typeof(Parralax)), Prefab("CaveRight", typeof(Parralax)), Prefab("CaveMiddle", typeof(Parralax)) };
 		Fill(spawner);
 		MotherWorm mother = Go("MotherWorm", level.transform, typeof(MotherWorm)).GetComponent<MotherWorm>();
 		mother.lavaParticle = Prefab("lavaParticle", typeof(ParticleEmitter));
@@ -266,11 +270,11 @@ public static class Scenes
 		Seed(type, size, Prefab(type.Name, new List<Type>(with) { type }.ToArray()));
 	}
 
-	// A pool's seed object with init set, out of the way until it goes; its prefab an asset.
+	// A pool's seed object with init set, below the screen until it goes; its prefab an asset.
 	static void Seed(Type type, int size, GameObject prefab)
 	{
 		Component c = Go(type.Name + " pool", null, type).GetComponent(type);
-		c.transform.position = new Vector3(-5000f - 1000f * seeds++, 0f, 0f);
+		c.transform.position = new Vector3(-5000f - 1000f * seeds++, -5000f, 0f);
 		type.GetField(type.GetField("selfInit") != null ? "selfInit" : "init").SetValue(c, true);
 		type.GetField(type.GetField("pickupPrefab") != null ? "pickupPrefab" : "prefab").SetValue(c, prefab);
 		if (type.GetField("poolSize") != null) type.GetField("poolSize").SetValue(c, size);

@@ -93,6 +93,8 @@ public class FloatingText : MonoBehaviour
 
 	private void Update()
 	{
+		if (init)
+			return;
 		life -= Time.deltaTime;
 		if (life <= 0f)
 		{

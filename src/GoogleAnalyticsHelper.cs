@@ -123,7 +123,7 @@ public class GoogleAnalyticsHelper
 			} else {
 				utme += ")";
 			}
-			requestParams.Add("utme", utme);
+			requestParams.Add("utme", WWW.EscapeURL(utme));
 			requestParams.Add("utmt", "event");
 		}
 

@@ -554,11 +554,11 @@ public class ItemList : MonoBehaviour {
 		}
 		
 		// With more than 3 items, the slot at scrollOffset, just above the first item, shows the
-		// last item so the list wraps. With fewer than 3, the unfilled slots up to index 4 are
+		// last item so the list wraps. With 3 or fewer, the unfilled slots up to index 4 are
 		// hidden. For example, with 2 items, slots at i = 3 and 4 are deactivated.
 		if(categoryData.itemData.Length > 3) {
 			items[scrollOffset].SetInformation(categoryData.itemData[categoryData.itemData.Length-1]);
-		} else if(categoryData.itemData.Length < 3) {
+		} else if(categoryData.itemData.Length <= 3) {
 			for(int i = categoryData.itemData.Length+1; i < 5; i++) {
 				int index = (i + scrollOffset) % items.Length;
 				items[index].gameObject.SetActiveRecursively(false);

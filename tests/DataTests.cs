@@ -12,7 +12,6 @@ public class DataTests : IDisposable
 	public DataTests()
 	{
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", prefs);
-		Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", null);
 		Engine.Reset();
 	}
 

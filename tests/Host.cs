@@ -17,6 +17,14 @@ static class Host
 		// Static handlers of the last game's screens outlive its objects.
 		GoldManager.goldChanged = null;
 		PauseManager.onPause = PauseManager.onResume = null;
+		UpgradeSelect.upgradeChanged = null;
+		// So do the upgrades it read from the prefs.
+		Player.Upgrades = null;
+		// And the run and totals, which the game reads back only when the prefs hold them.
+		ObjectiveData.runningTotals = ObjectiveData.currentRun = default(SessionData);
+		// And a pause the last run ended in, and the cogs its pool made.
+		PauseManager.Resume();
+		typeof(SecondsCog).GetField("seconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Collections.Generic.List<SecondsCog>());
 		UnityEngine.Random.InitState(seed);
 		Scenes.Register();
 		Engine.LoadLevel("graphics_select");

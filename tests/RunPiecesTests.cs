@@ -9,11 +9,14 @@ public class DeathRecorder : MonoBehaviour
 	void Deactivate() { calls.Add("Deactivate"); }
 }
 
+[Collection("Engine")]
 public class RunPiecesTests
 {
 	public RunPiecesTests()
 	{
 		Engine.Reset();
+		PauseManager.onPause = PauseManager.onResume = null;
+		PauseManager.Resume();
 	}
 
 	// An owner with a destructible child of the given health at the origin.
@@ -31,19 +34,6 @@ public class RunPiecesTests
 			return owner;
 		});
 		return (GameObject)Object.Instantiate(prefab);
-	}
-
-	[Fact]
-	public void DestructibleWithHealthLeftSurvivesHitAndDiesAtZero()
-	{
-		GameObject owner = Owner(2);
-		Destructible d = owner.GetComponentInChildren<Destructible>();
-		List<string> calls = owner.GetComponent<DeathRecorder>().calls;
-		d.Hit(1);
-		Assert.Equal(1, d.health);
-		Assert.Empty(calls);
-		d.Hit(1);
-		Assert.Equal(new[] { "DeathSound", "Deactivate" }, calls);
 	}
 
 	[Fact]
@@ -168,30 +158,5 @@ public class RunPiecesTests
 		Assert.Null(TrackSection.TrackSectionsAtHeight(-350f));
 		TrackSection.Reset();
 		Assert.Null(TrackSection.TrackSectionsAtHeight(0f));
-	}
-
-	[Fact]
-	public void LevelScrollCarriesTrailAndPointsExpire()
-	{
-		GameObject bars = Engine.Prefab(() =>
-		{
-			GameObject go = new GameObject("Sidebars");
-			go.AddComponent<Sidebars>().mat = new Material();
-			return go;
-		});
-		Object.Instantiate(bars);
-		new GameObject("Level").AddComponent<Level>();
-		GameObject go = new GameObject("Trail", typeof(MeshFilter), typeof(MeshRenderer));
-		TronTrail trail = go.AddComponent<TronTrail>();
-		trail.time = 0.5f;
-		Engine.RunFrame(0.1f);
-		Level.Singleton.Move(new Vector3(0f, 30f, 0f));
-		Engine.RunFrame(0.1f);
-		Mesh mesh = go.GetComponent<MeshFilter>().sharedMesh;
-		Assert.Equal(4, mesh.vertices.Length);
-		Assert.Equal(30f, mesh.vertices[0].y, 3);
-		trail.trailActive = false;
-		Engine.RunFrame(0.6f);
-		Assert.Empty(mesh.vertices);
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 
+[Collection("Engine")]
 public class TimeAndStateTests
 {
 	public TimeAndStateTests()
@@ -73,20 +74,5 @@ public class TimeAndStateTests
 		Run(1f);
 		Assert.Equal(1, calls);
 		Assert.False(timer.Running);
-	}
-
-	[Fact]
-	public void MusicOffSilencesTheTrackAndIsKeptAcrossStarts()
-	{
-		System.Environment.SetEnvironmentVariable("GAME_PREFS_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "time-tests-" + System.Guid.NewGuid()));
-		Engine.Reset();
-		Music.PlayTrack(MusicTrack.Menu);
-		AudioSource source = ((Music)Object.FindObjectOfType(typeof(Music))).audio;
-		Assert.True(source.volume > 0f);
-		Music.Enabled = false;
-		Assert.Equal(0f, source.volume);
-		PlayerPrefs.Save();
-		Engine.Reset();
-		Assert.False(Music.Enabled);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the app-store billing plug-in: no store here, so every purchase and restore fails (unpaid).
+// Stand-in for the app-store billing plug-in: no store here, so every purchase and restore fails (unpaid), answered a frame later as a store does.
 using System;
 using UnityEngine;
 
@@ -16,11 +16,28 @@ public static class BillingPlugin
 
 	public static void Purchase(string productId)
 	{
-		if (purchaseFailed != null) purchaseFailed("no app store: " + productId + " not paid");
+		Answer(() => { if (purchaseFailed != null) purchaseFailed("no app store: " + productId + " not paid"); });
 	}
 
 	public static void Restore()
 	{
-		if (restoreFailed != null) restoreFailed("no app store: nothing restored");
+		Answer(() => { if (restoreFailed != null) restoreFailed("no app store: nothing restored"); });
+	}
+
+	static void Answer(Action answer)
+	{
+		new GameObject("BillingAnswer").AddComponent<BillingAnswer>().answer = answer;
+	}
+}
+
+// Delivers the store's answer on its first update.
+public class BillingAnswer : MonoBehaviour
+{
+	public Action answer;
+
+	void Update()
+	{
+		answer();
+		Destroy(gameObject);
 	}
 }

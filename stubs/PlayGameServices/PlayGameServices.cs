@@ -19,6 +19,7 @@ public static class PlayGameServices
 
 	public static void unlockAchievement(string achievementId)
 	{
+		Debug.Log("PlayGameServices: not signed in, achievement " + achievementId + " not sent");
 	}
 
 	public static void showAchievements()

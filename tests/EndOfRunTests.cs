@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[Collection("Engine")]
+public class EndOfRunTests
+{
+	static ObjectiveScreen Screen()
+	{
+		return (ObjectiveScreen)Object.FindObjectOfType(typeof(ObjectiveScreen));
+	}
+
+	// Waits, a second at a time, until the test holds or two minutes pass.
+	static void WaitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 120 && !done(); i++)
+			Host.Type("wait 1");
+		Assert.True(done());
+	}
+
+	static Objective Named(string name)
+	{
+		return ObjectiveData.objectiveData.Find(o => o.name == name);
+	}
+
+	// A run that picks up a seconds cog, as the cog does on touch, ends in the minigame.
+	static MiniGameUI RunToMinigame(int seconds)
+	{
+		Host.Boot(2);
+		Host.Type("tap 160 100", "wait 2");
+		for (int i = 0; i < seconds; i++)
+			Player.Singleton.CollectSecond();
+		WaitFor(() => HudManager.GetActiveUI() is MiniGameUI && !BlackScreen.Fading);
+		return (MiniGameUI)HudManager.GetActiveUI();
+	}
+
+	[Fact]
+	public void EndOfRunCountsDistanceAndGoldPaysACompletedGoalAndKeepsTheBest()
+	{
+		Host.Boot(2);
+		ObjectiveData.ActiveObjectives = new[] { Named("new_pilot"), Named("nosteer_750"), Named("gold_800") };
+		Inventory.AddItem("redhead");
+		StartUI start = (StartUI)HudManager.GetActiveUI();
+		Host.Tap(start.face);
+		Host.Tap(((CharacterSelect)Object.FindObjectOfType(typeof(CharacterSelect))).characters[1]);
+		Host.Tap(((CharacterSelectUI)HudManager.GetActiveUI()).back);
+		Host.Type("wait 3", "tap 160 100");
+		WaitFor(() => Screen().quit.gameObject.active);
+
+		ObjectiveScreen screen = Screen();
+		int metres = (int)ObjectiveData.currentRun.distanceReached;
+		Assert.True(metres > 0);
+		Assert.Equal(metres + " m", screen.distance.text);
+		Assert.Equal(metres, Cloud.GetInt("personalBest"));
+		// The new pilot's goal paid 150 on top of the run's gold and gave way to a new goal; the others show what is left.
+		Assert.NotEqual("new_pilot", ObjectiveData.ActiveObjectives[0].name);
+		Assert.True(GoldManager.Gold >= 150);
+		Assert.Equal(GoldManager.Gold, ObjectiveData.currentRun.goldCollected);
+		Assert.Equal("" + GoldManager.Gold, screen.goldCounter.text);
+		Assert.Contains("to go)", Regex.Replace(screen.entries[1].textMesh.text, @"\s+", " "));
+
+		Host.Tap(screen.quit);
+		Host.Type("wait 2");
+		Assert.Same(start, HudManager.GetActiveUI());
+		Assert.Equal(metres + "m", start.personalBest.text);
+	}
+
+	[Fact]
+	public void RatePromptComesOnTheEighthStartAndOnlyThen()
+	{
+		Host.Boot(2);
+		for (int i = 2; i <= 8; i++)
+		{
+			Assert.IsType<StartUI>(HudManager.GetActiveUI());
+			Application.Quit();
+			Host.Boot(2, Host.Prefs);
+		}
+		RateScreen rate = Assert.IsType<RateScreen>(HudManager.GetActiveUI());
+		Assert.True(PauseManager.Paused);
+		Host.Tap(rate.later);
+		Assert.IsType<StartUI>(HudManager.GetActiveUI());
+		Assert.False(PauseManager.Paused);
+
+		Application.Quit();
+		Host.Boot(2, Host.Prefs);
+		Assert.IsType<StartUI>(HudManager.GetActiveUI());
+	}
+
+	[Fact]
+	public void MinigameGivesTheCollectedSecondsAndTapsOnTheMoundWinGold()
+	{
+		RunToMinigame(2);
+		int seconds = Player.Singleton.SecondsCollected, gold = GoldManager.Gold;
+		Assert.True(seconds >= 2);
+		Assert.Equal(seconds, Minigame.TimeLeft);
+		WaitFor(() => Minigame.Started);
+		Assert.Equal(0, Player.Singleton.SecondsCollected);
+
+		Host.Type("tap 160 240", "tap 160 240", "tap 160 240");
+		Assert.True(Minigame.GoldCollected >= 9);
+		Assert.Equal(gold + Minigame.GoldCollected, GoldManager.Gold);
+		WaitFor(() => Screen().quit.gameObject.active);
+		Host.Tap(Screen().quit);
+		Host.Type("wait 2");
+		Assert.IsType<StartUI>(HudManager.GetActiveUI());
+		Assert.Equal(GState.STARTUP, GameState.gameState);
+	}
+
+	[Fact]
+	public void CashingInBeforeTheMinigamePaysThirtyGoldASecond()
+	{
+		MiniGameUI ui = RunToMinigame(2);
+		int seconds = Player.Singleton.SecondsCollected, gold = GoldManager.Gold;
+		Host.Tap(ui.cacheInButton);
+		Assert.Equal(gold + 30 * seconds, GoldManager.Gold);
+		Assert.Equal(0, Player.Singleton.SecondsCollected);
+		Assert.IsType<ObjectiveScreen>(HudManager.GetActiveOverlay());
+	}
+
+	[Fact]
+	public void RunTotalsAndAnUnlockedAchievementAreKeptAcrossStarts()
+	{
+		Host.Boot(2);
+		GoldManager.Gold = 50000;
+		StringWriter console = new StringWriter();
+		TextWriter was = Console.Out;
+		Console.SetOut(console);
+		Host.Tap(((StartUI)HudManager.GetActiveUI()).shop);
+		Host.Type("wait 1");
+		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).wagonsButton);
+		foreach (ItemField f in Object.FindObjectsOfType(typeof(ItemField)))
+			if (f.uniqueName == "wagon_saiyan" && f.button.gameObject.active)
+				Host.Tap(f.button);
+		Console.SetOut(was);
+		Assert.Equal(1, PlayerPrefs.GetInt("achievement_BUY_WAGON"));
+		Assert.Contains("PlayGameServices: not signed in, achievement BUY_WAGON not sent", console.ToString());
+
+		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).exitButton);
+		Host.Type("wait 3", "tap 160 100");
+		WaitFor(() => Screen().quit.gameObject.active);
+		float first = ObjectiveData.currentRun.distanceReached;
+		Host.Tap(Screen().quit);
+		Application.Quit();
+
+		Host.Boot(2, Host.Prefs);
+		Assert.Equal(first, ObjectiveData.runningTotals.distanceReached);
+		Assert.Equal(1, PlayerPrefs.GetInt("achievement_BUY_WAGON"));
+		Host.Type("tap 160 100");
+		WaitFor(() => Screen().quit.gameObject.active);
+		float second = ObjectiveData.currentRun.distanceReached;
+		Host.Tap(Screen().quit);
+		Assert.Equal(first + second, ObjectiveData.runningTotals.distanceReached);
+	}
+
+	[Fact]
+	public void TournamentButtonPlaysAMatchAndReportsItsDistanceBack()
+	{
+		Host.Boot(2);
+		int reported = PropellerSDK.results.Count;
+		StartUI start = (StartUI)HudManager.GetActiveUI();
+		Host.Tap(start.grantooButton);
+		Assert.IsType<InGameUI>(HudManager.GetActiveUI());
+
+		// The match ends without buttons and the start menu, back by itself, reports the distance.
+		WaitFor(() => PropellerSDK.results.Count > reported);
+		Assert.Same(start, HudManager.GetActiveUI());
+		Assert.Equal(Cloud.GetInt("personalBest"), PropellerSDK.results[reported]);
+		Assert.True(PropellerSDK.results[reported] > 0);
+	}
+}
