@@ -161,8 +161,8 @@ public static class Scenes
 		Go("RailgunDummy", player.transform).tag = "RailgunDummy";
 		Go("TronTrail", Go("HeadstartTrail", player.transform, typeof(Sprite), typeof(HeadstartTrail)).transform, typeof(TronTrail));
 
-		// The ground behind the digger, its layers one prefab per LayerType.
-		Ground ground = Go("Ground", level.transform, typeof(AudioSource), typeof(Ground)).GetComponent<Ground>();
+		// The ground behind the digger, outside the level, which it moves itself; its layers one prefab per LayerType.
+		Ground ground = Go("Ground", null, typeof(AudioSource), typeof(Ground)).GetComponent<Ground>();
 		ground.transform.position = new Vector3(0f, 0f, 50f);
 		ground.level = level;
 		ground.player = player.gameObject;
@@ -175,12 +175,19 @@ public static class Scenes
 		ground.dirtCaveTransition = Prefab("DirtCave");
 		ground.caveDirtTransition = Prefab("CaveDirt");
 		Fill(ground);
-		Dress(ground.groundLayers[0], LayerType.DIRT);
-		// The lava paths, 2000 long, that the lava mode shows in turn; each builds its mesh at start and hides.
+		// The red grounds stand apart until placed. Turned 270 on x, the ground's local z runs up the screen and its layers,
+		// planes scaled to 300 x 300, face the camera; the first stands as Reset puts it.
+		ground.firstRedGround.transform.parent = ground.secondRedGround.transform.parent = null;
+		ground.transform.rotation = Quaternion.Euler(270f, 0f, 0f);
+		ground.transform.localScale = new Vector3(30f, 30f, 30f);
+		Dress(ground.groundLayers[0], LayerType.DIRT).transform.localPosition = -Vector3.forward * 3.47f;
+		// The lava paths, shown in turn, long enough for the lava mode's 5000 and the layers coming and going; each builds its
+		// mesh at start and hides. A path is dirt on layer 11, in front of the lava, where the digger's rays find it.
 		for (int i = 0; i < 2; i++)
 		{
-			PathMesh path = Go("LavaPath" + i, null, typeof(PathMesh)).GetComponent<PathMesh>();
-			path.length = 2000;
+			PathMesh path = Go("LavaPath" + i, null, typeof(PathMesh), typeof(GroundLayer)).GetComponent<PathMesh>();
+			path.gameObject.layer = 11;
+			path.length = 5300;
 			Fill(path);
 		}
 
@@ -290,12 +297,11 @@ public static class Scenes
 		});
 	}
 
-	// A ground layer lies on layer 11, where the player's ray finds it.
+	// A ground layer is a 10 x 10 plane, its collider flat, on layer 11, where the digger's rays find it.
 	static GameObject Dress(GroundLayer layer, LayerType type)
 	{
-		layer.gameObject.AddComponent<BoxCollider>();
+		layer.gameObject.AddComponent<BoxCollider>().size = new Vector3(10f, 0f, 10f);
 		layer.gameObject.layer = 11;
-		layer.transform.localScale = new Vector3(400f, 1000f, 1f);
 		layer.type = type;
 		return layer.gameObject;
 	}

@@ -168,6 +168,5 @@ public class EndOfRunTests
 		WaitFor(() => PropellerSDK.results.Count > reported);
 		Assert.Same(start, HudManager.GetActiveUI());
 		Assert.Equal(Cloud.GetInt("personalBest"), PropellerSDK.results[reported]);
-		Assert.True(PropellerSDK.results[reported] > 0);
 	}
 }

@@ -18,6 +18,7 @@ static class Host
 		GoldManager.goldChanged = null;
 		PauseManager.onPause = PauseManager.onResume = null;
 		UpgradeSelect.upgradeChanged = null;
+		PoolManager.resetPools = null;
 		// So do the upgrades it read from the prefs.
 		Player.Upgrades = null;
 		// And the run and totals, which the game reads back only when the prefs hold them.

@@ -87,7 +87,6 @@ public class RunTests
 		Player p = Start();
 		for (int i = 0; i < 9000 && p.Lives > 0; i++)
 			Engine.RunFrame(Program.Frame);
-		Host.Type("wait 0.5");
 		float distance = Ground.Distance;
 		Host.Type("wait 5");
 		Assert.True(Ground.Distance - distance >= 900f);
@@ -147,5 +146,57 @@ public class RunTests
 		Assert.True(PauseManager.Paused);
 		Host.Type("key Escape", "wait 2");
 		Assert.False(PauseManager.Paused);
+	}
+
+	// Once the lava fills the screen, the finger holds the path's middle, then beside it, in turns: frame by frame the digger
+	// burns where it is off the path's strip and never on it.
+	[Fact]
+	public void LavaBurnsBesideThePathButNotOnIt()
+	{
+		Host.Boot();
+		Inventory.AddItem("super_headstart");
+		Player p = Start();
+		Host.Tap(Offered("super_headstart").icon);
+		Ground ground = (Ground)Object.FindObjectOfType(typeof(Ground));
+		// Kept unhurt until the lava comes; the special's slow start, when nothing burns, and the last cover run out.
+		Player.Invulnirable(0.5f);
+		for (int i = 0; i < 30 * 60 && (ground.GetTopLayer().type != LayerType.LAVA || !ground.GetTopLayer().FullScreen || Ground.SpecialActive || p.IsInvulnirable); i++)
+		{
+			if (ground.GetTopLayer().type != LayerType.LAVA)
+				Player.Invulnirable(Program.Frame);
+			Engine.RunFrame(Program.Frame);
+		}
+		Transform path = ((PathMesh)Object.FindObjectOfType(typeof(PathMesh))).transform;
+		Vector3[] v = path.GetComponent<MeshFilter>().sharedMesh.vertices;
+		// The strip's rows lie 1 apart downward from the path's top: the middle and half width of the row at a height.
+		System.Func<Vector3, float, Vector2> row = (at, y) => {
+			int r = (int)System.Math.Round(at.y - y);
+			return new Vector2(at.x + (v[2 * r].x + v[2 * r + 1].x) / 2, (v[2 * r + 1].x - v[2 * r].x) / 2);
+		};
+		int on = 0, off = 0;
+		for (int f = 0; f < 150 && !p.Dead; f++)
+		{
+			Vector3 at = path.position;
+			Vector2 r = row(at, p.Position.y);
+			Input.SetMouse(Camera.main.WorldToScreenPoint(new Vector3(f % 30 < 20 ? r.x : r.x > 0 ? r.x - r.y - 40 : r.x + r.y + 40, 0, 0)), true);
+			float lava = ObjectiveData.currentRun.distanceThroughLava;
+			bool safe = p.IsInvulnirable;
+			Engine.RunFrame(Program.Frame);
+			// The ray looked before the level moved on, with the digger where it is now.
+			r = row(at, p.Position.y);
+			float d = System.Math.Abs(p.Position.x - r.x) - r.y;
+			bool burnt = ObjectiveData.currentRun.distanceThroughLava > lava;
+			if (d < -2)
+			{
+				on++;
+				Assert.False(burnt, "burnt on the path");
+			}
+			else if (d > 2 && !safe)
+			{
+				off++;
+				Assert.True(burnt, "unburnt beside the path");
+			}
+		}
+		Assert.True(on > 10 && off > 10, on + " on, " + off + " off");
 	}
 }

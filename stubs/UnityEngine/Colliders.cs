@@ -61,10 +61,30 @@ namespace UnityEngine
 		internal override bool Box(out Vector3 min, out Vector3 max) { return CornersBox(Vector3.zero, size, out min, out max); }
 	}
 
-	// Taken as the box around its mesh.
+	// Taken as the box around its mesh for triggers; rays test its triangles.
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
+
+		// Distance t along d to the nearest triangle the ray from o crosses (either face), worked out in the mesh's space.
+		internal bool Ray(Vector3 o, Vector3 d, out float t)
+		{
+			t = float.PositiveInfinity;
+			Vector3[] v = sharedMesh.vertices;
+			int[] tri = sharedMesh.triangles;
+			Vector3 lo = transform.InverseTransformPoint(o);
+			d = transform.InverseTransformPoint(o + d) - lo;
+			for (int i = 0; i + 2 < tri.Length; i += 3)
+			{
+				Vector3 a = v[tri[i]], e1 = v[tri[i + 1]] - a, e2 = v[tri[i + 2]] - a;
+				Vector3 p = Vector3.Cross(d, e2), s = lo - a, q = Vector3.Cross(s, e1);
+				float det = Vector3.Dot(e1, p);
+				if (Math.Abs(det) < 1e-8f) continue;
+				float u = Vector3.Dot(s, p) / det, w = Vector3.Dot(d, q) / det, h = Vector3.Dot(e2, q) / det;
+				if (u >= 0f && w >= 0f && u + w <= 1f && h >= 0f && h < t) t = h;
+			}
+			return t < float.PositiveInfinity;
+		}
 
 		internal override bool Box(out Vector3 min, out Vector3 max)
 		{

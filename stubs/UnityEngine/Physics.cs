@@ -38,7 +38,6 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
 
 		// The nearest shape the ray enters within distance; rays starting inside a shape do not hit it.
-		// The nearest shape the ray enters within distance; rays starting inside a shape do not hit it.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
@@ -56,7 +55,7 @@ namespace UnityEngine
 					if (q <= 0f || b > 0f || disc < 0f) continue;
 					t = -b - (float)Math.Sqrt(disc);
 				}
-				else if (!RayBox(origin, d, s.min, s.max, out t)) continue;
+				else if (c is MeshCollider m && m.sharedMesh != null ? !m.Ray(origin, d, out t) : !RayBox(origin, d, s.min, s.max, out t)) continue;
 				if (t <= best)
 				{
 					best = t;
