@@ -86,10 +86,7 @@ public class FontSprite : MonoBehaviour, IFontSprite
 	
 	private static void Reset()
 	{
-		// Deactivate removes the entry, so the paired i++, i-- keeps reading index 0 until the
-		// list is empty.
-		for (int i = 0; i < activeList.Count; i++, i--)
-			activeList[i].GetComponent<FontSprite>().Deactivate();
+		// Texts in the game font outlive a run and keep their letters, so nothing is taken back.
 	}
 	
 	public bool Deactivate()

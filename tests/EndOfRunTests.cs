@@ -68,6 +68,36 @@ public class EndOfRunTests
 		Assert.Equal(metres + "m", start.personalBest.text);
 	}
 
+	// The menus' texts keep their letters through the resets that end each run: a headstart bought, two runs, the shop.
+	[Fact]
+	public void TwoRunsThenTheShopOpensFromTheStartMenu()
+	{
+		Host.Boot(2);
+		StringWriter errors = new StringWriter();
+		TextWriter was = Console.Error;
+		Console.SetError(errors);
+		GoldManager.Gold = 5000;
+		Host.Tap(((StartUI)HudManager.GetActiveUI()).shop);
+		Host.Type("wait 1");
+		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).utilityButton);
+		foreach (ItemField f in Object.FindObjectsOfType(typeof(ItemField)))
+			if (f.uniqueName == "headstart" && f.button.gameObject.active)
+				Host.Tap(f.button);
+		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).exitButton);
+		Host.Type("wait 3", "tap 160 100");
+		WaitFor(() => Screen().retry.gameObject.active);
+		Host.Tap(Screen().retry);
+		WaitFor(() => HudManager.GetActiveOverlay() == null);
+		WaitFor(() => Screen().quit.gameObject.active);
+		Host.Tap(Screen().quit);
+		WaitFor(() => HudManager.GetActiveUI() is StartUI);
+		Host.Tap(((StartUI)HudManager.GetActiveUI()).shop);
+		Host.Type("wait 1");
+		Console.SetError(was);
+		Assert.IsType<ShopMenu>(HudManager.GetActiveUI());
+		Assert.DoesNotContain("Exception", errors.ToString());
+	}
+
 	[Fact]
 	public void RatePromptComesOnTheEighthStartAndOnlyThen()
 	{

@@ -26,6 +26,9 @@ static class Host
 		// And a pause the last run ended in, and the cogs its pool made.
 		PauseManager.Resume();
 		typeof(SecondsCog).GetField("seconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Collections.Generic.List<SecondsCog>());
+		// And the nuggets it handed out.
+		foreach (string f in new[] { "inactiveLast", "activeLast" })
+			typeof(Pickup).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
 		UnityEngine.Random.InitState(seed);
 		Scenes.Register();
 		Engine.LoadLevel("graphics_select");
