@@ -1,5 +1,6 @@
 // The start: plays the engine's part. Builds the scenes, runs frames at 30 a second and turns typed lines into input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -70,7 +71,37 @@ public static class Program
 				}
 		foreach (ConsumableButton b in Object.FindObjectsOfType(typeof(ConsumableButton)))
 			s += At(b.icon.name, b.icon.transform.position);
-		Console.WriteLine(s);
+		Console.WriteLine(s + Ahead());
+	}
+
+	// While the digger runs: its x, then what lies ahead of it in the level, below it within a screen, nearest first, each thing
+	// by name from the left of its parts to their right (near-miss zones left out), in the same screen pixels as the taps.
+	static string Ahead()
+	{
+		Player p = Player.Singleton;
+		if (p == null || !Player.Started || p.Dead || !(HudManager.GetActiveUI() is InGameUI)) return "";
+		Camera cam = Camera.main;
+		List<Transform> things = new List<Transform>();
+		Dictionary<Transform, Vector2> spans = new Dictionary<Transform, Vector2>();
+		foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+		{
+			Vector3 at = c.transform.position;
+			Transform named = c.transform;
+			while (named.parent != null && named.parent != Level.Singleton.transform) named = named.parent;
+			if (!c.enabled || c.gameObject.layer == 11 || named.parent == null || at.y >= p.Position.y || at.y < p.Position.y - 300f ||
+				c.GetComponent<NearMissWorm>() || c.GetComponent<NearMissObstacle>()) continue;
+			float half = c is SphereCollider ? ((SphereCollider)c).radius : c is BoxCollider ? ((BoxCollider)c).size.x / 2f : 0f;
+			half *= Math.Abs(c.transform.lossyScale.x);
+			Vector2 span = new Vector2(cam.WorldToScreenPoint(at - Vector3.right * half).x, cam.WorldToScreenPoint(at + Vector3.right * half).x);
+			if (!spans.ContainsKey(named)) things.Add(named);
+			else span = new Vector2(Math.Min(span.x, spans[named].x), Math.Max(span.y, spans[named].y));
+			spans[named] = span;
+		}
+		things.Sort((a, b) => b.position.y.CompareTo(a.position.y));
+		string s = " | digger x " + (int)cam.WorldToScreenPoint(p.Position).x + ", ahead:";
+		foreach (Transform t in things)
+			s += " " + t.name.Replace("(Clone)", "").Replace(" pool", "") + "@" + (int)spans[t].x + "-" + (int)spans[t].y;
+		return s;
 	}
 
 	static string At(string name, Vector3 world)

@@ -28,7 +28,7 @@ public static class Scenes
 		{ "Top", new[] { typeof(PositionRelative) } }, { "Bottom", new[] { typeof(PositionRelative) } }, { "nugget", new[] { typeof(PositionRelative) } },
 		{ "leftUpgrade", new[] { typeof(PositionRelative) } }, { "rightUpgrade", new[] { typeof(PositionRelative) } },
 		{ "leftUpgradeIcon", new[] { typeof(PositionRelative) } }, { "rightUpgradeIcon", new[] { typeof(PositionRelative) } },
-		{ "icons.icon", new[] { typeof(BoxCollider) } }, { "goldMound", new[] { typeof(BoxCollider) } },
+		{ "icons.icon", new[] { typeof(BoxCollider) } }, { "goldMound", new[] { typeof(BoxCollider) } }, { "railParticles", new[] { typeof(PackedSprite) } },
 	};
 	// Names the code looks objects up by, by field name.
 	static readonly Dictionary<string, string> names = new Dictionary<string, string> {
@@ -92,8 +92,8 @@ public static class Scenes
 		Cam("Main Camera", "MainCamera", Vector3.zero, typeof(AudioListener), typeof(Animation), typeof(CameraAnimation));
 		Go("MouseInputManager", null, typeof(MouseInputManager));
 		// The shop is made before the HUD, so it updates first and sees the release that ends a drag before the HUD claims it.
-		// Its category buttons belong to its category view; its rows stand in a column, the first above the screen, each a
-		// field of its item list with the buy button to its right.
+		// Its category buttons belong to its category view; its rows stand 80 apart in a column, the first above the screen and
+		// the last below it, each a field of its item list with the buy button to its right.
 		ShopMenu shop = Menu<ShopMenu>();
 		foreach (HudElement b in new[] { shop.diggersButton, shop.goldButton, shop.utilityButton, shop.upgradeButton, shop.drillsButton, shop.wagonsButton })
 			b.transform.parent = shop.categoryView.transform;
@@ -103,7 +103,7 @@ public static class Scenes
 		{
 			Transform row = shop.itemFieldButtons[i].transform;
 			row.parent = shop.itemList.transform;
-			row.position = UI + new Vector3(-70f, i == 0 ? 200f : 125f - 55f * i, 0f);
+			row.position = UI + new Vector3(-70f, 160f - 80f * i, 0f);
 			ItemField field = row.gameObject.AddComponent<ItemField>();
 			Fill(field, 1);
 			field.button.transform.localPosition = new Vector3(140f, 0f, 0f);
@@ -175,9 +175,16 @@ public static class Scenes
 		ground.dirtCaveTransition = Prefab("DirtCave");
 		ground.caveDirtTransition = Prefab("CaveDirt");
 		Fill(ground);
-		// The red grounds stand apart until placed. Turned 270 on x, the ground's local z runs up the screen and its layers,
-		// planes scaled to 300 x 300, face the camera; the first stands as Reset puts it.
-		ground.firstRedGround.transform.parent = ground.secondRedGround.transform.parent = null;
+		// The red grounds stand away until placed; each boundary spans the dig area, the entry met first. Turned 270 on x,
+		// the ground's local z runs up the screen and its layers, planes scaled to 300 x 300, face the camera; the first
+		// stands as Reset puts it.
+		foreach (RedGround red in new[] { ground.firstRedGround, ground.secondRedGround })
+		{
+			red.transform.parent = null;
+			red.transform.position = new Vector3(0f, 5000f, 0f);
+			red.entryCollider.GetComponent<BoxCollider>().size = red.exitCollider.GetComponent<BoxCollider>().size = new Vector3(200f, 20f, 20f);
+			red.exitCollider.transform.localPosition = new Vector3(0f, 20f, 0f);
+		}
 		ground.transform.rotation = Quaternion.Euler(270f, 0f, 0f);
 		ground.transform.localScale = new Vector3(30f, 30f, 30f);
 		Dress(ground.groundLayers[0], LayerType.DIRT).transform.localPosition = -Vector3.forward * 3.47f;
@@ -196,16 +203,25 @@ public static class Scenes
 		spawner.wormObject = Engine.Prefab(() => {
 			GameObject w = Go("Worm", null, typeof(Worm));
 			Go("shield", w.transform, typeof(Destructible), typeof(SphereCollider));
+			// A digger that passes within 40 of the worm and is not hit has a near miss.
+			GameObject near = Go("nearMiss", w.transform, typeof(NearMissWorm), typeof(SphereCollider));
+			near.GetComponent<SphereCollider>().radius = 40f;
 			Fill(w.GetComponent<Worm>());
+			Fill(near.GetComponent<NearMissWorm>());
 			return w;
 		});
 		spawner.specialObject = Prefab("Special", typeof(SphereCollider), typeof(Special));
 		// Cave items left and right of the rails and one between; the spawner never picks the same one twice running.
 		spawner.caveParralaxItems = new List<Object> { Prefab("CaveLeft", typeof(Parralax)), Prefab("CaveRight", typeof(Parralax)), Prefab("CaveMiddle", typeof(Parralax)) };
 		Fill(spawner);
-		MotherWorm mother = Go("MotherWorm", level.transform, typeof(MotherWorm)).GetComponent<MotherWorm>();
+		// The mother worm waits above the screen, out of the level, which it chases; its bite reaches 230 down from it.
+		MotherWorm mother = Go("MotherWorm", null, typeof(MotherWorm), typeof(BoxCollider)).GetComponent<MotherWorm>();
+		mother.transform.position = new Vector3(0f, 400f, 0f);
+		mother.GetComponent<BoxCollider>().size = new Vector3(60f, 460f, 20f);
 		mother.lavaParticle = Prefab("lavaParticle", typeof(ParticleEmitter));
 		Fill(mother);
+		// Its head bites for a second, then holds on while it lifts the digger off.
+		mother.headAnimation.AddClip(new AnimationClip { name = "mwormhead_eat", length = 1f }, "mwormhead_eat");
 
 		foreach (Type t in new[] { typeof(MenuEnvironment), typeof(StartupGraphics), typeof(Minigame), typeof(Notification), typeof(ZigzagCollider) })
 			Fill(Go(t.Name, null, t).GetComponent(t));

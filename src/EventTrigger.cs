@@ -6,10 +6,17 @@ using UnityEngine;
 public class EventTrigger : MonoBehaviour
 {
 	public CallBack triggered;
+	// The player's colliders inside it: the player enters with the first of them.
+	private int inside;
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if (triggered != null)
+		if (inside++ == 0 && triggered != null)
 			triggered();
+	}
+
+	private void OnTriggerExit(Collider other)
+	{
+		inside--;
 	}
 }

@@ -21,6 +21,7 @@ public class Inventory {
 		int count = ItemCount(item);
 		if(count > 0) {
 			PlayerPrefs.SetInt("item_" + item, count - 1);
+			ObjectiveData.currentRun.itemsUsed += item + ",";
 		}
 	}
 	

@@ -322,6 +322,7 @@ public class StartUI : UIScreen
 			tapToStart.gameObject.SetActiveRecursively(false);
 		// Paired with the unsubscribe in Deactivate so gold updates reach only the active screen.
 		GoldManager.goldChanged += UpdateGold;
+		UpdateGold();
 	    // A finished multiplayer run reports its score once and then clears every tournament flag,
 	    // so the next activation syncs instead.
 	    if (isMutliplayer && score != 0)

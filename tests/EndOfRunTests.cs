@@ -68,6 +68,31 @@ public class EndOfRunTests
 		Assert.Equal(metres + "m", start.personalBest.text);
 	}
 
+	[Fact]
+	public void MagnetBoughtAndUsedInARunCompletesItsGoal()
+	{
+		Host.Boot(2);
+		ObjectiveData.ActiveObjectives = new[] { Named("magnet"), Named("nosteer_750"), Named("gold_800") };
+		GoldManager.Gold = 500;
+		Host.Tap(((StartUI)HudManager.GetActiveUI()).shop);
+		Host.Type("wait 1");
+		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).utilityButton);
+		// The magnet is the fifth utility item: the list is dragged up a row at a time until it shows.
+		Func<ItemField> row = () => Array.Find((ItemField[])Object.FindObjectsOfType(typeof(ItemField)), f => f.uniqueName == "magnet" &&
+			new Rect(0f, 0f, UnityEngine.Screen.width, UnityEngine.Screen.height).Contains(HudManager.UICamera.WorldToScreenPoint(f.transform.position)));
+		for (int i = 0; i < 4 && row() == null; i++)
+			Host.Type("hold 48 112", "hold 48 150", "hold 48 190", "release", "wait 1");
+		Host.Tap(row().button);
+		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).exitButton);
+		Host.Type("wait 3", "tap 160 100");
+		WaitFor(() => Object.FindObjectOfType(typeof(ConsumableButton)) != null);
+		Host.Tap(((ConsumableButton)Object.FindObjectOfType(typeof(ConsumableButton))).icon);
+		Assert.True(Player.Singleton.magnetActive);
+		WaitFor(() => Screen().quit.gameObject.active);
+		Assert.NotEqual("magnet", ObjectiveData.ActiveObjectives[0].name);
+		Assert.True(GoldManager.Gold >= 150);
+	}
+
 	// The menus' texts keep their letters through the resets that end each run: a headstart bought, two runs, the shop.
 	[Fact]
 	public void TwoRunsThenTheShopOpensFromTheStartMenu()

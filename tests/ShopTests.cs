@@ -105,7 +105,7 @@ public class ShopTests
 		Global.ActiveStore.restoreFailed += notRestored;
 		Host.Tap(shop.goldButton);
 		Buy("gold_1");
-		Host.Type("hold 48 88", "hold 48 150", "hold 48 250", "hold 48 350", "release", "wait 2");
+		Host.Type("hold 48 112", "hold 48 180", "hold 48 250", "hold 48 320", "release", "wait 2");
 		Buy("restore");
 		Global.ActiveStore.purchaseFailed -= failed;
 		Global.ActiveStore.restoreFailed -= notRestored;

@@ -40,6 +40,11 @@ namespace UnityEngine
 			}
 		}
 
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			states[newName] = new AnimationState { name = newName, clip = clip };
+		}
+
 		public bool Play() { return clip != null && Play(clip.name); }
 
 		public bool Play(string name)
