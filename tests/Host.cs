@@ -13,6 +13,9 @@ static class Host
 	{
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Prefs);
+		// A run the last game left unfinished ends as quitting it from the pause screen does.
+		if (Player.Singleton != null)
+			Player.Singleton.SendMessage("Reset", SendMessageOptions.DontRequireReceiver);
 		Engine.Reset();
 		// Static handlers of the last game's screens outlive its objects.
 		GoldManager.goldChanged = null;
@@ -26,6 +29,8 @@ static class Host
 		// And a pause the last run ended in, and the cogs its pool made.
 		PauseManager.Resume();
 		typeof(SecondsCog).GetField("seconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Collections.Generic.List<SecondsCog>());
+		// And the worms' lanes.
+		typeof(Worm).GetField("availablePositions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Collections.Generic.List<float> { 0f, -20f, 20f, -40f, 40f, -60f, 60f, -80f, 80f });
 		// And the nuggets it handed out.
 		foreach (string f in new[] { "inactiveLast", "activeLast" })
 			typeof(Pickup).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);

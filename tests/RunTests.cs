@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -117,12 +118,57 @@ public class RunTests
 					seen.Add(p.currentMode);
 			}
 			Assert.Equal(new[] { GameMode.LAVAPATH, GameMode.NORMAL, GameMode.RAILCARTS, GameMode.NORMAL, GameMode.MOTHERWORM, GameMode.NORMAL }, seen);
+			// Each red ground boundary passed counts one layer: into and out of the lava, then of the rails' cave.
+			Assert.Equal(4, ObjectiveData.currentRun.layersPassed);
+			// The mother worm found the digger in its way when it bit.
+			Assert.True(ObjectiveData.currentRun.motherWormHits > 0);
 		}
 		finally
 		{
 			System.Console.SetError(stderr);
 		}
 		Assert.False(errors.ToString().Contains("Exception"), errors.ToString());
+	}
+
+	// On the rails a swipe sideways moves the digger one lane over.
+	[Fact]
+	public void SwipeOnTheRailsChangesLane()
+	{
+		Host.Boot();
+		Inventory.AddItem("super_headstart");
+		Player p = Start();
+		Host.Tap(Offered("super_headstart").icon);
+		for (int i = 0; i < 30 * 200 && p.currentMode != GameMode.RAILCARTS; i++)
+		{
+			if (i % 15 == 0)
+				Player.Invulnirable(1f);
+			Engine.RunFrame(Program.Frame);
+		}
+		Player.Invulnirable(3f);
+		Host.Type("wait 1");
+		// The lanes lie 50 apart, the middle one on the rails' base.
+		float x = p.Position.x;
+		int to = x <= Spawner.railBasePosition ? 1 : -1;
+		Host.Type("hold 160 240", "hold " + (160 + 100 * to) + " 240", "release", "wait 1");
+		Assert.Equal(GameMode.RAILCARTS, p.currentMode);
+		Assert.Equal(x + 50f * to, p.Position.x, 1f);
+	}
+
+	// Held to the side, the unhurt digger lets the worms that come up the middle pass close by: near misses, while the goal
+	// asks for them.
+	[Fact]
+	public void WormPassingCloseByIsANearMiss()
+	{
+		Host.Boot();
+		ObjectiveData.ActiveObjectives = new[] { "miss_worms_8", "nosteer_750", "gold_800" }.Select(n => ObjectiveData.objectiveData.Find(o => o.name == n)).ToArray();
+		Start();
+		Host.Type("hold 224 240");
+		for (int i = 0; i < 60 && ObjectiveData.currentRun.wormNearMiss == 0; i++)
+		{
+			Player.Invulnirable(1f);
+			Host.Type("wait 1");
+		}
+		Assert.True(ObjectiveData.currentRun.wormNearMiss > 0);
 	}
 
 	[Fact]
