@@ -72,8 +72,11 @@ public static class Scenes
 	{
 		TextureManager tm = Go("TextureManager", null, typeof(TextureManager)).GetComponent<TextureManager>();
 		tm.textureNames = Array.ConvertAll(Enum.GetNames(typeof(MaterialIndex)), n => "Textures/Android/" + n);
-		foreach (string n in tm.textureNames) Resources.Register(n, new Texture2D(2, 2) { name = n });
+		foreach (string n in tm.textureNames)
+			foreach (string path in new[] { n, n + HighresGraphicReplace.HD_SUFFIX }) Resources.Register(path, new Texture2D(2, 2) { name = path });
 		Fill(tm);
+		// Made after TextureManager and before Preloader, so its Awake runs between theirs.
+		Go("HighresGraphicReplace", null, typeof(HighresGraphicReplace)).GetComponent<HighresGraphicReplace>().textureManager = tm;
 		Preloader pre = Go("Preloader", null, typeof(Preloader)).GetComponent<Preloader>();
 		pre.enabled = false;
 		Fill(pre);

@@ -8,8 +8,8 @@ static class Host
 {
 	public static string Prefs;
 
-	// A new folder starts a new player; the same folder starts the game again for the same player.
-	public static void Boot(int seed = 1, string prefs = null)
+	// A new folder starts a new player; the same folder starts the game again for the same player. SD unless hd.
+	public static void Boot(int seed = 1, string prefs = null, bool hd = false)
 	{
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Prefs);
@@ -38,7 +38,7 @@ static class Host
 		Scenes.Register();
 		Engine.LoadLevel("graphics_select");
 		Program.Run(Program.Frame * 2);
-		Type("tap 64 240");
+		Type(hd ? "tap 256 240" : "tap 64 240");
 		for (int i = 0; i < 600 && (HudManager.GetActiveUI() as StartUI) == null; i++)
 			Engine.RunFrame(Program.Frame);
 		Program.Run(1f);

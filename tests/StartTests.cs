@@ -12,4 +12,15 @@ public class StartTests
 		Assert.Equal("1", Application.loadedLevelName);
 		Assert.IsType<StartUI>(HudManager.GetActiveUI());
 	}
+
+	[Fact]
+	public void HdChoiceLoadsTheHighResolutionTexturesAndPlays()
+	{
+		Host.Boot(hd: true);
+		TextureManager tm = (TextureManager)Object.FindObjectOfType(typeof(TextureManager));
+		Assert.Equal("Textures/Android/LOGO_SPRITE_HD", tm.materials[(int)MaterialIndex.LOGO_SPRITE].mainTexture.name);
+		Assert.Equal("Textures/Android/UI_MAINPAGE_HD", tm.materials[(int)MaterialIndex.UI_MAINPAGE].mainTexture.name);
+		Host.Type("tap 160 100");
+		Assert.IsType<InGameUI>(HudManager.GetActiveUI());
+	}
 }
