@@ -38,7 +38,7 @@ public static class Scenes
 	// Layers the code's rays look on: the consumable icons and the minigame's mound.
 	static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "icons.icon", 17 }, { "goldMound", 22 } };
 	// References the scenes leave empty: the code checks them or sets them itself.
-	static readonly HashSet<string> empty = new HashSet<string> { "container", "relative", "relativeTo", "T", "dObject", "gameCenterButton" };
+	static readonly HashSet<string> empty = new HashSet<string> { "container", "relative", "relativeTo", "T", "dObject" };
 
 	// Every sprite holds the animations the code plays by name or number.
 	static readonly UVAnimation[] anims = Anims("Explosion ObstacleFlame SpecialPickup Diamond Nugget Sparkle warning death final " +
@@ -121,6 +121,7 @@ public static class Scenes
 		// The screens, on the UI camera with their buttons on a grid; the options' buttons fold away with its items.
 		StartUI start = Menu<StartUI>(true);
 		Fill(start.grantooButton.gameObject.AddComponent<GrantooButton>());
+		start.gameCenterButton.gameObject.AddComponent<PlayServicesButton>();
 		Go("tapToStart", start.start.transform, typeof(TextSprite));
 		// The best distance stands on a frame sprite, which the screen shows before it writes the distance.
 		Add(start.personalBest.gameObject, typeof(Sprite));

@@ -211,6 +211,23 @@ public class EndOfRunTests
 	}
 
 	[Fact]
+	public void SignedInTheRunsDistanceIsSubmitted()
+	{
+		Host.Boot(2);
+		StringWriter console = new StringWriter();
+		TextWriter was = Console.Out;
+		Console.SetOut(console);
+		Host.Tap(((StartUI)HudManager.GetActiveUI()).gameCenterButton);
+		Host.Type("tap 160 100");
+		WaitFor(() => Screen().quit.gameObject.active);
+		long distance = (long)ObjectiveData.currentRun.distanceReached;
+		Host.Tap(Screen().quit);
+		Console.SetOut(was);
+		Assert.Contains("PlayGameServices: local player signed in", console.ToString());
+		Assert.Contains("PlayGameServices: score " + distance + " submitted to LEADERBOARD_ID_PLACEHOLDER", console.ToString());
+	}
+
+	[Fact]
 	public void TournamentButtonPlaysAMatchAndReportsItsDistanceBack()
 	{
 		Host.Boot(2);

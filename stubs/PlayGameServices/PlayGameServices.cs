@@ -1,28 +1,61 @@
-// Stand-in for the Google Play Game Services plug-in: no service here, so it stays signed out and takes nothing.
+// Stand-in for the Google Play Game Services plug-in: no server here, so authenticate signs a local player in and answers the
+// start menu as the plug-in does; while signed in it keeps and prints what is sent, signed out it takes nothing.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class PlayGameServices
 {
+	static bool signedIn;
+	// What the signed-in player sent: unlocked achievements in order, and scores as "leaderboard score".
+	static readonly List<string> achievements = new List<string>();
+	static readonly List<string> scores = new List<string>();
+
 	public static void authenticate()
 	{
-		Debug.Log("PlayGameServices: no service, not signed in");
+		signedIn = true;
+		Debug.Log("PlayGameServices: local player signed in");
+		// The plug-in answers with a message to the start menu's object, which resends the unlocked achievements.
+		GameObject start = GameObject.Find("StartUI");
+		if (start)
+			start.SendMessage("PlayerAuthed", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public static bool isSignedIn()
 	{
-		return false;
+		return signedIn;
+	}
+
+	// Signs out and forgets what was sent, as a new start of the game does.
+	public static void signOut()
+	{
+		signedIn = false;
+		achievements.Clear();
+		scores.Clear();
 	}
 
 	public static void submitScore(string leaderboardId, long score)
 	{
+		if (!signedIn)
+			return;
+		scores.Add(leaderboardId + " " + score);
+		Debug.Log("PlayGameServices: score " + score + " submitted to " + leaderboardId);
 	}
 
 	public static void unlockAchievement(string achievementId)
 	{
-		Debug.Log("PlayGameServices: not signed in, achievement " + achievementId + " not sent");
+		if (!signedIn)
+		{
+			Debug.Log("PlayGameServices: not signed in, achievement " + achievementId + " not sent");
+			return;
+		}
+		if (!achievements.Contains(achievementId))
+			achievements.Add(achievementId);
+		Debug.Log("PlayGameServices: achievement " + achievementId + " unlocked");
 	}
 
 	public static void showAchievements()
 	{
+		if (signedIn)
+			Debug.Log("PlayGameServices: achievements unlocked: " + (achievements.Count > 0 ? string.Join(", ", achievements) : "none"));
 	}
 }

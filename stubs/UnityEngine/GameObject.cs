@@ -65,6 +65,14 @@ namespace UnityEngine
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.SetActiveRecursively(state);
 		}
 
+		// By name, active objects only.
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject go in Engine.objects)
+				if (go.Running && go.name == name) return go;
+			return null;
+		}
+
 		public static GameObject FindWithTag(string tag)
 		{
 			foreach (GameObject go in Engine.objects)
