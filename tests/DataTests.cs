@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +60,43 @@ public class DataTests : IDisposable
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(SpawnDummyPrefab)));
 			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(SpawnablePrefab)))
 				UnityEngine.Object.DestroyImmediate(((Component)o).gameObject);
+		}
+	}
+
+	// Every queue the game loads, spawned as it spawns them, leaves the digger a way wider than itself within the
+	// steering range beside each pillar and mountain.
+	[Fact]
+	public void EveryQueueLeavesTheDiggerAWayThrough()
+	{
+		Host.Boot(1, prefs);
+		Spawner spawner = Spawner.Singleton;
+		float digger = 2f * Player.Singleton.colliders[0].radius;
+		List<SpawnQueue> queues = (List<SpawnQueue>)typeof(Spawner).GetField("spawnQueues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(spawner);
+		Assert.Equal(4, queues.Count);
+		foreach (SpawnQueue queue in queues)
+		{
+			// Hit boxes by centre and half size: a mountain's wall; a pillar's box as tilted, or as far as its corners turn.
+			var boxes = new List<(float x, float y, float w, float h)>();
+			foreach (Spawnable o in queue.objects)
+			{
+				Transform t = o.Spawn();
+				if (t == null) continue;
+				Vector3 half = t.GetComponent<SideMountain>() ? t.GetComponent<SideMountain>().wall.size / 2f : t.GetComponent<BoxCollider>().size / 2f;
+				float a = t.eulerAngles.z * Mathf.Deg2Rad, c = Mathf.Abs(Mathf.Cos(a)), s = Mathf.Abs(Mathf.Sin(a)), r = (float)Math.Sqrt(half.x * half.x + half.y * half.y);
+				if (t.GetComponent<Obstacle>() && t.GetComponent<Obstacle>().shouldRotate) boxes.Add((o.xPos, o.depth, r, r));
+				else boxes.Add((o.xPos, o.depth, c * half.x + s * half.y, s * half.x + c * half.y));
+			}
+			// The widest free stretch of xMin..xMax among the boxes level with each box.
+			foreach (var b in boxes)
+			{
+				float from = spawner.xMin, gap = 0f;
+				foreach (var o in boxes.Where(o => Math.Abs(o.y - b.y) < o.h + b.h).OrderBy(o => o.x - o.w))
+				{
+					gap = Math.Max(gap, Math.Min(o.x - o.w, spawner.xMax) - from);
+					from = Math.Max(from, o.x + o.w);
+				}
+				Assert.True(Math.Max(gap, spawner.xMax - from) > digger, "queue " + queue.originalIndex + " at " + b.y);
+			}
 		}
 	}
 }

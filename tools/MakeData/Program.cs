@@ -84,18 +84,20 @@ public static class Program
 		});
 
 		// The queues are laid out as in the queue editor scene (x -100..100, y 0..-1000) and saved by QueueEditor.Save.
+		// Each leaves a way through for the digger (x -50..50, 20 wide): pillars and mountains stand to one side or leave
+		// a lane, and where the way changes side there are 200 units to steer over.
 		Directory.CreateDirectory(Path.Combine(root, "SpawnQueues"));
 		QueueEditor editor = new GameObject("QueueEditor").AddComponent<QueueEditor>();
 		Pillar(-35, -100, 1, 2, 0, 0); Pillar(35, -300, 1, 2, 0, 0); Pillar(-35, -500, 1, 2, 0, 0); Pillar(35, -700, 1, 2, 0, 0);
 		Place<SpawnDummyPrefab>(0, -850);
 		Save(editor, 1);
-		Pillar(0, -150, 2, 2, 60, 0); Mountain(-50, -320, MountainType.LEFT); Pillar(0, -500, 1, 2, 90, 45); Mountain(50, -680, MountainType.RIGHT);
-		Place<SpawnDummyPrefab>(0, -850);
+		Pillar(-30, -100, 1, 1, 60, 0); Mountain(-50, -400, MountainType.LEFT); Mountain(50, -850, MountainType.RIGHT_BIG);
+		Place<SpawnDummyPrefab>(-30, -950);
 		Save(editor, 2);
-		Pillar(-20, -150, 1, 2, 0, 30); Mountain(-50, -300, MountainType.LEFT_BIG); Pillar(20, -450, 1, 2, 0, 30); Mountain(50, -600, MountainType.RIGHT_BIG); Pillar(0, -750, 2, 2, 0, 0);
-		Place<SpawnDummyPrefab>(-40, -900);
+		Pillar(-20, -100, 1, 2, 0, 30); Mountain(-50, -250, MountainType.LEFT_BIG); Pillar(20, -550, 1, 2, 0, 30); Mountain(50, -700, MountainType.RIGHT_BIG); Pillar(0, -950, 1, 1, 0, 0);
+		Place<SpawnDummyPrefab>(-35, -850);
 		Save(editor, 3);
-		Mountain(0, -200, MountainType.CENTER); Pillar(-40, -450, 1, 1, 0, 0); Pillar(40, -450, 1, 1, 0, 0); Mountain(-50, -700, MountainType.LEFT); Mountain(50, -700, MountainType.RIGHT);
+		Mountain(-70, -200, MountainType.CENTER); Pillar(-40, -500, 1, 1, 0, 0); Pillar(40, -500, 1, 1, 0, 0); Mountain(-75, -750, MountainType.LEFT); Mountain(75, -750, MountainType.RIGHT);
 		Place<SpawnDummyPrefab>(0, -950);
 		Save(editor, 4);
 	}
