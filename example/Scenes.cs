@@ -95,7 +95,7 @@ public static class Scenes
 		Cam("Main Camera", "MainCamera", Vector3.zero, typeof(AudioListener), typeof(Animation), typeof(CameraAnimation));
 		Go("MouseInputManager", null, typeof(MouseInputManager));
 		// The shop is made before the HUD, so it updates first and sees the release that ends a drag before the HUD claims it.
-		// Its category buttons belong to its category view; its rows stand 80 apart in a column, the first above the screen and
+		// Its category buttons belong to its category view; its rows stand 105 apart in a column, the first above the screen and
 		// the last below it, each a field of its item list with the buy button to its right.
 		ShopMenu shop = Menu<ShopMenu>();
 		foreach (HudElement b in new[] { shop.diggersButton, shop.goldButton, shop.utilityButton, shop.upgradeButton, shop.drillsButton, shop.wagonsButton })
@@ -106,7 +106,7 @@ public static class Scenes
 		{
 			Transform row = shop.itemFieldButtons[i].transform;
 			row.parent = shop.itemList.transform;
-			row.position = UI + new Vector3(-70f, 160f - 80f * i, 0f);
+			row.position = UI + new Vector3(-70f, 200f - 105f * i, 0f);
 			ItemField field = row.gameObject.AddComponent<ItemField>();
 			Fill(field, 1);
 			field.button.transform.localPosition = new Vector3(140f, 0f, 0f);

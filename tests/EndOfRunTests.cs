@@ -77,12 +77,8 @@ public class EndOfRunTests
 		Host.Tap(((StartUI)HudManager.GetActiveUI()).shop);
 		Host.Type("wait 1");
 		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).utilityButton);
-		// The magnet is the fifth utility item: the list is dragged up a row at a time until it shows.
-		Func<ItemField> row = () => Array.Find((ItemField[])Object.FindObjectsOfType(typeof(ItemField)), f => f.uniqueName == "magnet" &&
-			new Rect(0f, 0f, UnityEngine.Screen.width, UnityEngine.Screen.height).Contains(HudManager.UICamera.WorldToScreenPoint(f.transform.position)));
-		for (int i = 0; i < 4 && row() == null; i++)
-			Host.Type("hold 48 112", "hold 48 150", "hold 48 190", "release", "wait 1");
-		Host.Tap(row().button);
+		// The magnet is the fifth utility item.
+		Host.Tap(ShopTests.ScrollTo("magnet").button);
 		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).exitButton);
 		Host.Type("wait 3", "tap 160 100");
 		WaitFor(() => Object.FindObjectOfType(typeof(ConsumableButton)) != null);

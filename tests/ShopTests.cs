@@ -28,6 +28,20 @@ public class ShopTests
 		Host.Tap(Row(item).button);
 	}
 
+	// Drags the list up from its lowest row on the screen until the item's row shows.
+	internal static ItemField ScrollTo(string item)
+	{
+		for (int i = 0; i < 8 && Row(item) == null; i++)
+		{
+			float y = float.MaxValue;
+			foreach (ItemField f in Object.FindObjectsOfType(typeof(ItemField)))
+				if (Row(f.uniqueName) == f)
+					y = System.Math.Min(y, HudManager.UICamera.WorldToScreenPoint(f.transform.position).y);
+			Host.Type("hold 48 " + (int)y, "hold 48 " + (int)(y + 40), "hold 48 " + (int)(y + 80), "release", "wait 1");
+		}
+		return Row(item);
+	}
+
 	static void Own(Upgrade upgrade)
 	{
 		Inventory.AddItem("upgrade_" + Inventory.AnimationFromUpgrade(upgrade) + "_1");
@@ -105,8 +119,7 @@ public class ShopTests
 		Global.ActiveStore.restoreFailed += notRestored;
 		Host.Tap(shop.goldButton);
 		Buy("gold_1");
-		Host.Type("hold 48 112", "hold 48 180", "hold 48 250", "hold 48 320", "release", "wait 2");
-		Buy("restore");
+		Host.Tap(ScrollTo("restore").button);
 		Global.ActiveStore.purchaseFailed -= failed;
 		Global.ActiveStore.restoreFailed -= notRestored;
 
