@@ -66,6 +66,7 @@ public class EndOfRunTests
 		Host.Type("wait 2");
 		Assert.Same(start, HudManager.GetActiveUI());
 		Assert.Equal(metres + "m", start.personalBest.text);
+		Assert.Equal("" + GoldManager.Gold, start.currentGold.text);
 	}
 
 	[Fact]
