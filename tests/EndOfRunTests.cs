@@ -37,6 +37,17 @@ public class EndOfRunTests
 		return (MiniGameUI)HudManager.GetActiveUI();
 	}
 
+	// With this much gold, buys a utility item in the shop from the start menu and leaves the shop.
+	static void BuyUtility(string item, int gold)
+	{
+		GoldManager.Gold = gold;
+		Host.Tap(((StartUI)HudManager.GetActiveUI()).shop);
+		Host.Type("wait 1");
+		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).utilityButton);
+		Host.Tap(ShopTests.ScrollTo(item).button);
+		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).exitButton);
+	}
+
 	[Fact]
 	public void EndOfRunCountsDistanceAndGoldPaysACompletedGoalAndKeepsTheBest()
 	{
@@ -74,13 +85,7 @@ public class EndOfRunTests
 	{
 		Host.Boot(2);
 		ObjectiveData.ActiveObjectives = new[] { Named("magnet"), Named("nosteer_750"), Named("gold_800") };
-		GoldManager.Gold = 500;
-		Host.Tap(((StartUI)HudManager.GetActiveUI()).shop);
-		Host.Type("wait 1");
-		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).utilityButton);
-		// The magnet is the fifth utility item.
-		Host.Tap(ShopTests.ScrollTo("magnet").button);
-		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).exitButton);
+		BuyUtility("magnet", 500);
 		Host.Type("wait 3", "tap 160 100");
 		WaitFor(() => Object.FindObjectOfType(typeof(ConsumableButton)) != null);
 		Host.Tap(((ConsumableButton)Object.FindObjectOfType(typeof(ConsumableButton))).icon);
@@ -98,14 +103,7 @@ public class EndOfRunTests
 		StringWriter errors = new StringWriter();
 		TextWriter was = Console.Error;
 		Console.SetError(errors);
-		GoldManager.Gold = 5000;
-		Host.Tap(((StartUI)HudManager.GetActiveUI()).shop);
-		Host.Type("wait 1");
-		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).utilityButton);
-		foreach (ItemField f in Object.FindObjectsOfType(typeof(ItemField)))
-			if (f.uniqueName == "headstart" && f.button.gameObject.active)
-				Host.Tap(f.button);
-		Host.Tap(((ShopMenu)HudManager.GetActiveUI()).exitButton);
+		BuyUtility("headstart", 5000);
 		Host.Type("wait 3", "tap 160 100");
 		WaitFor(() => Screen().retry.gameObject.active);
 		Host.Tap(Screen().retry);
