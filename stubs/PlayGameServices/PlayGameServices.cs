@@ -1,14 +1,13 @@
 // Stand-in for the Google Play Game Services plug-in: no server here, so authenticate signs a local player in and answers the
-// start menu as the plug-in does; while signed in it keeps and prints what is sent, signed out it takes nothing.
+// start menu as the plug-in does; while signed in it prints what is sent and keeps the achievements, signed out it takes nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class PlayGameServices
 {
 	static bool signedIn;
-	// What the signed-in player sent: unlocked achievements in order, and scores as "leaderboard score".
+	// The achievements the signed-in player unlocked, in order, for showAchievements.
 	static readonly List<string> achievements = new List<string>();
-	static readonly List<string> scores = new List<string>();
 
 	public static void authenticate()
 	{
@@ -30,14 +29,12 @@ public static class PlayGameServices
 	{
 		signedIn = false;
 		achievements.Clear();
-		scores.Clear();
 	}
 
 	public static void submitScore(string leaderboardId, long score)
 	{
 		if (!signedIn)
 			return;
-		scores.Add(leaderboardId + " " + score);
 		Debug.Log("PlayGameServices: score " + score + " submitted to " + leaderboardId);
 	}
 
