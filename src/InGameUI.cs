@@ -121,14 +121,15 @@ public class InGameUI : UIScreen
 	public override void Show()
 	{
 		base.Show();
-		// Both branches hide the phone controls.
+		// Only the set not in use is hidden: the phone controls when a tablet is simulated, else
+		// the tablet controls.
 		if (Global.SIMULATE_TABLET && Application.isEditor)
 		{
 			this.PhoneControls.SetActiveRecursively(false);
 		}
 		else
 		{
-			this.PhoneControls.SetActiveRecursively(false);
+			this.TabletControls.SetActiveRecursively(false);
 		}
 	}
 

@@ -40,8 +40,8 @@ public class ObjectiveData : MonoBehaviour
 
     /// <summary>
     /// Builds the full catalogue and the three tier lists. The tier lists hold their own Objective
-    /// instances, separate from the catalogue entries with the same names. Lookups by name always
-    /// return the catalogue instance, never the tier one.
+    /// instances, separate from the catalogue entries with the same names. GetObjectiveByName always
+    /// returns the catalogue instance, never the tier one.
     /// </summary>
     static ObjectiveData()
     {
@@ -428,8 +428,9 @@ public class ObjectiveData : MonoBehaviour
     }
 
     /// <summary>
-    /// The list is semicolon-separated, as written by UpdateSeen. Names missing from the catalogue
-    /// are skipped.
+    /// The list is semicolon-separated, as written by UpdateSeen. Names are looked up in the tier's
+    /// own pool, whose instances are separate from the catalogue's; names missing from it are
+    /// skipped.
     /// </summary>
     private void ParseSeen(string key, ref List<Objective> phaseList, ref List<Objective> seenList)
     {
@@ -440,7 +441,7 @@ public class ObjectiveData : MonoBehaviour
         });
         for (int i = 0; i < array.Length; i++)
         {
-            Objective objectiveByName = ObjectiveData.GetObjectiveByName(array[i]);
+            Objective objectiveByName = phaseList.Find(o => o.name == array[i]);
             if (objectiveByName != null)
             {
                 seenList.Add(objectiveByName);

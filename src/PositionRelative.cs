@@ -97,17 +97,18 @@ public class PositionRelative : MonoBehaviour {
 		if (disabled)
 		{
 			// Only when repositionOnEnable is set and placement has already run does re-enabling
-			// repeat the frame wait and placement.
-			framesToWait = initialFrames;
-			CalculatePosition();
-			disabled = false;
+			// repeat the frame wait and placement, from the authored offset.
 			if (renderer)
 			{
 				// Visibility is remembered across disables so a renderer switched off here is
-				// restored later.
+				// restored by the placement.
 				rendererWasActive = renderer.enabled || rendererWasActive;
 				renderer.enabled = false;
 			}
+			framesToWait = initialFrames;
+			offset = originalOffset;
+			CalculatePosition();
+			disabled = false;
 		}
 	}
 	
@@ -239,7 +240,7 @@ public class PositionRelative : MonoBehaviour {
 			if (root)
 			{
 				// The sprite's left edge is on the anchor, so it extends rightward from it.
-				pos.x += root.width;
+				pos.x += root.width * 0.5f;
 			}
 			break;
 		case Position.BOTTOM_CENTER:

@@ -276,8 +276,13 @@ public class ShopMenu : UIScreen
 		
 		UpgradeChanged();
 		
-		topYBorder = itemFieldButtons[0].transform.position.y + itemFieldButtons[0].height/2;
-		bottomYBorder = itemFieldButtons[itemFieldButtons.Length-1].transform.position.y - itemFieldButtons[itemFieldButtons.Length-1].height/2;
+		// Measured here only until SetBasePositions has taken them from the rows as laid out;
+		// afterwards the rows may be scrolled and reordered.
+		if(basePositions == null)
+		{
+			topYBorder = itemFieldButtons[0].transform.position.y + itemFieldButtons[0].height/2;
+			bottomYBorder = itemFieldButtons[itemFieldButtons.Length-1].transform.position.y - itemFieldButtons[itemFieldButtons.Length-1].height/2;
+		}
 		
 		CheckUpgradeSlots();
 	}

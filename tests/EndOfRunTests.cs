@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -203,6 +204,23 @@ public class EndOfRunTests
 		float second = ObjectiveData.currentRun.distanceReached;
 		Host.Tap(Screen().quit);
 		Assert.Equal(first + second, ObjectiveData.runningTotals.distanceReached);
+	}
+
+	// Every first-tier goal but one was seen before the restart: that one comes next, then the second tier.
+	[Fact]
+	public void ObjectivesSeenBeforeARestartAreNotDrawnAgain()
+	{
+		Host.Boot(2);
+		ObjectiveData.ActiveObjectives = new[] { Named("new_pilot"), Named("nosteer_750"), Named("gold_800") };
+		List<string> phase1 = ObjectiveData.phase1.ConvertAll(o => o.name);
+		PlayerPrefs.SetString("phase1_seen", string.Join(";", phase1.FindAll(n => n != "switch_lane_5")));
+		Application.Quit();
+
+		Host.Boot(2, Host.Prefs);
+		ObjectiveData.NewObjectiveForIndex(0);
+		Assert.Equal("switch_lane_5", ObjectiveData.ActiveObjectives[0].name);
+		ObjectiveData.NewObjectiveForIndex(0);
+		Assert.DoesNotContain(ObjectiveData.ActiveObjectives[0].name, phase1);
 	}
 
 	[Fact]

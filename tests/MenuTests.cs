@@ -20,7 +20,10 @@ public class MenuTests
 	{
 		Host.Boot();
 		Host.Type("tap 160 100");
-		Assert.IsType<InGameUI>(HudManager.GetActiveUI());
+		InGameUI ui = Assert.IsType<InGameUI>(HudManager.GetActiveUI());
+		// On a device the phone controls are the ones shown.
+		Assert.True(ui.PhoneControls.active);
+		Assert.False(ui.TabletControls.active);
 
 		Host.Type("wait 15");
 		Assert.True(Player.Started);

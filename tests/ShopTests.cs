@@ -42,6 +42,15 @@ public class ShopTests
 		return Row(item);
 	}
 
+	// Leaves the shop for the start menu and opens it again.
+	static void Reopen(ShopMenu shop)
+	{
+		Host.Tap(shop.exitButton);
+		Host.Type("wait 1");
+		Host.Tap(((StartUI)HudManager.GetActiveUI()).shop);
+		Host.Type("wait 1");
+	}
+
 	static void Own(Upgrade upgrade)
 	{
 		Inventory.AddItem("upgrade_" + Inventory.AnimationFromUpgrade(upgrade) + "_1");
@@ -106,6 +115,44 @@ public class ShopTests
 		Host.Tap(shop.itemFieldButtons[4].GetComponent<ItemField>().button);
 		Assert.Equal(owned, Inventory.GetInventory().Count);
 		Assert.Equal(100000, GoldManager.Gold);
+	}
+
+	[Fact]
+	public void ListLeftScrolledStillReachesItsLastItemWhenTheShopOpensAgain()
+	{
+		ShopMenu shop = Shop(0);
+		Host.Tap(shop.utilityButton);
+		// A short drag up from the lowest row shown leaves the list partway down.
+		Host.Type("hold 48 56", "hold 48 96", "release", "wait 1");
+		Reopen(shop);
+		Host.Tap(shop.utilityButton);
+		Assert.NotNull(ScrollTo("permanent_magnet_medium"));
+	}
+
+	// The second upgrade slot as a scene may set it up: placed again each time it is shown.
+	[Fact]
+	public void UpgradeSlotPlacedAgainWhenShownKeepsItsPlaceAndShows()
+	{
+		ShopMenu shop = Shop(0);
+		Inventory.AddItem("upgrade_equipslot");
+		shop.rightUpgrade.GetComponent<PositionRelative>().repositionOnEnable = true;
+		Reopen(shop);
+		float x = shop.rightUpgrade.transform.position.x;
+		Reopen(shop);
+		Assert.Equal(x, shop.rightUpgrade.transform.position.x);
+		Assert.True(shop.rightUpgrade.renderer.enabled);
+	}
+
+	// The first upgrade slot aligned by its left edge on the middle of the screen.
+	[Fact]
+	public void UpgradeSlotAlignedRightHasItsLeftEdgeOnTheAnchor()
+	{
+		ShopMenu shop = Shop(0);
+		PositionRelative slot = shop.leftUpgrade.GetComponent<PositionRelative>();
+		slot.position = PositionRelative.Position.ALIGN_RIGHT;
+		slot.alignX = slot.alignY = 0.5f;
+		Reopen(shop);
+		Assert.Equal(HudManager.UICamera.ViewportToWorldPoint(Vector3.one * 0.5f).x, shop.leftUpgrade.transform.position.x - shop.leftUpgrade.width / 2, 3);
 	}
 
 	[Fact]
