@@ -106,8 +106,7 @@ public class GoogleAnalyticsHelper
 		requestParams.Add("utmdt", WWW.EscapeURL(page));
 		requestParams.Add("utmhid", r2.ToString());
 		requestParams.Add("utmr", "-");
-		// Unlike utmdt, the page path is added unescaped, so it goes into the URL as passed.
-		requestParams.Add("utmp", page);
+		requestParams.Add("utmp", WWW.EscapeURL(page));
 		requestParams.Add("utmac", accountid);
 		requestParams.Add("utmcc", "__utma" + encoded + utma + "__utmz" + encoded + cookie);
 		

@@ -261,7 +261,7 @@ public class ItemField : MonoBehaviour {
         var str2 = string.Empty;
         for (var index = 0; index < strArray.Length; ++index) {
             num = ts.GetTextWidth(str1 + strArray[index]);
-            if (num > (double) maxWidth) {
+            if (num > (double) maxWidth && str1.Length > 0) {
                 str2 = str2 + str1 + "\n";
                 str1 = strArray[index] + " ";
             } else {

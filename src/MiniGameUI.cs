@@ -19,14 +19,14 @@ public class MiniGameUI : UIScreen
 	public override void Activate(bool overlay)
 	{
 		base.Activate(overlay);
-		// Activate runs once per activation, so the Cancelled handler is added each time and never
-		// removed here.
 		this.goldCounter.SetText(Minigame.GoldCollected.ToString());
 		this.goldNugget.gameObject.active = false;
 		this.cacheInText = this.cacheInButton.GetComponentInChildren<TextSprite>();
 		// Shown amount matches the payout in Cancelled: each remaining second is worth 30 gold,
 		// e.g. 2.5 s gives 75.
 		this.cacheInText.SetText(string.Empty + (int)(Minigame.TimeLeft * 30f));
+		// Removed first, so activations across runs leave one Cancelled handler.
+		this.cacheInButton.mouseReleased -= this.Cancelled;
 		this.cacheInButton.mouseReleased += this.Cancelled;
 	}
 

@@ -557,7 +557,8 @@ public class ObjectiveData : MonoBehaviour
         else
         {
             // With no record yet, the pick is uniform over the catalogue and ignores the types in
-            // the other slots.
+            // the other slots. The record starts again from this pick.
+            ObjectiveData.objectives_seen = string.Empty;
             int index = UnityEngine.Random.Range(0, ObjectiveData.objectiveData.Count);
             result = ObjectiveData.objectiveData[index];
         }

@@ -228,7 +228,10 @@ public class ObjectiveScreen : UIScreen
 	
 	private void Upgrade(object sender)
 	{
-        BlackScreen.Fade(ToShop);
+        if (!BlackScreen.Fading)
+        {
+            BlackScreen.Fade(ToShop);
+        }
 	}
 	
 	/// <summary>

@@ -64,8 +64,8 @@ public class ShopMenu : UIScreen
 			itemList.listChanged += ListChanged;
 		}
 		
-		// Delayed so the field buttons have reached their laid-out positions; CategoryButton and
-		// ListChanged read basePositions and need this to have run first.
+		// Delayed so the field buttons have reached their laid-out positions; ListChanged reads
+		// basePositions and needs this to have run first, and CategoryButton runs it if sooner.
 		Invoke("SetBasePositions", 0.5f);
 	}
 	
@@ -152,6 +152,10 @@ public class ShopMenu : UIScreen
 			activeCategory = ItemCategory.WAGONS;
 			break;
 		}
+		
+		// A tap before the delayed SetBasePositions takes the rows where they stand, unscrolled.
+		if(basePositions == null)
+			SetBasePositions();
 		
 		for(int i = 0; i < itemFieldButtons.Length; i++)
 		{
