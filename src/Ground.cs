@@ -205,6 +205,7 @@ public class Ground : MonoBehaviour
 	private void OnDestroy()
 	{
 		dist = distTravelled = 0;
+		PoolManager.resetPools -= Reset;
 	}
 	
 	private void RushIncrement()
@@ -305,15 +306,15 @@ public class Ground : MonoBehaviour
 			// to restore afterwards.
 			if(Player.Singleton.Rushing && oldSpeed == 0)
 			{
+				oldSpeed = targetSpeed;
 				if(speed < targetSpeed * 1.5f)
 				{
-					oldSpeed = targetSpeed;
 					// Entering a rush jumps speed to 1.75x target, unless already at 1.5x or more.
 					speed = targetSpeed * 1.75f;
 				}
 				targetSpeed = oldSpeed * 2;
 			}
-			else
+			else if(!Player.Singleton.Rushing)
 			{
 				if(oldSpeed > 0)
 				{

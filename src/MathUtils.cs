@@ -273,16 +273,16 @@ public class MathUtils
 		
 		// Assumes points are evenly spaced and ordered by decreasing y; at least two are needed.
 		float inc = (pathPoints[0].y - pathPoints[1].y);
-		// Index of the segment containing y; a y above the first point gives 0 or a negative
-		// index.
-		int start = (int)((pathPoints[0].y - y)/inc);
+		// Index of the first point at or below y, the lower end of its segment; a y at or above
+		// the first point gives 0 or a negative index.
+		int start = Mathf.CeilToInt((pathPoints[0].y - y)/inc);
 		PathPoint a,b;
-		if(start == 0)
+		if(start <= 0)
 		{
-			retVal.x = pathPoints[start].x;
-			retVal.width = pathPoints[start].width;
+			retVal.x = pathPoints[0].x;
+			retVal.width = pathPoints[0].width;
 		}
-		else if(start < pathPoints.Count - 1)
+		else if(start < pathPoints.Count)
 		{
 			a = pathPoints[start-1];
 			b = pathPoints[start];
@@ -290,9 +290,9 @@ public class MathUtils
 			// d is 0 at b and 1 at a, so the interpolation runs from b's values toward a's.
 			float d = (y - b.y) / (a.y - b.y);
 			
-			float x = MathUtils.CosInterpolate(a.x, b.x, d);
+			float x = MathUtils.CosInterpolate(b.x, a.x, d);
 			retVal.x = x;
-			retVal.width = MathUtils.CosInterpolate(a.width, b.width, d);
+			retVal.width = MathUtils.CosInterpolate(b.width, a.width, d);
 		}
 		else
 		{

@@ -174,9 +174,8 @@ public class PathMesh : MonoBehaviour {
 		//create horizon points with random coords
 		pathPoints = new List<PathPoint>();
 		int counter = 0;
-		// Length 100 with spacing 100 yields a single point, and line 569 then reads index -1 and
-		// throws; at least two points are needed.
-		for (float i = 0; i < length; i += pointSpacing) {
+		// At least two points are made, even where the length holds only one spacing.
+		for (float i = 0; i < length || counter < 2; i += pointSpacing) {
 			PathPoint temp = new PathPoint();
 			temp.x = Random.Range(minX, maxX);
 			// The first point lies 50 above the object so sampling at its top starts inside the

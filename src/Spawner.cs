@@ -88,12 +88,12 @@ public class Spawner : MonoBehaviour
 	private int lastRand = -1;
 	private float nextRockDepth = -1;
 	
-	private bool spawnInfoReady = false, specialInfoReady = false;
+	private bool spawnInfoReady = false, specialInfoReady = false, spawnQueuesReady = false;
 	public static bool Ready
 	{
-		// Both flags must be set before spawning can begin. Each loader sets its flag only at the
-		// end of its coroutine.
-		get { return Singleton.specialInfoReady && Singleton.spawnInfoReady; }
+		// All three flags must be set before spawning can begin. Each loader sets its flag only at
+		// the end of its coroutine.
+		get { return Singleton.specialInfoReady && Singleton.spawnInfoReady && Singleton.spawnQueuesReady; }
 	}
 	
 	private int spawnQueueIndex = 0;
@@ -210,6 +210,10 @@ public class Spawner : MonoBehaviour
 		PoolManager.resetPools += Reset;
 	}
 	
+	void OnDestroy()
+	{
+		PoolManager.resetPools -= Reset;
+	}
 	
 	/// <summary>
 	/// Resets the game
@@ -384,7 +388,7 @@ public class Spawner : MonoBehaviour
 		}
 		
 		//if chooseType == 0, then choose trivially, no random call
-		//else, choose randomly between 0 and chooseType-1, both inclusive
+		//else, choose randomly between 0 and chooseType, both inclusive
 		
 		if(chooseType == 0)
 		{
@@ -392,10 +396,9 @@ public class Spawner : MonoBehaviour
 		}
 		else
 		{
-			// Random.Range with ints excludes the max, so the pick is from 0 to chooseType-1. The
-			// last entry of the smallest-bias run is never chosen here. With biases {0,0,0,2},
-			// chooseType is 2 and only index 0 or 1 can be picked.
-			currentInfo = activeInfo[UnityEngine.Random.Range(0, chooseType)];
+			// Random.Range with ints excludes the max, chooseType + 1, so the pick is from 0 to
+			// chooseType. With biases {0,0,0,2}, chooseType is 2 and index 0, 1 or 2 can be picked.
+			currentInfo = activeInfo[UnityEngine.Random.Range(0, chooseType + 1)];
 		}
 		
 		// Raising the bias of the chosen pattern pushes it back on the next sort, so patterns with
@@ -432,9 +435,7 @@ public class Spawner : MonoBehaviour
 	#region SpawnQueues
 	private IEnumerator LoadSpawnQueues()
 	{
-		// This coroutine shares spawnInfoReady with LoadSpawnInfoCoroutine. Ready can turn true
-		// when either one finishes.
-		spawnInfoReady = false;
+		spawnQueuesReady = false;
 		
 		spawnQueues = new List<SpawnQueue>();
 		
@@ -510,7 +511,7 @@ public class Spawner : MonoBehaviour
 			MathUtils.Shuffle(ref spawnQueues);
 		}
 		
-		spawnInfoReady = true;
+		spawnQueuesReady = true;
 	}
 	#endregion
 	
@@ -600,6 +601,8 @@ public class Spawner : MonoBehaviour
 	public static void Go()
 	{
 		started = true;
+		// A reset that came while no queue ran is not left for the new run's first queue.
+		_singleton.reset = false;
 		
 		// Seconds cogs appear at random intervals of 10 to 30 seconds, counted only in normal or
 		// rail play.
@@ -978,11 +981,12 @@ public class Spawner : MonoBehaviour
 				break;
 			
 			case SpawnMode.OBSTACLE:
-				// Once every queue has been used, the list is reshuffled and restarts. With a
-				// fixed sequence there is no reset, so the next index runs past the end.
-				if(spawnQueueIndex >= spawnQueues.Count && fixedSequence == -1)
+				// Once every queue has been used, the list restarts, reshuffled unless the sequence
+				// is fixed.
+				if(spawnQueueIndex >= spawnQueues.Count)
 				{
-					MathUtils.Shuffle(ref spawnQueues);
+					if(fixedSequence == -1)
+						MathUtils.Shuffle(ref spawnQueues);
 					spawnQueueIndex = 0;
 				}
 				
@@ -1015,7 +1019,7 @@ public class Spawner : MonoBehaviour
 		{
 			return (int)((Ground.Distance - curDepth) * 0.1f);
 		}
-		return (int)((Ground.Distance - curDepth) * 0.1f);
+		return (int)((Ground.Distance - prevDepth) * 0.1f);
 	}
 	#endregion
 	
@@ -1582,7 +1586,7 @@ public class Spawner : MonoBehaviour
 	
 	private void SpawnGoldCluster(string clusterName, float[] possibleLocations)
 	{
-		SpawnGoldCluster(clusterName, 0);
+		SpawnGoldCluster(clusterName, possibleLocations[UnityEngine.Random.Range(0, possibleLocations.Length)]);
 	}
 	
 	private void SpawnGoldCluster(string clusterName, float location)
@@ -1819,9 +1823,9 @@ public class Spawner : MonoBehaviour
 		switch(Player.Singleton.currentMode)
 		{
 			case GameMode.RAILCARTS:
-				// Random.Range(-1,1) with ints returns only -1 or 0, so this offset is -50 or 0.
+				// Random.Range(-1,2) with ints returns -1, 0 or 1, so this offset is -50, 0 or 50.
 				// Only every other point picks a new x; the rest copy the previous point's x.
-				float rando = UnityEngine.Random.Range(-1,1) * 50 + railBasePosition;
+				float rando = UnityEngine.Random.Range(-1,2) * 50 + railBasePosition;
 				newVec = new Vector2(pathIndex++ % 2 == 0 ? rando : pathPositions[pathPositions.Count - 1].x, -pathDepth);
 				break;
 			default:
@@ -1845,7 +1849,7 @@ public class Spawner : MonoBehaviour
 
 	float CosInterpolateDeriv(float v1, float v2, float a)
 	{
-	    float fac = Mathf.Sin(a) * 0.5f;
+	    float fac = Mathf.Sin(a * Mathf.PI) * 0.5f * Mathf.PI;
 	    
 	    return (v2 * fac) -(v1 * fac);
 	}

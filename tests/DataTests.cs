@@ -22,6 +22,7 @@ public class DataTests : IDisposable
 	{
 		Engine.Reset();
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", null);
+		Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", null);
 		if (Directory.Exists(prefs)) Directory.Delete(prefs, true);
 	}
 
@@ -61,6 +62,20 @@ public class DataTests : IDisposable
 			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(SpawnablePrefab)))
 				UnityEngine.Object.DestroyImmediate(((Component)o).gameObject);
 		}
+	}
+
+	// Read through WWW, as from an archive, the loaders take frames: the spawner is ready only once every queue is in.
+	[Fact]
+	public void SpawnerReadThroughWwwIsReadyOnlyWithAllQueues()
+	{
+		Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", "file://" + Application.streamingAssetsPath);
+		Spawner spawner = new GameObject("spawner").AddComponent<Spawner>();
+		foreach (string loader in new[] { "LoadSpawnQueues", "LoadSpawnInfoCoroutine", "LoadSpecialInfoCoroutine" })
+			spawner.StartCoroutine(loader);
+		for (int i = 0; i < 10 && !Spawner.Ready; i++)
+			Engine.RunFrame(0.02f);
+		Assert.True(Spawner.Ready);
+		Assert.Equal(4, ((List<SpawnQueue>)typeof(Spawner).GetField("spawnQueues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(spawner)).Count);
 	}
 
 	// Every queue the game loads, spawned as it spawns them, leaves the digger a way wider than itself within the

@@ -159,4 +159,13 @@ public class RunPiecesTests
 		TrackSection.Reset();
 		Assert.Null(TrackSection.TrackSectionsAtHeight(0f));
 	}
+
+	// A path left at its own length and point spacing, 100 each, still builds its strip.
+	[Fact]
+	public void PathAtItsOwnValuesBuildsItsMesh()
+	{
+		PathMesh path = new GameObject("path", typeof(PathMesh)).GetComponent<PathMesh>();
+		Engine.RunFrame(0.02f);
+		Assert.Equal(200, path.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+	}
 }

@@ -246,4 +246,19 @@ public class RunTests
 		}
 		Assert.True(on > 10 && off > 10, on + " on, " + off + " off");
 	}
+
+	// The lava path's strip is centred on each of its points at the point's height.
+	[Fact]
+	public void LavaPathRunsThroughItsPoints()
+	{
+		Host.Boot();
+		PathMesh path = PathMesh.pathMeshes[0].GetComponent<PathMesh>();
+		List<PathPoint> points = (List<PathPoint>)typeof(PathMesh).GetField("pathPoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(path);
+		Vector3[] v = path.GetComponent<MeshFilter>().sharedMesh.vertices;
+		for (int k = 1; k < 4; k++)
+		{
+			int r = (int)System.Math.Round(path.transform.position.y - points[k].y);
+			Assert.Equal(points[k].x, path.transform.position.x + (v[2 * r].x + v[2 * r + 1].x) / 2, 2);
+		}
+	}
 }
