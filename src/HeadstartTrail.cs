@@ -17,6 +17,11 @@ public class HeadstartTrail : MonoBehaviour
 		PoolManager.resetPools += Reset;
 	}
 	
+	private void OnDestroy()
+	{
+		PoolManager.resetPools -= Reset;
+	}
+	
 	private void Reset()
 	{
 		c.a = 0;

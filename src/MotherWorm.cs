@@ -51,9 +51,16 @@ public class MotherWorm : MonoBehaviour
 		PoolManager.resetPools += new PoolManager.PoolEvent(Reset);
 	}
 	
+	void OnDestroy()
+	{
+		PoolManager.resetPools -= new PoolManager.PoolEvent(Reset);
+	}
+	
 	private void Reset()
 	{
 		started = false;
+		biting = false;
+		nextTimer = 0;
 		transform.position = new Vector3(0, baseY, 0);
 		headAnimation.Play("mwormhead_idle");
 	}
@@ -265,9 +272,9 @@ public class MotherWorm : MonoBehaviour
 	
 	void CheckPlayerCollision()
 	{
+		biting = false;
 		// If the mode ended in the meantime, the check is dropped.
 		if( !started ) return;
-		biting = false;
 		CameraAnimation.ShakeFor(0.5f);
 		if( playerCollision > 0 )
 		{

@@ -183,6 +183,7 @@ public class Pickup : MonoBehaviour
 				Object tmp = actives[i+1];
 				actives[i+1] = actives[i];
 				actives[i] = tmp;
+				( ( GameObject )tmp ).GetComponent<Pickup>().index = i;
 			}
 			
 			activeLast--;

@@ -386,6 +386,8 @@ public class Player : MonoBehaviour
 		{
 			SecondCollectedSprite.SetPickupValue(1);
 		}
+		// Upgrades equipped since the last reset show their turret from this run on.
+		Player.Singleton.CheckUpgrades();
 		Player.started = true;
 		for (int i = 0; i < Player.Singleton.lives; i++)
 		{

@@ -103,6 +103,11 @@ public class Railgun : MonoBehaviour
         instances.Add(this);	
         Init();
 	}
+
+    void OnDestroy()
+    {
+        instances.RemoveAll(r => r == this);
+    }
 	
 	/// <summary>
 	/// Guarded so the mesh and hit sprite are created once even when called from both Awake and

@@ -82,9 +82,10 @@ public class SecondsCog : MonoBehaviour
                 GameObject gameObject = Instantiate(secondsPrefab) as GameObject;
                 gameObject.SetActiveRecursively(false);
             }        
+
+            gameObject.SetActiveRecursively(false);
         }
 
-        gameObject.SetActiveRecursively(false);
         floatingSprite = SecondCollectedSprite.Instance;        
 	}
 
@@ -212,6 +213,11 @@ public class SecondsCog : MonoBehaviour
         // Subscribed on each Initialize and never removed, so one reset may call Deactivate
         // several times for a reused cog.
         PoolManager.resetPools += Deactivate;
+    }
+
+    void OnDestroy()
+    {
+        seconds.Remove(this);
     }
 
     private void ActivateTrail()

@@ -14,6 +14,10 @@ public class Sidebars : MonoBehaviour
         mat.mainTextureScale = new Vector2(1f, 2f);
     }
 
+    void OnDestroy() {
+        PoolManager.resetPools -= new PoolManager.PoolEvent(Reset);
+    }
+
     void Reset() {
         transform.localPosition = startPosition;    
         mat.mainTextureOffset = Vector2.zero;

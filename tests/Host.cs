@@ -26,11 +26,10 @@ static class Host
 		Player.Upgrades = null;
 		// And the run and totals, which the game reads back only when the prefs hold them.
 		ObjectiveData.runningTotals = ObjectiveData.currentRun = default(SessionData);
-		// And a pause the last run ended in, and the cogs its pool made.
+		// And a pause the last run ended in.
 		PauseManager.Resume();
 		// And a games-services sign-in, so each game starts signed out.
 		PlayGameServices.signOut();
-		typeof(SecondsCog).GetField("seconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Collections.Generic.List<SecondsCog>());
 		// And the worms' lanes.
 		typeof(Worm).GetField("availablePositions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Collections.Generic.List<float> { 0f, -20f, 20f, -40f, 40f, -60f, 60f, -80f, 80f });
 		// And the nuggets it handed out.

@@ -131,6 +131,33 @@ public class RunTests
 		Assert.False(errors.ToString().Contains("Exception"), errors.ToString());
 	}
 
+	// A run quit while the mother worm's bite is on its way: the bite does not land on the worm put back at rest.
+	[Fact]
+	public void MotherWormBitePendingWhenTheRunIsQuitIsDropped()
+	{
+		Host.Boot();
+		Inventory.AddItem("super_headstart");
+		Start();
+		Host.Tap(Offered("super_headstart").icon);
+		MotherWorm worm = (MotherWorm)Object.FindObjectOfType(typeof(MotherWorm));
+		System.Reflection.FieldInfo biting = typeof(MotherWorm).GetField("biting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		for (int i = 0; i < 30 * 220 && !(bool)biting.GetValue(worm); i++)
+		{
+			if (i % 15 == 0)
+				Player.Invulnirable(1f);
+			Engine.RunFrame(Program.Frame);
+		}
+		Assert.True((bool)biting.GetValue(worm));
+		Host.Tap(((InGameUI)HudManager.GetActiveUI()).pauseButton);
+		Host.Type("wait 1");
+		Host.Tap(((ObjectiveScreen)HudManager.GetActiveOverlay()).quit);
+		for (int i = 0; i < 90; i++)
+		{
+			Engine.RunFrame(Program.Frame);
+			Assert.DoesNotContain(Object.FindObjectsOfType(typeof(ParticleEmitter)), e => e.name == "lavaParticle(Clone)");
+		}
+	}
+
 	// On the rails a swipe sideways moves the digger one lane over.
 	[Fact]
 	public void SwipeOnTheRailsChangesLane()
@@ -245,5 +272,64 @@ public class RunTests
 			}
 		}
 		Assert.True(on > 10 && off > 10, on + " on, " + off + " off");
+	}
+
+	// Nuggets out of turn: after two from the middle of those handed out come back, a pool reset takes back every nugget.
+	[Fact]
+	public void PoolResetTakesBackEveryNuggetAfterSomeCameBackOutOfTurn()
+	{
+		Host.Boot();
+		Start();
+		GameObject[] nuggets = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+			nuggets[i] = Pickup.Create();
+		nuggets[1].SendMessage("CallDeactivate");
+		nuggets[2].SendMessage("CallDeactivate");
+		GameObject last = Pickup.Create();
+		PoolManager.ResetPools();
+		Assert.False(nuggets[0].active || nuggets[3].active || last.active);
+	}
+
+	// Each cog of the pool shows on its first spawn, not only the pool's seed.
+	[Fact]
+	public void EverySpawnedSecondsCogShows()
+	{
+		Host.Boot();
+		SecondsCog.Spawn();
+		SecondsCog.Spawn();
+		Host.Type("wait 0.1");
+		Assert.Equal(2, Object.FindObjectsOfType(typeof(SecondsCog)).Length);
+	}
+
+	// A level left behind, as on a scene change, leaves no pool-reset handler on its headstart trail, sidebars or mother worm.
+	[Fact]
+	public void LevelLeftBehindLeavesNoPoolResetHandlerOnItsObjects()
+	{
+		Host.Boot();
+		Engine.LoadLevel("graphics_select");
+		Engine.RunFrame(Program.Frame);
+		foreach (System.Delegate d in PoolManager.resetPools.GetInvocationList())
+			Assert.False(d.Target is HeadstartTrail || d.Target is Sidebars || d.Target is MotherWorm, d.Target + " kept");
+	}
+
+	// With the worm repellor equipped at the start menu the railgun shoots the first worm coming up, also in a game that
+	// loads the level again.
+	[Fact]
+	public void WormRepellorShootsAgainAfterTheLevelIsLoadedAgain()
+	{
+		for (int game = 0; game < 2; game++)
+		{
+			Host.Boot();
+			Player.ActivateUpgrade(Upgrade.WORM_REPELLOR);
+			Inventory.SetUpgradeLevel(Upgrade.WORM_REPELLOR, 1);
+			Start();
+			for (int i = 0; i < 30 * 60 && !Object.FindObjectsOfType(typeof(Worm)).Any(w => ((Worm)w).Dead); i++)
+			{
+				Player.Invulnirable(1f);
+				Engine.RunFrame(Program.Frame);
+			}
+			Assert.Contains(Object.FindObjectsOfType(typeof(Railgun)), r => ((Railgun)r).enabled);
+			Host.Type("wait 1");
+		}
 	}
 }
