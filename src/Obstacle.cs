@@ -109,6 +109,7 @@ public class Obstacle : MonoBehaviour {
 		collider.enabled = false;
 		centerPart.gameObject.active = false;
 		explosionSequence = 0;
+		explosionTimer = 0;
 		explosion.PlayAnim("Explosion");
 		explosion.renderer.enabled = true;
 		// The object is hidden only after the explosion animation ends, so it still renders while

@@ -1539,6 +1539,7 @@ public class Player : MonoBehaviour
 		this.specialPickup.gameObject.active = false;
 		this.explodeHole.gameObject.active = false;
 		this.resurrectTimer = 0f;
+		this.resurrectChain = 0;
 		this.updateFunction = new CallBack(this.ResurrectAnimation);
 		this.resurrecting = true;
 	}
@@ -1628,8 +1629,8 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			// Full health is 3 wagons, or 4 for the redhead.
-			return this.lives == 3 || (this.lives == 4 && this.character == Character.REDHEAD);
+			// Full health is 3 wagons, or 4 for the redhead outside a tournament run.
+			return this.lives == 4 || (this.lives == 3 && (this.character != Character.REDHEAD || StartUI.isTournamentRun));
 		}
 	}
 

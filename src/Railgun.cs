@@ -214,8 +214,8 @@ public class Railgun : MonoBehaviour
         }
         railHit.gameObject.active = true;
 
-        // sharedMaterial is changed, so every beam using this material gets the same tint.
-        mr.sharedMaterial.SetColor("_TintColor", startColor);
+        // Each beam tints its own material, so overlapping beams fade apart.
+        mr.material.SetColor("_TintColor", startColor);
         railHitSprite.SetColor(Color.white);
         railHitSprite.SetSize(baseHitSize.x, baseHitSize.y);
 
@@ -257,7 +257,7 @@ public class Railgun : MonoBehaviour
         c = startColor;
         // Beam alpha runs from 0.5 down to 0 as fade goes from 0 to 1.
         c.a = .5f-fade*.5f;        
-        mr.sharedMaterial.SetColor("_TintColor", c);
+        mr.material.SetColor("_TintColor", c);
 
         c = Color.white;
         c.a = 1-fade;
@@ -272,9 +272,11 @@ public class Railgun : MonoBehaviour
 
             mr.enabled = false;
 
-            turretRenderer.enabled = false;
+            // The turret and muzzle are shared, so they stay shown while another beam still animates.
+            if(!instances.Exists(r => r.enabled))
+                turretRenderer.enabled = false;
 
-            if(railgunShoot)
+            if(railgunShoot && !instances.Exists(r => r.enabled))
             {
                 railgunShoot.renderer.enabled = false;
             }

@@ -106,7 +106,7 @@ public class SecondsCog : MonoBehaviour
             c = Color.Lerp(Color.gray, Color.white*8, t);
             c.a = 1-t*t*t*t;
             ySpeed -= Time.deltaTime*MIN_SPEED;
-            sprite.renderer.sharedMaterial.SetColor("_Color", c);
+            sprite.renderer.material.SetColor("_Color", c);
 
             c.a = 1-t;
             trail.startColor = c;
@@ -207,17 +207,18 @@ public class SecondsCog : MonoBehaviour
 
         sprite.renderer.enabled = true;
         collected = false;
-        sprite.renderer.sharedMaterial.SetColor("_Color", Color.gray);
+        sprite.renderer.material.SetColor("_Color", Color.gray);
         sprite.SetFramerate(15);
 
-        // Subscribed on each Initialize and never removed, so one reset may call Deactivate
-        // several times for a reused cog.
+        // Subscribed once at a time: a reused cog drops its earlier subscription first.
+        PoolManager.resetPools -= Deactivate;
         PoolManager.resetPools += Deactivate;
     }
 
     void OnDestroy()
     {
         seconds.Remove(this);
+        PoolManager.resetPools -= Deactivate;
     }
 
     private void ActivateTrail()

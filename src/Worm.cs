@@ -31,6 +31,7 @@ public class Worm : MonoBehaviour {
 	/// </summary>
 	private static List<float> availablePositions = new List<float>(new[]{0f,-20f,20f,-40f,40f,-60f,60f,-80f,80f});
 	private float position;
+	private bool laneTaken;
 	
 	private static AudioClip wormDeathSound;
 	private static AudioClip wormAlertSound;
@@ -65,6 +66,7 @@ public class Worm : MonoBehaviour {
 				explosions[i].renderer.enabled = false;
 			
 			availablePositions.RemoveAt(r);
+			laneTaken = true;
 		}
 	}
 	
@@ -163,9 +165,9 @@ public class Worm : MonoBehaviour {
 		if (warning != null) {
 			Destroy(warning.gameObject);
 		}
-		// The lane is returned even for selfInit instances that never took one. In that case the
-		// default value 0 is added.
-		availablePositions.Add(position);
+		// Only a lane that was taken is returned.
+		if (laneTaken)
+			availablePositions.Add(position);
 	}
 
 	void RemoveWarning() {
@@ -203,7 +205,7 @@ public class Worm : MonoBehaviour {
 			piece.Invoke("Explode", delay);
 
 			explosions[i].transform.parent = Level.Singleton.transform;
-			StartCoroutine(Explode(i, explosions[i].GetAnim("Explosion").GetDuration(), delay));
+			Level.Singleton.StartCoroutine(Explode(i, explosions[i].GetAnim("Explosion").GetDuration(), delay));
             delay += 0.1f;
 			// Clearing the slot stops the wriggle loop and any later Deactivate call from using
 			// the dying piece.

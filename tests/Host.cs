@@ -30,8 +30,6 @@ static class Host
 		PauseManager.Resume();
 		// And a games-services sign-in, so each game starts signed out.
 		PlayGameServices.signOut();
-		// And the worms' lanes.
-		typeof(Worm).GetField("availablePositions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Collections.Generic.List<float> { 0f, -20f, 20f, -40f, 40f, -60f, 60f, -80f, 80f });
 		// And the nuggets it handed out.
 		foreach (string f in new[] { "inactiveLast", "activeLast" })
 			typeof(Pickup).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
