@@ -20,10 +20,9 @@ public class StringUtils : MonoBehaviour {
 			// The candidate line is measured without the trailing space, so a word fits up to
 			// maxWidth exactly.
 			len=ts.GetTextWidth(tmp+words[i]);
-			if(len>maxWidth){
+			if(len>maxWidth && tmp.Length>0){
 				wrappedLines+=tmp+"\n";
-				// A single word wider than maxWidth still gets its own line, and an overflow on
-				// the first word adds an empty line.
+				// A single word wider than maxWidth still gets its own line.
 				tmp=words[i]+" ";
 			}else{
 				tmp+=words[i]+" ";
