@@ -273,10 +273,11 @@ public class Railgun : MonoBehaviour
             mr.enabled = false;
 
             // The turret and muzzle are shared, so they stay shown while another beam still animates.
-            if(!instances.Exists(r => r.enabled))
+            bool othersShooting = instances.Exists(r => r.enabled);
+            if(!othersShooting)
                 turretRenderer.enabled = false;
 
-            if(railgunShoot && !instances.Exists(r => r.enabled))
+            if(railgunShoot && !othersShooting)
             {
                 railgunShoot.renderer.enabled = false;
             }
