@@ -144,7 +144,7 @@ public class ObjectiveData : MonoBehaviour
     public static void ClearAndSaveCurrentSession()
     {
         // End-of-run analytics are sent only for runs longer than 100 m.
-        if ((float)currentRun.distanceReached > 100f)
+        if (currentRun.distanceReached > 100f)
         {
             ObjectiveScreen.EndOfRunAnalytics();
         }
@@ -220,10 +220,10 @@ public class ObjectiveData : MonoBehaviour
         for (int i = 0; i < ObjectiveData.activeObjectives.Length; i++)
         {
             Objective objective = ObjectiveData.activeObjectives[i];
-            string text = string.Empty;
+            string addendum = string.Empty;
             // New objectives are skipped. Progress made before an objective was activated
             // therefore never completes it.
-            if (!objective.completed && !objective.newlyAdded && objective.Check(ref text, updateDisplay))
+            if (!objective.completed && !objective.newlyAdded && objective.Check(ref addendum, updateDisplay))
             {
                 objective.completed = true;
                 // The toast appears only during live play. An objective that completes on the
@@ -237,14 +237,14 @@ public class ObjectiveData : MonoBehaviour
             {
                 // Check may return progress text. When it does, the text is appended to the
                 // description shown on that row.
-                if (string.IsNullOrEmpty(text))
+                if (string.IsNullOrEmpty(addendum))
                 {
                     ObjectiveScreen.Objectives[i].SetObjective(objective);
                 }
                 else
                 {
                     ObjectiveScreen.Objectives[i].SetObjective(objective);
-                    ObjectiveScreen.Objectives[i].SetDescription(objective.description + " " + text);
+                    ObjectiveScreen.Objectives[i].SetDescription(objective.description + " " + addendum);
                 }
             }
         }
@@ -295,7 +295,7 @@ public class ObjectiveData : MonoBehaviour
                 ObjectiveData.activeObjectives = new Objective[3];
                 if (PlayerPrefs.HasKey("objectives"))
                 {
-                    string[] array = PlayerPrefs.GetString("objectives").Split(new char[]
+                    string[] savedNames = PlayerPrefs.GetString("objectives").Split(new char[]
                     {
                         ','
                     });
@@ -303,7 +303,7 @@ public class ObjectiveData : MonoBehaviour
                     {
                         // Names that no longer exist in the catalogue resolve to null. That slot
                         // is then redrawn instead of staying empty.
-                        ObjectiveData.activeObjectives[i] = ObjectiveData.GetObjectiveByName(array[i]);
+                        ObjectiveData.activeObjectives[i] = ObjectiveData.GetObjectiveByName(savedNames[i]);
                         if (ObjectiveData.activeObjectives[i] == null)
                         {
                             ObjectiveData.activeObjectives[i] = ObjectiveData.GetRandomObjectivePhased(i);
@@ -324,19 +324,19 @@ public class ObjectiveData : MonoBehaviour
         set
         {
             ObjectiveData.activeObjectives = value;
-            string text = string.Empty;
+            string names = string.Empty;
             for (int i = 0; i < ObjectiveData.activeObjectives.Length; i++)
             {
                 if (ObjectiveData.activeObjectives[i] != null)
                 {
-                    text += ObjectiveData.activeObjectives[i].name;
+                    names += ObjectiveData.activeObjectives[i].name;
                 }
                 if (i < ObjectiveData.activeObjectives.Length - 1)
                 {
-                    text += ",";
+                    names += ",";
                 }
             }
-            PlayerPrefs.SetString("objectives", text);
+            PlayerPrefs.SetString("objectives", names);
         }
     }
 
@@ -346,10 +346,10 @@ public class ObjectiveData : MonoBehaviour
     /// </summary>
     public static bool ObjectiveActive(ObjectiveType type)
     {
-        Objective[] array = ObjectiveData.ActiveObjectives;
-        for (int i = 0; i < array.Length; i++)
+        Objective[] objectives = ObjectiveData.ActiveObjectives;
+        for (int i = 0; i < objectives.Length; i++)
         {
-            Objective objective = array[i];
+            Objective objective = objectives[i];
             if (objective.type == type && !objective.completed)
             {
                 return true;
@@ -367,13 +367,13 @@ public class ObjectiveData : MonoBehaviour
         ObjectiveData.activeObjectives = new Objective[3];
         if (PlayerPrefs.HasKey("objectives"))
         {
-            string[] array = PlayerPrefs.GetString("objectives").Split(new char[]
+            string[] savedNames = PlayerPrefs.GetString("objectives").Split(new char[]
             {
                 ','
             });
             for (int i = 0; i < ObjectiveData.activeObjectives.Length; i++)
             {
-                ObjectiveData.activeObjectives[i] = ObjectiveData.GetObjectiveByName(array[i]);
+                ObjectiveData.activeObjectives[i] = ObjectiveData.GetObjectiveByName(savedNames[i]);
                 if (ObjectiveData.activeObjectives[i] == null)
                 {
                     ObjectiveData.activeObjectives[i] = ObjectiveData.GetRandomObjectivePhased(i);
@@ -435,17 +435,17 @@ public class ObjectiveData : MonoBehaviour
     private void ParseSeen(string key, ref List<Objective> phaseList, ref List<Objective> seenList)
     {
         string seenText = PlayerPrefs.GetString(key);
-        string[] array = seenText.Split(new char[]
+        string[] seenNames = seenText.Split(new char[]
         {
             ';'
         });
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < seenNames.Length; i++)
         {
-            Objective objectiveByName = phaseList.Find(o => o.name == array[i]);
-            if (objectiveByName != null)
+            Objective seen = phaseList.Find(o => o.name == seenNames[i]);
+            if (seen != null)
             {
-                seenList.Add(objectiveByName);
-                phaseList.Remove(objectiveByName);
+                seenList.Add(seen);
+                phaseList.Remove(seen);
             }
         }
     }
@@ -468,16 +468,16 @@ public class ObjectiveData : MonoBehaviour
     /// </summary>
     private static void StoreObjectives()
     {
-        string text = string.Empty;
+        string names = string.Empty;
         for (int i = 0; i < ObjectiveData.activeObjectives.Length; i++)
         {
-            text += ObjectiveData.activeObjectives[i].name;
+            names += ObjectiveData.activeObjectives[i].name;
             if (i < ObjectiveData.activeObjectives.Length - 1)
             {
-                text += ",";
+                names += ",";
             }
         }
-        PlayerPrefs.SetString("objectives", text);
+        PlayerPrefs.SetString("objectives", names);
     }
 
     /// <summary>
@@ -518,41 +518,41 @@ public class ObjectiveData : MonoBehaviour
         if (PlayerPrefs.HasKey("objectives_seen"))
         {
             ObjectiveData.objectives_seen = PlayerPrefs.GetString("objectives_seen");
-            string[] array = ObjectiveData.objectives_seen.Split(new char[]
+            string[] seenNames = ObjectiveData.objectives_seen.Split(new char[]
             {
                 ','
             });
             // Each saved name is followed by a comma, so the split also yields one trailing empty
-            // entry, and array.Length is compared with that entry included.
-            if (array.Length == ObjectiveData.objectiveData.Count)
+            // entry, and seenNames.Length is compared with that entry included.
+            if (seenNames.Length == ObjectiveData.objectiveData.Count)
             {
                 PlayerPrefs.DeleteKey("objectives_seen");
                 return ObjectiveData.GetRandomObjective(forIndex);
             }
-            List<int> list = new List<int>();
+            List<int> unseenIndices = new List<int>();
             for (int i = 0; i < ObjectiveData.objectiveData.Count; i++)
             {
-                bool flag = true;
-                for (int j = 0; j < array.Length; j++)
+                bool unseen = true;
+                for (int j = 0; j < seenNames.Length; j++)
                 {
-                    if (ObjectiveData.objectiveData[i].name == array[j])
+                    if (ObjectiveData.objectiveData[i].name == seenNames[j])
                     {
-                        flag = false;
+                        unseen = false;
                         break;
                     }
                 }
-                if (flag)
+                if (unseen)
                 {
-                    list.Add(i);
+                    unseenIndices.Add(i);
                 }
             }
-            int num = ObjectiveData.SelectFromPossibleObjectives(ref list, forIndex);
-            if (num == -1)
+            int catalogueIndex = ObjectiveData.SelectFromPossibleObjectives(ref unseenIndices, forIndex);
+            if (catalogueIndex == -1)
             {
                 PlayerPrefs.DeleteKey("objectives_seen");
                 return ObjectiveData.GetRandomObjective(forIndex);
             }
-            result = ObjectiveData.objectiveData[num];
+            result = ObjectiveData.objectiveData[catalogueIndex];
         }
         else
         {
@@ -653,15 +653,15 @@ public class ObjectiveData : MonoBehaviour
         }
         if (phaseAvailable.Count > 0)
         {
-            int num = ObjectiveData.SelectFromPossibleObjectivesPhased(ref phaseAvailable, forIndex);
-            if (num == -1)
+            int pick = ObjectiveData.SelectFromPossibleObjectivesPhased(ref phaseAvailable, forIndex);
+            if (pick == -1)
             {
                 return false;
             }
             // The index refers to the list as shuffled by the selector, so it must be used before
             // anything reorders the list.
-            o = phaseAvailable[num];
-            phaseAvailable.RemoveAt(num);
+            o = phaseAvailable[pick];
+            phaseAvailable.RemoveAt(pick);
             phaseSeen.Add(o);
             return true;
         }
@@ -678,15 +678,15 @@ public class ObjectiveData : MonoBehaviour
         MathUtils.Shuffle<Objective>(ref list);
         for (int i = 0; i < list.Count; i++)
         {
-            bool flag = true;
+            bool typeFree = true;
             for (int j = 0; j < ObjectiveData.activeObjectives.Length; j++)
             {
                 if (j != excludeIndex && ObjectiveData.activeObjectives[j] != null && ObjectiveData.activeObjectives[j].type == list[i].type)
                 {
-                    flag = false;
+                    typeFree = false;
                 }
             }
-            if (flag)
+            if (typeFree)
             {
                 return i;
             }
@@ -703,15 +703,15 @@ public class ObjectiveData : MonoBehaviour
         MathUtils.Shuffle<int>(ref list);
         for (int i = 0; i < list.Count; i++)
         {
-            bool flag = true;
+            bool typeFree = true;
             for (int j = 0; j < ObjectiveData.activeObjectives.Length; j++)
             {
                 if (j != excludeIndex && ObjectiveData.activeObjectives[j] != null && ObjectiveData.activeObjectives[j].type == ObjectiveData.objectiveData[list[i]].type)
                 {
-                    flag = false;
+                    typeFree = false;
                 }
             }
-            if (flag)
+            if (typeFree)
             {
                 return list[i];
             }
