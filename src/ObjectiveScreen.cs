@@ -59,7 +59,7 @@ public class ObjectiveScreen : UIScreen
 	private Delegate nextFunction;
 	private float timer;
 	
-	private Color c;
+	private Color bgColor;
 	
 	private Vector3 topStartPosition;
 	private Vector3 topEndPosition;
@@ -461,11 +461,11 @@ public class ObjectiveScreen : UIScreen
 		
 		distance.gameObject.active = false;
 		
-		c.a = 0.65f;
+		bgColor.a = 0.65f;
 		// Starts the fade-out at full strength (timer 1 gives alpha 0.65). The timer = 0 line
 		// above is overwritten here.
 		timer = 1;
-		bg.SetColor(c);
+		bg.SetColor(bgColor);
 		
 		top.transform.position = topEndPosition;
 		bot.transform.position = botEndPosition;
@@ -476,8 +476,8 @@ public class ObjectiveScreen : UIScreen
 		// At twice real time the fade-out lasts half a second.
 		timer -= Time.deltaTime * 2;
 		
-		c.a = timer * 0.65f;
-		bg.SetColor(c);
+		bgColor.a = timer * 0.65f;
+		bg.SetColor(bgColor);
 		
 		// The bars move only while timer is between 1 and 0.75, because Lerp clamps its factor. At
 		// timer 0.875 the factor is 0.5, halfway.
@@ -632,9 +632,9 @@ public class ObjectiveScreen : UIScreen
 	
 	private void PrepareFadein()
 	{
-		c.a = 0;
+		bgColor.a = 0;
 		timer = 0;
-		bg.SetColor(c);
+		bg.SetColor(bgColor);
 		
 		// The resting bar positions are recorded only the first time. Reading them again while the
 		// bars are offset would push the start point further out on every open.
@@ -669,8 +669,8 @@ public class ObjectiveScreen : UIScreen
 	{
 		timer += Time.deltaTime * 2;
 		
-		c.a = timer * 0.65f;
-		bg.SetColor(c);
+		bgColor.a = timer * 0.65f;
+		bg.SetColor(bgColor);
 		
 		float timeUp = (timer - 0.75f) * 4;
 		
@@ -744,9 +744,9 @@ public class ObjectiveScreen : UIScreen
 		}
 
         // Counts the distance up over half a second; timer 0.5 with target 1234 shows 617 m.
-        int val = (int)Mathf.Lerp(0, targetValue, timer);
+        int shownDistance = (int)Mathf.Lerp(0, targetValue, timer);
 
-        distance.SetText(string.Empty + val + " m");
+        distance.SetText(string.Empty + shownDistance + " m");
 		
 		if (timer >= 1)
 		{
@@ -886,9 +886,9 @@ public class ObjectiveScreen : UIScreen
 		    timer = 1;
 		}
 
-        int v = (int)Mathf.Clamp(timer * 150, 0, 150);
+        int shownGold = (int)Mathf.Clamp(timer * 150, 0, 150);
 		
-		entries[objIndex].SetGoldCount(v);
+		entries[objIndex].SetGoldCount(shownGold);
 		
 		// Lerps the bank total from the start value, so the player ends with exactly 150 more.
 		GoldManager.Gold = (int)Mathf.Lerp(startGold, endGold, timer);
