@@ -3,12 +3,12 @@
 /// completes the mother worm with no hits and at most the value in boosts.
 /// </summary>
 public class MotherWormObjective : Objective {
-	private int val;
+	private int target;
 	public MotherWormObjective(string name, ObjectiveType type, string description, params object[] values) : base(name, type, description, values) {}
 	
 	public override void Initialize () {
 		base.Initialize ();
-		this.val = System.Convert.ToInt32(this.values[0]);
+		this.target = System.Convert.ToInt32(this.values[0]);
 		
 		//Reset
 		ObjectiveData.runningTotals.motherWormNearMiss = 0;
@@ -21,9 +21,9 @@ public class MotherWormObjective : Objective {
 		base.Check(ref addendum, false);
 		
 		// Example: -3 completes after three near misses summed over runs.
-		if(val < 0) 
+		if(target < 0) 
 		{
-			if(ObjectiveData.runningTotals.motherWormNearMiss + ObjectiveData.currentRun.motherWormNearMiss >= -val)
+			if(ObjectiveData.runningTotals.motherWormNearMiss + ObjectiveData.currentRun.motherWormNearMiss >= -target)
 			{
 				ObjectiveData.runningTotals.motherWormNearMiss = 0;
 				ObjectiveData.currentRun.motherWormNearMiss = 0;
@@ -33,12 +33,12 @@ public class MotherWormObjective : Objective {
 			{
 				if(updateDisplay)
 				{
-					addendum = " (" + (-val - (ObjectiveData.runningTotals.motherWormNearMiss + ObjectiveData.currentRun.motherWormNearMiss)) + " to go)";
+					addendum = " (" + (-target - (ObjectiveData.runningTotals.motherWormNearMiss + ObjectiveData.currentRun.motherWormNearMiss)) + " to go)";
 				}
 				return false;
 			}
 		}
-		else if (ObjectiveData.currentRun.boostsUsed <= val && ObjectiveData.currentRun.motherWormCompleted && ObjectiveData.currentRun.motherWormHits == 0)
+		else if (ObjectiveData.currentRun.boostsUsed <= target && ObjectiveData.currentRun.motherWormCompleted && ObjectiveData.currentRun.motherWormHits == 0)
         {
 			ObjectiveData.currentRun.motherWormCompleted = false;
 			ObjectiveData.currentRun.boostsUsed = 0;

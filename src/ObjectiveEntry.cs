@@ -20,13 +20,13 @@ public class ObjectiveEntry : MonoBehaviour {
 	/// Shared by every entry and created by the first entry that starts, so all rows measure text
 	/// the same way.
 	/// </summary>
-	private static TextSize ts;
+	private static TextSize textSize;
 	
-	public void SetObjective(Objective o) {
-		StringUtils.SetTextWordWrapped(textMesh, ts, o.description, maxWidth);
+	public void SetObjective(Objective objective) {
+		StringUtils.SetTextWordWrapped(textMesh, textSize, objective.description, maxWidth);
 		
 		
-		if(o.completed) {
+		if(objective.completed) {
 			completed.renderer.enabled = true;
 		}
 		else {
@@ -35,7 +35,7 @@ public class ObjectiveEntry : MonoBehaviour {
 	}
 	
 	public void SetDescription(string desc) {
-		StringUtils.SetTextWordWrapped(textMesh, ts, desc, maxWidth);
+		StringUtils.SetTextWordWrapped(textMesh, textSize, desc, maxWidth);
 	}
 	
 	public void SetGoldCount(int count) {
@@ -57,9 +57,9 @@ public class ObjectiveEntry : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		completed.renderer.enabled = false;
-		if(ts == null)
+		if(textSize == null)
 		{
-			ts = new TextSize(textMesh);
+			textSize = new TextSize(textMesh);
 		}
 		goldNugget.renderer.enabled = false;
 		goldCounter.SetText(string.Empty);
