@@ -44,13 +44,13 @@ public class Inventory {
 	}
 	
 	public static int NumberOfItemsContaining(string part) {
-		int num = 0;
+		int matches = 0;
 		foreach(string name in GetInventory().Keys) {
 			if(name.Contains(part)) {
-				num++;
+				matches++;
 			}
 		}
-		return num;
+		return matches;
 	}
 	
 	public static void SetWagon(string uniqueName) {
