@@ -23,9 +23,9 @@ public class TextureManager : MonoBehaviour {
 		textures=new Texture2D[materials.Length];
 		// These entries are overwritten at startup regardless of inspector values, so the array
 		// needs at least 38 entries.
-		textureNames[27]=textureNames[28]="Textures/Android/Vehicles";
-		textureNames[36]="Textures/Android/Minigame";
-		textureNames[37]="Textures/Android/MinigameText";
+		textureNames[(int)MaterialIndex.VEHICLES]=textureNames[(int)MaterialIndex.VEHICLES_COLORIZED]="Textures/Android/Vehicles";
+		textureNames[(int)MaterialIndex.MINIGAME]="Textures/Android/Minigame";
+		textureNames[(int)MaterialIndex.MINIGAME_TEXT]="Textures/Android/MinigameText";
 	}
 	
 	/// <summary>
@@ -45,42 +45,42 @@ public class TextureManager : MonoBehaviour {
 		singleton.textureNames[(int)material]=textureName;
 	}
 	
-	public static void Load(MaterialIndex materialName){
+	public static void Load(MaterialIndex material){
 		if(!singleton){
 			throw new UnityException("TextureManager not present or not yet initialized");
 		}
-		singleton.LoadFor(materialName);
+		singleton.LoadFor(material);
 	}
 	
-	private void LoadFor(MaterialIndex materialName){
-		int mno=(int)materialName;
+	private void LoadFor(MaterialIndex material){
+		int index=(int)material;
 		
 		// file already present. just assign
-		if(textures[mno]!=null){
-			materials[mno].mainTexture=textures[mno];
+		if(textures[index]!=null){
+			materials[index].mainTexture=textures[index];
 			return;
 		}
 		
 		// If the path does not resolve to a Texture2D, the slot stays null and the material gets
 		// no texture.
-		textures[mno]= Resources.Load(textureNames[mno])as Texture2D;
-		materials[mno].mainTexture=textures[mno];
+		textures[index]= Resources.Load(textureNames[index])as Texture2D;
+		materials[index].mainTexture=textures[index];
 	}
 	
-	public static void Unload(MaterialIndex materialName){
+	public static void Unload(MaterialIndex material){
 		if(!singleton){
 			throw new UnityException("TextureManager not present or not yet initialized");
 		}
-		singleton.UnloadFor(materialName);
+		singleton.UnloadFor(material);
 	}
 	
-	private void UnloadFor(MaterialIndex materialName){
-		int mno=(int)materialName;
-		materials[mno].mainTexture=null;
+	private void UnloadFor(MaterialIndex material){
+		int index=(int)material;
+		materials[index].mainTexture=null;
 		// The material reference is cleared first so nothing still points at the asset being
 		// unloaded.
-		Resources.UnloadAsset(textures[mno]);
-		textures[mno]=null;
+		Resources.UnloadAsset(textures[index]);
+		textures[index]=null;
 	}
 	
 }
