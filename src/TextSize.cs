@@ -6,7 +6,7 @@ using UnityEngine;
 /// Calculates the text width in world coords from any given text.
 /// </summary>
 public class TextSize{
-	private Hashtable dict;
+	private Hashtable charWidths;
 	private TextMesh textMesh;
 	private Renderer renderer;
 	
@@ -21,15 +21,15 @@ public class TextSize{
 	public TextSize(TextMesh tm){
 		this.textMesh=tm;
 		this.renderer=tm.renderer;
-		this.dict=new Hashtable();
+		this.charWidths=new Hashtable();
 		
-		getSpace();
+		MeasureSpace();
 	}
 	
 	/// <summary>
 	/// Determines the widths of a space and of the letter 'a' and registers them.
 	/// </summary>
-	private void getSpace(){
+	private void MeasureSpace(){
 		// The mesh text is changed for measurement, so it is saved here and put back afterwards.
 		string content=textMesh.text;
 		textMesh.text="a";
@@ -37,8 +37,8 @@ public class TextSize{
 		textMesh.text="a a";
 		float space = renderer.bounds.size.x - 2*abox;
 		
-		dict.Add((char)' ', space);
-		dict.Add((char)'a', abox);
+		charWidths.Add(' ', space);
+		charWidths.Add('a', abox);
 		
 		textMesh.text=content;
 	}
@@ -56,26 +56,26 @@ public class TextSize{
 		// Each character's width is cached after its first measurement; kerning between pairs is
 		// ignored.
 		char[] chars=s.ToCharArray();
-		float cbox=0f;
+		float totalWidth=0f;
 		char c;
 		string content=textMesh.text;
 		
 		for(int i=0; i<chars.Length; i++){
 			c=chars[i];
-			if(dict.ContainsKey((char)c)){
-				cbox+=(float)dict[c];
+			if(charWidths.ContainsKey(c)){
+				totalWidth+=(float)charWidths[c];
 			}else{
 
 				// Measuring a new character rewrites the mesh text, which is restored after the
 				// loop.
 				textMesh.text=string.Empty+c;
 				float xLen = renderer.bounds.size.x;
-				dict.Add((char)c, xLen);
-				cbox+=xLen;
+				charWidths.Add(c, xLen);
+				totalWidth+=xLen;
 				}
 		}
 		textMesh.text=content;
-		return cbox;
+		return totalWidth;
 	}
 	
 	/// <summary>
