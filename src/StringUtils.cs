@@ -12,23 +12,23 @@ public class StringUtils : MonoBehaviour {
 		mesh.gameObject.active = true;
 
 		string[] words = text.Split(new char[]{' '});
-		float len = 0;
-		string tmp = string.Empty;
+		float width = 0;
+		string line = string.Empty;
 		string wrappedLines = string.Empty;
 
 		for(int i=0; i<words.Length; i++){
 			// The candidate line is measured without the trailing space, so a word fits up to
 			// maxWidth exactly.
-			len=ts.GetTextWidth(tmp+words[i]);
-			if(len>maxWidth && tmp.Length>0){
-				wrappedLines+=tmp+"\n";
+			width=ts.GetTextWidth(line+words[i]);
+			if(width>maxWidth && line.Length>0){
+				wrappedLines+=line+"\n";
 				// A single word wider than maxWidth still gets its own line.
-				tmp=words[i]+" ";
+				line=words[i]+" ";
 			}else{
-				tmp+=words[i]+" ";
+				line+=words[i]+" ";
 			}
 		}
-		wrappedLines+=tmp;
+		wrappedLines+=line;
 		
 		mesh.text=wrappedLines;
 
