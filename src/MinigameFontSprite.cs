@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class MinigameFontSprite : MonoBehaviour, IFontSprite 
 {
-	private Transform T;
+	private Transform cachedTransform;
 	private PackedSprite sprite;
 	
 	public bool init = false;
@@ -21,11 +21,11 @@ public class MinigameFontSprite : MonoBehaviour, IFontSprite
 	{
 		get 
 		{
-			if(T == null)
+			if(cachedTransform == null)
 			{
-				T = transform;
+				cachedTransform = transform;
 			}
-			return T;
+			return cachedTransform;
 		}
 	}
 	

@@ -7,14 +7,14 @@ using UnityEngine;
 /// by all.
 /// </summary>
 public class ScoreFontSprite : MonoBehaviour, IFontSprite {
-	private Transform T;
+	private Transform cachedTransform;
 	public Transform Transform
 	{
 		get
 		{
-			if(T == null)
-				T = transform;
-			return T;
+			if(cachedTransform == null)
+				cachedTransform = transform;
+			return cachedTransform;
 		}
 	}
 	

@@ -13,7 +13,7 @@ public class ShopFontSprite : MonoBehaviour, IFontSprite
 	private static Object runtimePrefab;
 	public int poolSize = 1;
 	
-	private Transform T;
+	private Transform cachedTransform;
 	private PackedSprite sprite;
 	private static List<GameObject> activeList = new List<GameObject>();
 	private static List<GameObject> inactiveList = new List<GameObject>();
@@ -22,9 +22,9 @@ public class ShopFontSprite : MonoBehaviour, IFontSprite
 	{
 		get
 		{
-			if (T == null)
-				T = transform;
-			return T;
+			if (cachedTransform == null)
+				cachedTransform = transform;
+			return cachedTransform;
 		}
 	}
 
