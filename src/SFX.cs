@@ -49,15 +49,15 @@ public class SFX : MonoBehaviour
 
         for(int i = 0; i < numChannels; i++)
         {
-            GameObject g = new GameObject("Channel" + i, typeof(AudioSource));
-            g.audio.dopplerLevel = 0;
+            GameObject channelObject = new GameObject("Channel" + i, typeof(AudioSource));
+            channelObject.audio.dopplerLevel = 0;
             // Min and max distance are nearly equal and very large, so volume does not depend on
             // position.
-            g.audio.maxDistance = 9999;
-            g.audio.minDistance = 9998;
-            g.audio.rolloffMode = AudioRolloffMode.Linear;
-            g.transform.parent = transform;
-            channels[i] = g.audio;
+            channelObject.audio.maxDistance = 9999;
+            channelObject.audio.minDistance = 9998;
+            channelObject.audio.rolloffMode = AudioRolloffMode.Linear;
+            channelObject.transform.parent = transform;
+            channels[i] = channelObject.audio;
         }
     }
 
