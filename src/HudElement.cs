@@ -160,10 +160,10 @@ public class HudElement : PackedSprite {
     }
 
     public void MoveTo(Vector2 screenPosition) {
-        var vector = transform.position;
-        vector.x = screenPosition.x;
-        vector.y = screenPosition.y;
-        transform.position = vector;
+        var position = transform.position;
+        position.x = screenPosition.x;
+        position.y = screenPosition.y;
+        transform.position = position;
     }
 
     public void StartDrag() {

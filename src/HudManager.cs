@@ -118,11 +118,10 @@ public class HudManager : MonoBehaviour {
         // Height-to-width ratio; if 300 divided by it is under 200 world units of width, the
         // camera size is set so the view is 200 units wide, for example ratio 2 gives orthographic
         // size 200.
-        var num1 = (float) Screen.height / (float) Screen.width;
-        var num2 = 300f / num1;
-        if (num2 < 200.0) {
-            var num3 = 200f * num1;
-            uiCamera.orthographicSize = num3 * 0.5f;
+        var heightToWidth = (float) Screen.height / Screen.width;
+        var viewWidth = 300f / heightToWidth;
+        if (viewWidth < 200.0) {
+            uiCamera.orthographicSize = 200f * heightToWidth * 0.5f;
         }
 
         // Set last, so static members that read _singleton fail if used before this Awake runs.

@@ -184,12 +184,12 @@ public class UIBase : MonoBehaviour {
             }
             if (hud is HudElement) {
                 if (!((hud as HudElement).Clickable)) continue;
-                HudElement hud2 = hud as HudElement;
-                if (!hud2.gameObject.active) continue;
-                Rect rect = hud2.GetRect();
+                HudElement element = hud as HudElement;
+                if (!element.gameObject.active) continue;
+                Rect rect = element.GetRect();
 
                 if (rect.Contains(position)) {
-                    collided.Add(hud2);
+                    collided.Add(element);
                 }
             }
         }
