@@ -144,14 +144,14 @@ public class ItemField : MonoBehaviour {
                         this.button.gameObject.active = false;
                         // The price offset from the nugget is saved before moving the nugget, so
                         // the price follows it and keeps its relative placement.
-                        var vector3 = this.price.transform.position - this.nugget.transform.position;
+                        var priceOffset = this.price.transform.position - this.nugget.transform.position;
                         this.nugget.GetComponent<PositionRelative>().RecalculatePosition(0.0f, -0.2f);
-                        this.price.transform.position = this.nugget.transform.position + vector3;
+                        this.price.transform.position = this.nugget.transform.position + priceOffset;
                         break;
                     } else {
-                        var vector3 = this.price.transform.position - this.nugget.transform.position;
+                        var priceOffset = this.price.transform.position - this.nugget.transform.position;
                         this.nugget.GetComponent<PositionRelative>().RecalculatePosition();
-                        this.price.transform.position = this.nugget.transform.position + vector3;
+                        this.price.transform.position = this.nugget.transform.position + priceOffset;
                         this.price.SetColor(Color.white);
                         break;
                     }
@@ -180,8 +180,8 @@ public class ItemField : MonoBehaviour {
                         break;
                     }
                 case ItemCategory.UPGRADE:
-                    var num = 0;
-                    if (Player.UpgradeActive(Inventory.UpgradeFromString(this.uniqueName, ref num), true)) {
+                    var level = 0;
+                    if (Player.UpgradeActive(Inventory.UpgradeFromString(this.uniqueName, ref level), true)) {
                         this.buttonText.SetText("ACTIVE");
                         this.button.gameObject.active = false;
                         this.nugget.gameObject.active = false;
@@ -224,20 +224,20 @@ public class ItemField : MonoBehaviour {
                 this.price.SetColor(Color.gray);
                 this.buttonText.SetText(string.Empty);
                 this.button.gameObject.active = false;
-                var vector3 = this.price.transform.position - this.nugget.transform.position;
+                var priceOffset = this.price.transform.position - this.nugget.transform.position;
                 this.nugget.GetComponent<PositionRelative>().RecalculatePosition(0.0f, -0.2f);
-                this.price.transform.position = this.nugget.transform.position + vector3;
+                this.price.transform.position = this.nugget.transform.position + priceOffset;
             } else if (GoldManager.Gold < Convert.ToInt32(priceStr)) {
                 this.price.SetColor(Color.red);
                 this.buttonText.SetText(string.Empty);
                 this.button.gameObject.active = false;
-                var vector3 = this.price.transform.position - this.nugget.transform.position;
+                var priceOffset = this.price.transform.position - this.nugget.transform.position;
                 this.nugget.GetComponent<PositionRelative>().RecalculatePosition(0.0f, -0.2f);
-                this.price.transform.position = this.nugget.transform.position + vector3;
+                this.price.transform.position = this.nugget.transform.position + priceOffset;
             } else {
-                var vector3 = this.price.transform.position - this.nugget.transform.position;
+                var priceOffset = this.price.transform.position - this.nugget.transform.position;
                 this.nugget.GetComponent<PositionRelative>().RecalculatePosition();
-                this.price.transform.position = this.nugget.transform.position + vector3;
+                this.price.transform.position = this.nugget.transform.position + priceOffset;
                 this.price.SetColor(Color.white);
             }
         }
@@ -255,22 +255,21 @@ public class ItemField : MonoBehaviour {
     /// line.
     /// </summary>
     private void SetTextWordWrapped(TextMesh mesh, TextSize ts, string text, float maxWidth) {
-        var strArray = text.Split(new char[1] { ' ' });
-        var num = 0.0f;
-        var str1 = string.Empty;
-        var str2 = string.Empty;
-        for (var index = 0; index < strArray.Length; ++index) {
-            num = ts.GetTextWidth(str1 + strArray[index]);
-            if (num > (double) maxWidth && str1.Length > 0) {
-                str2 = str2 + str1 + "\n";
-                str1 = strArray[index] + " ";
+        var words = text.Split(new char[1] { ' ' });
+        var width = 0.0f;
+        var line = string.Empty;
+        var wrapped = string.Empty;
+        for (var index = 0; index < words.Length; ++index) {
+            width = ts.GetTextWidth(line + words[index]);
+            if (width > maxWidth && line.Length > 0) {
+                wrapped = wrapped + line + "\n";
+                line = words[index] + " ";
             } else {
-                str1 = str1 + strArray[index] + " ";
+                line = line + words[index] + " ";
             }
         }
 
-        var str3 = str2 + str1;
-        mesh.text = str3;
+        mesh.text = wrapped + line;
     }
 
     /// <summary>

@@ -208,7 +208,7 @@ public class ItemList : MonoBehaviour {
 				// The +1 counts the wagon being bought, because Inventory.AddItem runs further
 				// down. For example, 3 owned wagons gives 4 / 16 = 0.25, which reports 25 percent.
 				int numWagons = Inventory.NumberOfItemsContaining("wagon") + 1;
-				float completion = (float)numWagons / 16.0f;
+				float completion = numWagons / 16.0f;
 				Achievements.UnlockAchievement(GDAchievement.WAGON_COLLECTOR, completion*100.0f);
 				if(field.uniqueName == "wagon_time") {
 					Achievements.UnlockAchievement(GDAchievement.BIG_SPENDER);
@@ -496,7 +496,7 @@ public class ItemList : MonoBehaviour {
 		
 		if(categoryData.itemCategory == ItemCategory.UPGRADE) {
 			// Get rid of bought upgrades
-			var key = Inventory.GetInventory().Keys;
+			var ownedNames = Inventory.GetInventory().Keys;
 			for(int i = 0; i < categoryData.itemData.Length; i++) {
 				if(categoryData.itemData[i].uniqueName == "upgrade_equipslot" && Inventory.ItemCount("upgrade_equipslot") > 0) {
 					RemoveItemFromData(ref categoryData.itemData, i--);
@@ -505,7 +505,7 @@ public class ItemList : MonoBehaviour {
 						// An upgrade is hidden once the player owns an item whose requirement
 						// names it. The i-- re-examines the index that the next entry has shifted
 						// into.
-						if(key.Contains(categoryData.itemData[j].uniqueName) && categoryData.itemData[j].requirement == categoryData.itemData[i].uniqueName) {
+						if(ownedNames.Contains(categoryData.itemData[j].uniqueName) && categoryData.itemData[j].requirement == categoryData.itemData[i].uniqueName) {
 							RemoveItemFromData(ref categoryData.itemData, i--);
 							break;
 						}

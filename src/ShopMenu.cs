@@ -480,7 +480,7 @@ public class ShopMenu : UIScreen
 		}
 		
 		// Updated every frame, even when not dragging, so the first drag delta is never stale.
-		previousPos = (Vector3)HudManager.mousePosition;
+		previousPos = HudManager.mousePosition;
 		
 		if(HudManager.GetActiveUI() == this && !BlackScreen.Fading && Input.GetKeyUp(KeyCode.Escape))
 		{
@@ -504,6 +504,6 @@ public class ShopMenu : UIScreen
 		dragging = true;
 		scrollVelocities.Clear();
 		
-		previousPos = (Vector3)HudManager.mousePosition;
+		previousPos = HudManager.mousePosition;
 	}
 }
