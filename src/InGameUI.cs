@@ -24,27 +24,25 @@ public class InGameUI : UIScreen
 		if (Global.SIMULATE_TABLET && Application.isEditor)
 		{
 			this.bottomControls = this.TabletControls.GetComponentsInChildren<HudElement>();
-			HudElement[] array = this.PhoneControls.GetComponentsInChildren<HudElement>();
-			foreach (HudElement hudElement in array)
+			foreach (HudElement hudElement in this.PhoneControls.GetComponentsInChildren<HudElement>())
 			{
 				hudElement.renderer.enabled = false;
 			}
-			foreach (HudElement hudElement2 in this.bottomControls)
+			foreach (HudElement control in this.bottomControls)
 			{
-				hudElement2.renderer.enabled = false;
+				control.renderer.enabled = false;
 			}
 		}
 		else
 		{
 			this.bottomControls = this.PhoneControls.GetComponentsInChildren<HudElement>();
-			HudElement[] array2 = this.TabletControls.GetComponentsInChildren<HudElement>();
-			foreach (HudElement hudElement3 in array2)
+			foreach (HudElement hudElement in this.TabletControls.GetComponentsInChildren<HudElement>())
 			{
-				hudElement3.renderer.enabled = false;
+				hudElement.renderer.enabled = false;
 			}
-			foreach (HudElement hudElement4 in this.bottomControls)
+			foreach (HudElement control in this.bottomControls)
 			{
-				hudElement4.renderer.enabled = false;
+				control.renderer.enabled = false;
 			}
 		}
 		// Only the Unity null check guards the hookup; without a pause button the Escape key and

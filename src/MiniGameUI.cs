@@ -12,7 +12,7 @@ public class MiniGameUI : UIScreen
 	
 	public AudioClip cacheIn;
 	
-	private int val;
+	private int shownGold;
 	
 	private bool visible;
 
@@ -73,17 +73,17 @@ public class MiniGameUI : UIScreen
 			this.goldCounter.SetText(Minigame.GoldCollected.ToString());
 			this.goldNugget.gameObject.active = true;
 			this.visible = true;
-			this.val = Minigame.GoldCollected;
+			this.shownGold = Minigame.GoldCollected;
 		}
 		else if (!this.visible)
 		{
 			this.goldCounter.SetText(string.Empty);
 		}
 		// Redraws the counter only when the gold total changes.
-		if (this.val != Minigame.GoldCollected)
+		if (this.shownGold != Minigame.GoldCollected)
 		{
 			this.goldCounter.SetText(Minigame.GoldCollected.ToString());
-			this.val = Minigame.GoldCollected;
+			this.shownGold = Minigame.GoldCollected;
 		}
 	}
 }

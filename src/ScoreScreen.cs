@@ -29,8 +29,7 @@ public class ScoreScreen : UIScreen {
 	private void SetDistance(int distance)
 	{
 		// Shows a tenth of the distance, truncated: 1234 becomes 123.
-		string s = string.Empty + (int)(distance * .1f);
-		text.SetText(s);
+		text.SetText(string.Empty + (int)(distance * .1f));
 	}
 	
 	private void RetryFade(){ BlackScreen.Fade(Retry); }

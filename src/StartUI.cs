@@ -277,8 +277,8 @@ public class StartUI : UIScreen
 	{
 		base.Show();
 		// A player with no saved best sees "0m".
-		int score = Cloud.HasKey("personalBest") ? Cloud.GetInt("personalBest") : 0;
-		personalBest.SetText(score + "m");
+		int best = Cloud.HasKey("personalBest") ? Cloud.GetInt("personalBest") : 0;
+		personalBest.SetText(best + "m");
 		personalBest.gameObject.SetActiveRecursively(true);
 		switch (Player.Singleton.Character)
 		{
