@@ -20,9 +20,9 @@ public class GraphicSelect : MonoBehaviour
 	{
 		if(goingToLoad) return;
 		
-		bool didHover = mouseDown && Input.GetAxis("Fire1") <= 0;
+		bool released = mouseDown && Input.GetAxis("Fire1") <= 0;
 		mouseDown = Input.GetAxis("Fire1") > 0;
-		if(didHover)
+		if(released)
 		{
 			mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 			if(Physics.Raycast(mouseRay, out hitInfo))

@@ -3,10 +3,10 @@ using UnityEngine;
 public class LeaderFade : MonoBehaviour 
 {
 	public Renderer leader;
-	private Color c;
+	private Color color;
 	public Preloader preloaderScript;
 	
-	private int i;
+	private int frames;
 	
 	/// <summary>
 	/// Starting below zero keeps the logo fully transparent for the first quarter second, since
@@ -16,7 +16,7 @@ public class LeaderFade : MonoBehaviour
 	private int dir = 1;
 	void Update ()
 	{
-		i++;	
+		frames++;	
 		time += dir * Time.deltaTime;
 		// At 1.5 the fade reverses, so the logo holds fully opaque for half a second before fading
 		// out.
@@ -26,12 +26,12 @@ public class LeaderFade : MonoBehaviour
 			dir *= -1;
 		}				
 			
-		float a = Mathf.Clamp01(time);			
+		float alpha = Mathf.Clamp01(time);			
 		// Writing to sharedMaterial changes the colour for every renderer sharing that material,
 		// not just this one.
-		c = leader.sharedMaterial.color;
-		c.a = a;
-		leader.sharedMaterial.color = c;
+		color = leader.sharedMaterial.color;
+		color.a = alpha;
+		leader.sharedMaterial.color = color;
 		
 		// A tap skips the splash; otherwise it ends once the fade-out returns to the starting time
 		// of -0.25.

@@ -276,14 +276,14 @@ public class StartupConsumables : MonoBehaviour{
 		life=time;
 	}
 
-	IEnumerator UpdatePositions(ConsumableButton button, float delay, float aX, float bX, float cX)
+	IEnumerator UpdatePositions(ConsumableButton button, float delay, float leftX, float nuggetX, float rightX)
 	{
 		yield return new WaitForSeconds(delay);
 		
 		Vector3 pos = Vector3.zero;
-		Utils.SetXPosition(ref pos, button.topNugget.transform, bX);
-		Utils.SetXPosition(ref pos, button.topLeft.transform, aX);
-		Utils.SetXPosition(ref pos, button.topRight.transform, cX);
+		Utils.SetXPosition(ref pos, button.topNugget.transform, nuggetX);
+		Utils.SetXPosition(ref pos, button.topLeft.transform, leftX);
+		Utils.SetXPosition(ref pos, button.topRight.transform, rightX);
 	}
 
 	private void Update(){

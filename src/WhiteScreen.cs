@@ -41,8 +41,8 @@ public class WhiteScreen : MonoBehaviour
 
 	private void Apply()
 	{
-		float a = timeLeft > 0f ? maxAlpha * timeLeft / duration : 0f;
-		sprite.SetColor(new Color(1f, 1f, 1f, a));
-		sprite.renderer.enabled = a > 0f;
+		float alpha = timeLeft > 0f ? maxAlpha * timeLeft / duration : 0f;
+		sprite.SetColor(new Color(1f, 1f, 1f, alpha));
+		sprite.renderer.enabled = alpha > 0f;
 	}
 }
