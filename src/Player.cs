@@ -474,14 +474,14 @@ public class Player : MonoBehaviour
 	public void ActivateMagnet()
 	{
 		Player.Singleton.magnetActive = true;
-		Player.Singleton.magnetSize = 30f;
+		Player.Singleton.magnetSize = MAGNET_CONSUMABLE;
 		if (Inventory.ItemCount("permanent_magnet_medium") > 0)
 		{
-			Player.Singleton.magnetSize = 75f;
+			Player.Singleton.magnetSize = MAGNET_MEDIUM;
 		}
 		else if (Inventory.ItemCount("permanent_magnet_small") > 0)
 		{
-			Player.Singleton.magnetSize = 45f;
+			Player.Singleton.magnetSize = MAGNET_SMALL;
 		}
 		Inventory.RemoveItem("magnet");
 	}
@@ -677,7 +677,7 @@ public class Player : MonoBehaviour
 					{
 						// Indexed by selectedDrill, so drillSourceVolumes needs one entry per
 						// WagonType value. The 16 entries match the 16 names in StringToWagonType.
-						this.drillSource.volume = Mathf.Pow(Mathf.Abs(value) / 45f, (float)this.drillSourcePower) * this.drillSourceVolumes[(int)this.selectedDrill];
+						this.drillSource.volume = Mathf.Pow(Mathf.Abs(value) / 45f, this.drillSourcePower) * this.drillSourceVolumes[(int)this.selectedDrill];
 					}
 					else
 					{
@@ -707,7 +707,7 @@ public class Player : MonoBehaviour
 					// As the drill straightens, it slides sideways by the sine of the angle it
 					// just unwound times 32.5. This keeps the tip roughly where it was instead of
 					// pivoting in place.
-					this.drillChains[0].Translate(Mathf.Sin(num3 / 180f * 3.1415927f) * 32.5f, 0f, 0f, Space.World);
+					this.drillChains[0].Translate(Mathf.Sin(num3 / 180f * Mathf.PI) * 32.5f, 0f, 0f, Space.World);
 					this.drillChains[0].eulerAngles = eulerAngles;
 					if (this.drillSource.volume > 0f)
 					{
@@ -725,7 +725,7 @@ public class Player : MonoBehaviour
 				Vector3 position = this.drillChains[0].position;
 				// Lanes are 50 units apart around railBasePosition, so offset -1, 0, 1 gives
 				// railBasePosition -50, +0, +50.
-				position.x = (float)this.trackOffset * 50f + Spawner.railBasePosition;
+				position.x = this.trackOffset * 50f + Spawner.railBasePosition;
 				this.drillChains[0].position = Vector3.Lerp(this.drillChains[0].position, position, Time.deltaTime * 10f);
 				this.drillChains[0].eulerAngles = new Vector3(0f, 0f, 0f);
 				if (!this.abyssFalling && !this.resurrecting)
@@ -814,7 +814,7 @@ public class Player : MonoBehaviour
 				{
 					// Adding rather than setting the interval keeps the rate at 10 volleys a
 					// second when frames run long.
-					this.fireTimer += 0.1f;
+					this.fireTimer += refireTime;
 					Bullet.Create(this.drillParticles.T.position - this.drillParticles.T.right * 5f, Quaternion.Euler(this.drillChains[0].eulerAngles));
 					Bullet.Create(this.drillParticles.T.position + this.drillParticles.T.right * 5f, Quaternion.Euler(this.drillChains[0].eulerAngles));
 				}
@@ -829,7 +829,7 @@ public class Player : MonoBehaviour
 				{
 					// In the last 2.5 s the shield blinks on a cosine, a full cycle every 0.5 s,
 					// while the gun sound fades linearly to zero.
-					float num4 = (-Mathf.Cos(Ground.SpecialTimeLeft * 2f * 3.1415927f) + 1f) * 0.5f;
+					float num4 = (-Mathf.Cos(Ground.SpecialTimeLeft * 2f * Mathf.PI) + 1f) * 0.5f;
 					Color color = Color.white;
 					color.a = num4;
 					this.gunSource.volume = this.gunSourceVolume * (Ground.SpecialTimeLeft / 2.5f);
@@ -871,13 +871,13 @@ public class Player : MonoBehaviour
 						{
 							int num6 = num5 / 2 + 1;
 							this.drillChains[m].eulerAngles = this.drillChains[0].eulerAngles;
-							this.drillChains[m].Translate(position2 + Vector3.right * (float)num6 * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
+							this.drillChains[m].Translate(position2 + Vector3.right * num6 * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
 						}
 						else
 						{
 							int num7 = (num5 - 1) / 2 + 1;
 							this.drillChains[m].eulerAngles = this.drillChains[0].eulerAngles;
-							this.drillChains[m].Translate(position2 - Vector3.right * (float)num7 * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
+							this.drillChains[m].Translate(position2 - Vector3.right * num7 * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
 						}
 						num5++;
 					}
@@ -1010,7 +1010,7 @@ public class Player : MonoBehaviour
 		}
 		// A special's length field counts tens of ground units: a length of 12 gives 120. Lava
 		// ignores it and always runs 5000.
-		this.specialLength = (float)this.nextSpecialInfo.length * 10f;
+		this.specialLength = this.nextSpecialInfo.length * 10f;
 		// During a headstart no mode is queued, but the event is still used up and the next one
 		// fetched.
 		if (!Ground.HeadstartActive)
@@ -1302,7 +1302,7 @@ public class Player : MonoBehaviour
 				this.dragging = true;
 				this.startDragX = this.mousePos.x;
 			}
-			if (!this.switched && this.dragging && Mathf.Abs(this.startDragX - this.mousePos.x) * num > 0.05f * (float)Screen.width)
+			if (!this.switched && this.dragging && Mathf.Abs(this.startDragX - this.mousePos.x) * num > 0.05f * Screen.width)
 			{
 				this.sideBySide = false;
 				this.switches++;
@@ -1314,7 +1314,7 @@ public class Player : MonoBehaviour
 				{
 					this.AnimateRailParticles();
 					ObjectiveData.currentRun.laneSwitches++;
-					this.switchTimer = 0.2f;
+					this.switchTimer = SWITCH_TIME;
 					this.startDragX = this.mousePos.x;
 					SFX.Play(ref this.railSwitch, this.railSwitchVolume);
 					// Only moves while inside -1..1, so swiping beyond the outer lane is counted
@@ -1328,7 +1328,7 @@ public class Player : MonoBehaviour
 				{
 					this.AnimateRailParticles();
 					ObjectiveData.currentRun.laneSwitches++;
-					this.switchTimer = 0.2f;
+					this.switchTimer = SWITCH_TIME;
 					this.startDragX = this.mousePos.x;
 					SFX.Play(ref this.railSwitch, this.railSwitchVolume);
 					if (this.trackOffset <= 0)
@@ -1388,8 +1388,8 @@ public class Player : MonoBehaviour
 		if (this.railParticleSize == -Vector2.one)
 		{
 			PackedSprite componentInChildren = this.railParticles[0].GetComponentInChildren<PackedSprite>();
-			this.railParticleSize.x = (float)componentInChildren.width;
-			this.railParticleSize.y = (float)componentInChildren.height;
+			this.railParticleSize.x = componentInChildren.width;
+			this.railParticleSize.y = componentInChildren.height;
 		}
 		for (int i = 0; i < this.lives; i++)
 		{
@@ -1565,7 +1565,7 @@ public class Player : MonoBehaviour
 			// Each wagon starts 0.25 s after the previous one. Its drop eases with (1 - t²) and
 			// its white flash fades with t⁴. The animation ends after 1 + 0.25 × lives seconds:
 			// 1.75 s for 3 wagons.
-			float num = this.resurrectTimer - (float)i * 0.25f;
+			float num = this.resurrectTimer - i * 0.25f;
 			if (num > 1f)
 			{
 				num = 1f;
@@ -1575,7 +1575,7 @@ public class Player : MonoBehaviour
 		}
 		// The fixed 4 in Init, EscapePod and the particle loops assumes at most four wagons in
 		// every array.
-		if (this.resurrectTimer > 1f + (float)this.lives * 0.25f)
+		if (this.resurrectTimer > 1f + this.lives * 0.25f)
 		{
 			this.updateFunction = null;
 			for (int j = 0; j < this.lives; j++)
@@ -1847,7 +1847,7 @@ public class Player : MonoBehaviour
 			{
 				this.boostTimer.Start();
 			}
-			num = 0.2f * (float)Inventory.GetUpgradeLevel(Upgrade.AFTERBURNER);
+			num = 0.2f * Inventory.GetUpgradeLevel(Upgrade.AFTERBURNER);
 		}
 		this.boostSpeed += this.BOOST_INCREASE;
 		// Boost is capped at 1, plus 0.2 per afterburner level: level 3 allows 1.6.
@@ -2480,9 +2480,9 @@ public class Player : MonoBehaviour
 		// Progress reported is numSpecials / 50 × 100 percent, and only once 50 have been reached.
 		if (num >= 50)
 		{
-			Achievements.UnlockAchievement(GDAchievement.ROCK_STAR, (float)num / 50f * 100f);
+			Achievements.UnlockAchievement(GDAchievement.ROCK_STAR, num / 50f * 100f);
 		}
-		Player.Singleton.fireTimer = 0.1f;
+		Player.Singleton.fireTimer = refireTime;
 		Player.Singleton.face.Smile(Player.Singleton.Character);
 		Player.Singleton.specialPickup.gameObject.active = true;
 		Player.Singleton.specialPickup.PlayAnim("SpecialPickup");
@@ -2831,7 +2831,7 @@ public class Player : MonoBehaviour
 
 	private float specialPickupTimer;
 
-	private float magnetSize = 30f;
+	private float magnetSize = MAGNET_CONSUMABLE;
 
 	private Color specialColor = Color.white;
 
