@@ -535,8 +535,8 @@ public class Player : MonoBehaviour
 		if (this.shieldWhiteTimer > 0f)
 		{
 			this.shieldWhiteTimer -= Time.deltaTime;
-			float num = 0.25f + Mathf.Clamp01(this.shieldWhiteTimer) * 0.75f;
-			this.shieldColor.r = (this.shieldColor.g = (this.shieldColor.b = num));
+			float brightness = 0.25f + Mathf.Clamp01(this.shieldWhiteTimer) * 0.75f;
+			this.shieldColor.r = (this.shieldColor.g = (this.shieldColor.b = brightness));
 			this.shieldEffect[0].renderer.sharedMaterial.SetColor("_MainColor", this.shieldColor);
 		}
 		if (Player.started && !PauseManager.Paused)
@@ -597,30 +597,30 @@ public class Player : MonoBehaviour
 				this.lavaSource.Play();
 			}
 			this.onTrack = false;
-			Vector3 vector = this.drillChains[0].localPosition;
-			Vector3 vector2 = vector;
+			Vector3 leadOffset = this.drillChains[0].localPosition;
+			Vector3 targetOffset = leadOffset;
 			if (this.currentMode == GameMode.MOTHERWORM)
 			{
-				float num2 = this.BOOST_DECREASE;
+				float boostDecrease = this.BOOST_DECREASE;
 				if (Player.UpgradeActive(Upgrade.AFTERBURNER, false))
 				{
 					switch (Inventory.GetUpgradeLevel(Upgrade.AFTERBURNER))
 					{
 					case 1:
-						num2 *= 0.75f;
+						boostDecrease *= 0.75f;
 						break;
 					case 2:
-						num2 *= 0.5f;
+						boostDecrease *= 0.5f;
 						break;
 					case 3:
-						num2 *= 0.25f;
+						boostDecrease *= 0.25f;
 						break;
 					default:
 						Debug.LogError("No level for active upgrade (afterburner)");
 						break;
 					}
 				}
-				this.boostSpeed -= num2 * Time.deltaTime;
+				this.boostSpeed -= boostDecrease * Time.deltaTime;
 				if (this.boostSpeed < 0f)
 				{
 					this.boostSpeed = 0f;
@@ -628,14 +628,14 @@ public class Player : MonoBehaviour
 				// During the worm phase the lead wagon rises above its base by 100 units per unit
 				// of boost. Boost decays by BOOST_DECREASE per second, reduced to 75%, 50% or 25%
 				// by afterburner levels 1–3.
-				vector2.y = -100f * this.boostSpeed;
+				targetOffset.y = -100f * this.boostSpeed;
 			}
-			else if (vector.y < 0f)
+			else if (leadOffset.y < 0f)
 			{
 				this.boostSpeed = 0f;
-				vector2.y = vector2.y * 0.75f;
+				targetOffset.y = targetOffset.y * 0.75f;
 			}
-			this.drillChains[0].localPosition = Vector3.Lerp(vector, vector2, Time.deltaTime * 6f);
+			this.drillChains[0].localPosition = Vector3.Lerp(leadOffset, targetOffset, Time.deltaTime * 6f);
 			if (this.currentMode != GameMode.RAILCARTS && (this.currentMode != GameMode.IDLE || this.prevMode != GameMode.RAILCARTS))
 			{
 				if (this.railParticles[0].active)
@@ -667,17 +667,17 @@ public class Player : MonoBehaviour
 					// The tilt angle is proportional to the horizontal gap to the finger, capped
 					// at ±45° (±10° in a headstart). The same ratio drives drill volume: a gap of
 					// 22.5 with power 2 gives 0.25 of the drill's volume.
-					float value = this.drillChains[0].position.x - this.mousePos.x;
-					value = Mathf.Clamp(value, -45f, 45f);
+					float tilt = this.drillChains[0].position.x - this.mousePos.x;
+					tilt = Mathf.Clamp(tilt, -45f, 45f);
 					if (Ground.HeadstartActive)
 					{
-						value = Mathf.Clamp(value, -10f, 10f);
+						tilt = Mathf.Clamp(tilt, -10f, 10f);
 					}
 					if (SFX.Enabled)
 					{
 						// Indexed by selectedDrill, so drillSourceVolumes needs one entry per
 						// WagonType value. The 16 entries match the 16 names in StringToWagonType.
-						this.drillSource.volume = Mathf.Pow(Mathf.Abs(value) / 45f, this.drillSourcePower) * this.drillSourceVolumes[(int)this.selectedDrill];
+						this.drillSource.volume = Mathf.Pow(Mathf.Abs(tilt) / 45f, this.drillSourcePower) * this.drillSourceVolumes[(int)this.selectedDrill];
 					}
 					else
 					{
@@ -685,12 +685,12 @@ public class Player : MonoBehaviour
 					}
 					this.mousePos.z = this.drillChains[0].position.z;
 					this.mousePos.y = this.drillChains[0].position.y;
-					Vector3 vector3 = this.mousePos - this.drillChains[0].position;
-					vector3.z = 0f;
-					this.drillChains[0].eulerAngles = -Vector3.forward * value;
+					Vector3 toFinger = this.mousePos - this.drillChains[0].position;
+					toFinger.z = 0f;
+					this.drillChains[0].eulerAngles = -Vector3.forward * tilt;
 					// Moves 4× the remaining gap per second, an exponential approach toward the
 					// finger.
-					this.drillChains[0].Translate(vector3 * Time.deltaTime * 4f, Space.World);
+					this.drillChains[0].Translate(toFinger * Time.deltaTime * 4f, Space.World);
 				}
 				else
 				{
@@ -703,11 +703,11 @@ public class Player : MonoBehaviour
 					}
 					float z = eulerAngles.z;
 					eulerAngles.z += -eulerAngles.z * Time.deltaTime * 10f;
-					float num3 = z - eulerAngles.z;
+					float unwound = z - eulerAngles.z;
 					// As the drill straightens, it slides sideways by the sine of the angle it
 					// just unwound times 32.5. This keeps the tip roughly where it was instead of
 					// pivoting in place.
-					this.drillChains[0].Translate(Mathf.Sin(num3 / 180f * Mathf.PI) * 32.5f, 0f, 0f, Space.World);
+					this.drillChains[0].Translate(Mathf.Sin(unwound / 180f * Mathf.PI) * 32.5f, 0f, 0f, Space.World);
 					this.drillChains[0].eulerAngles = eulerAngles;
 					if (this.drillSource.volume > 0f)
 					{
@@ -829,9 +829,9 @@ public class Player : MonoBehaviour
 				{
 					// In the last 2.5 s the shield blinks on a cosine, a full cycle every 0.5 s,
 					// while the gun sound fades linearly to zero.
-					float num4 = (-Mathf.Cos(Ground.SpecialTimeLeft * 2f * Mathf.PI) + 1f) * 0.5f;
+					float blink = (-Mathf.Cos(Ground.SpecialTimeLeft * 2f * Mathf.PI) + 1f) * 0.5f;
 					Color color = Color.white;
-					color.a = num4;
+					color.a = blink;
 					this.gunSource.volume = this.gunSourceVolume * (Ground.SpecialTimeLeft / 2.5f);
 					for (int k = 0; k < this.lives; k++)
 					{
@@ -851,7 +851,7 @@ public class Player : MonoBehaviour
 				}
 			}
 			this.CheckDrag();
-			int num5 = 0;
+			int fanIndex = 0;
 			if (!this.resurrecting)
 			{
 				for (int m = 1; m < this.drillChains.Count; m++)
@@ -862,24 +862,24 @@ public class Player : MonoBehaviour
 						{
 							this.trackOffset = 0;
 						}
-						Vector3 position2 = this.drillChains[0].position;
-						position2.z = this.drillChains[m].position.z;
+						Vector3 leadPosition = this.drillChains[0].position;
+						leadPosition.z = this.drillChains[m].position.z;
 						// In side-by-side mode the followers fan out alternately: the first goes
 						// one spacing right, the second one left, the third two spacings right.
 						// Spacing is chainDistance, or 50 (one lane) on rails.
-						if (num5 % 2 == 0)
+						if (fanIndex % 2 == 0)
 						{
-							int num6 = num5 / 2 + 1;
+							int spacings = fanIndex / 2 + 1;
 							this.drillChains[m].eulerAngles = this.drillChains[0].eulerAngles;
-							this.drillChains[m].Translate(position2 + Vector3.right * num6 * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
+							this.drillChains[m].Translate(leadPosition + Vector3.right * spacings * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
 						}
 						else
 						{
-							int num7 = (num5 - 1) / 2 + 1;
+							int spacings = (fanIndex - 1) / 2 + 1;
 							this.drillChains[m].eulerAngles = this.drillChains[0].eulerAngles;
-							this.drillChains[m].Translate(position2 - Vector3.right * num7 * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
+							this.drillChains[m].Translate(leadPosition - Vector3.right * spacings * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
 						}
-						num5++;
+						fanIndex++;
 					}
 					else
 					{
@@ -890,18 +890,18 @@ public class Player : MonoBehaviour
 						// each follower one unit behind in depth.
 						if (Vector3.Distance(this.drillChains[m].position, this.drillChains[m - 1].position) > this.chainDistance)
 						{
-							Vector3 vector4 = this.drillChains[m].position - this.drillChains[m - 1].position;
-							vector4.z = 0f;
-							float num8 = MathUtils.AbsoluteAngleBetween(vector4, Vector3.up);
+							Vector3 fromLeader = this.drillChains[m].position - this.drillChains[m - 1].position;
+							fromLeader.z = 0f;
+							float tilt = MathUtils.AbsoluteAngleBetween(fromLeader, Vector3.up);
 							// During a headstart the follower tilt is reduced to 20% of its angle,
 							// so the chain stays nearly straight.
 							if (Ground.HeadstartActive)
 							{
-								num8 *= 0.2f;
-								vector4 = Quaternion.Euler(0f, 0f, num8) * Vector3.up;
+								tilt *= 0.2f;
+								fromLeader = Quaternion.Euler(0f, 0f, tilt) * Vector3.up;
 							}
-							this.drillChains[m].eulerAngles = new Vector3(0f, 0f, -num8);
-							this.drillChains[m].position = this.drillChains[m - 1].position + vector4.normalized * this.chainDistance + Vector3.forward;
+							this.drillChains[m].eulerAngles = new Vector3(0f, 0f, -tilt);
+							this.drillChains[m].position = this.drillChains[m - 1].position + fromLeader.normalized * this.chainDistance + Vector3.forward;
 						}
 					}
 				}
@@ -943,19 +943,18 @@ public class Player : MonoBehaviour
 					// so the trail reads as one tunnel.
 					if (!this.lastSpawn || Vector3.Distance(this.lastSpawn.position, this.HoleTransform.position - Vector3.forward) > 10f)
 					{
-						GameObject gameObject = DigHole.Create();
-						Transform transform = gameObject.transform;
-						transform.parent = this.LevelTransform;
-						transform.position = this.HoleTransform.position - Vector3.forward;
+						Transform hole = DigHole.Create().transform;
+						hole.parent = this.LevelTransform;
+						hole.position = this.HoleTransform.position - Vector3.forward;
 						if (!this.lastSpawn)
 						{
-							transform.rotation = this.HoleTransform.rotation;
+							hole.rotation = this.HoleTransform.rotation;
 						}
 						else
 						{
-							transform.rotation = Quaternion.Euler(0f, 0f, MathUtils.AbsoluteAngleBetween(Vector3.up, (this.lastSpawn.position - transform.position).normalized));
+							hole.rotation = Quaternion.Euler(0f, 0f, MathUtils.AbsoluteAngleBetween(Vector3.up, (this.lastSpawn.position - hole.position).normalized));
 						}
-						this.lastSpawn = transform;
+						this.lastSpawn = hole;
 					}
 					this.HoleTransform.gameObject.active = true;
 					if (!this.dead && !this.escapePod)
@@ -977,24 +976,24 @@ public class Player : MonoBehaviour
 
 	private void UpdateDrillEffects()
 	{
-		Vector3 vector = this.drillChains[0].position;
+		Vector3 drillPosition = this.drillChains[0].position;
 		this.LavaTransform.rotation = this.lavaDummy.rotation;
-		float num = this.lavaDummy.rotation.eulerAngles.z;
-		if (num > 180f)
+		float dummyTilt = this.lavaDummy.rotation.eulerAngles.z;
+		if (dummyTilt > 180f)
 		{
-			num -= 360f;
+			dummyTilt -= 360f;
 		}
-		float num2 = Vector3.Distance(vector, this.lavaDummy.position);
+		float distance = Vector3.Distance(drillPosition, this.lavaDummy.position);
 		// The lava and hole effects are kept at their dummy's distance from the drill, but along
 		// the drill's down direction, turned back by 20% (lava) and 30% (hole) of the dummy's
 		// tilt.
-		Vector3 vector2 = MathUtils.RotateZ(-this.drillChains[0].up, -num * 0.2f);
-		vector.z = this.lavaDummy.position.z;
-		this.LavaTransform.position = vector + num2 * vector2;
-		vector.z = this.holeDummy.position.z;
-		num2 = Vector3.Distance(vector, this.holeDummy.position);
-		vector2 = MathUtils.RotateZ(-this.drillChains[0].up, -num * 0.3f);
-		this.HoleTransform.position = vector + num2 * vector2;
+		Vector3 direction = MathUtils.RotateZ(-this.drillChains[0].up, -dummyTilt * 0.2f);
+		drillPosition.z = this.lavaDummy.position.z;
+		this.LavaTransform.position = drillPosition + distance * direction;
+		drillPosition.z = this.holeDummy.position.z;
+		distance = Vector3.Distance(drillPosition, this.holeDummy.position);
+		direction = MathUtils.RotateZ(-this.drillChains[0].up, -dummyTilt * 0.3f);
+		this.HoleTransform.position = drillPosition + distance * direction;
 		this.HoleTransform.rotation = this.holeDummy.rotation;
 		if (!this.dead)
 		{
