@@ -73,8 +73,8 @@ public class Player : MonoBehaviour
 		}
 		// Without the equip-slot item only the first slot can be filled. Returns false when every
 		// usable slot is taken.
-		int num = (Inventory.ItemCount("upgrade_equipslot") <= 0) ? 1 : 2;
-		for (int i = 0; i < num; i++)
+		int usableSlots = (Inventory.ItemCount("upgrade_equipslot") <= 0) ? 1 : 2;
+		for (int i = 0; i < usableSlots; i++)
 		{
 			if (Player.Upgrades[i] == Upgrade.NONE)
 			{
@@ -233,15 +233,15 @@ public class Player : MonoBehaviour
 		{
 			this.chainDistance = Vector3.Distance(this.drillChains[0].position, this.drillChains[1].position);
 		}
-		foreach (Transform transform in this.drillChains)
+		foreach (Transform chain in this.drillChains)
 		{
-			Animation componentInChildren = transform.GetComponentInChildren<Animation>();
-			componentInChildren[componentInChildren.clip.name].time = UnityEngine.Random.Range(0f, componentInChildren.clip.length);
-			componentInChildren[componentInChildren.clip.name].speed = UnityEngine.Random.Range(0.9f, 1.1f);
+			Animation chainAnimation = chain.GetComponentInChildren<Animation>();
+			chainAnimation[chainAnimation.clip.name].time = UnityEngine.Random.Range(0f, chainAnimation.clip.length);
+			chainAnimation[chainAnimation.clip.name].speed = UnityEngine.Random.Range(0.9f, 1.1f);
 		}
-		foreach (PackedSprite packedSprite in this.wagons)
+		foreach (PackedSprite wagon in this.wagons)
 		{
-			packedSprite.PlayAnim((int)this.selectedWagon * 2);
+			wagon.PlayAnim((int)this.selectedWagon * 2);
 		}
 		this.drill.PlayAnim((int)this.selectedDrill * 2 + 1);
 		// Captured once so Init can restore the rig. Index 0 is the root's world position, 1–4 the
@@ -252,9 +252,9 @@ public class Player : MonoBehaviour
 		this.basePositions[2] = this.drillChains[1].localPosition;
 		this.basePositions[3] = this.drillChains[2].localPosition;
 		this.basePositions[4] = this.drillChains[3].localPosition;
-		foreach (GameObject gameObject in this.railParticles)
+		foreach (GameObject railParticle in this.railParticles)
 		{
-			gameObject.SetActiveRecursively(false);
+			railParticle.SetActiveRecursively(false);
 		}
 		this.wagons[0].animation.Stop();
 		this.wagons[1].animation.Stop();
@@ -321,10 +321,10 @@ public class Player : MonoBehaviour
 	public static void Go()
 	{
 		Player.Singleton.unloaded = false;
-		int num = 0;
+		int runs = 0;
 		if (PlayerPrefs.HasKey("runs"))
 		{
-			num = PlayerPrefs.GetInt("runs");
+			runs = PlayerPrefs.GetInt("runs");
 		}
 		if (PlayerPrefs.HasKey("timePlayed"))
 		{
@@ -345,29 +345,29 @@ public class Player : MonoBehaviour
 		{
 			Achievements.UnlockAchievement(GDAchievement.PLAY_250);
 		}
-		num++;
-		PlayerPrefs.SetInt("runs", num);
-		if (num == 10)
+		runs++;
+		PlayerPrefs.SetInt("runs", runs);
+		if (runs == 10)
 		{
 			TestFlightSDK.PassCheckpoint("Played 10 Games");
 		}
-		if (num == 50)
+		if (runs == 50)
 		{
 			TestFlightSDK.PassCheckpoint("Played 50 Games");
 		}
-		if (num == 100)
+		if (runs == 100)
 		{
 			TestFlightSDK.PassCheckpoint("Played 100 Games");
 		}
-		if (num == 250)
+		if (runs == 250)
 		{
 			TestFlightSDK.PassCheckpoint("Played 250 Games");
 		}
-		if (num == 500)
+		if (runs == 500)
 		{
 			TestFlightSDK.PassCheckpoint("Played 500 Games");
 		}
-		if (num == 1000)
+		if (runs == 1000)
 		{
 			TestFlightSDK.PassCheckpoint("Played 1000 Games");
 		}
@@ -393,9 +393,9 @@ public class Player : MonoBehaviour
 		{
 			Player.Singleton.wagons[i].animation.Play();
 		}
-		foreach (GameObject gameObject in Player.Singleton.activeOnGO)
+		foreach (GameObject activeOn in Player.Singleton.activeOnGO)
 		{
-			gameObject.active = true;
+			activeOn.active = true;
 		}
 		for (int j = 0; j < Player.Singleton.lives; j++)
 		{
@@ -1272,10 +1272,10 @@ public class Player : MonoBehaviour
 		}
 		Player.MouseXPosition = HudManager.mousePosition.x;
 		this.mouseDown = MouseInputManager.MouseDown(false);
-		float num = 1f;
+		float dragScale = 1f;
 		if (Global.SIMULATE_TABLET && Application.isEditor)
 		{
-			num = 3f;
+			dragScale = 3f;
 			this.mousePos = Camera.main.ScreenToWorldPoint(MouseInputManager.MousePosition);
 		}
 		else
@@ -1301,7 +1301,7 @@ public class Player : MonoBehaviour
 				this.dragging = true;
 				this.startDragX = this.mousePos.x;
 			}
-			if (!this.switched && this.dragging && Mathf.Abs(this.startDragX - this.mousePos.x) * num > 0.05f * Screen.width)
+			if (!this.switched && this.dragging && Mathf.Abs(this.startDragX - this.mousePos.x) * dragScale > 0.05f * Screen.width)
 			{
 				this.sideBySide = false;
 				this.switches++;
@@ -1386,16 +1386,16 @@ public class Player : MonoBehaviour
 		}
 		if (this.railParticleSize == -Vector2.one)
 		{
-			PackedSprite componentInChildren = this.railParticles[0].GetComponentInChildren<PackedSprite>();
-			this.railParticleSize.x = componentInChildren.width;
-			this.railParticleSize.y = componentInChildren.height;
+			PackedSprite firstSprite = this.railParticles[0].GetComponentInChildren<PackedSprite>();
+			this.railParticleSize.x = firstSprite.width;
+			this.railParticleSize.y = firstSprite.height;
 		}
 		for (int i = 0; i < this.lives; i++)
 		{
-			PackedSprite[] componentsInChildren = this.railParticles[i].GetComponentsInChildren<PackedSprite>();
-			foreach (PackedSprite packedSprite in componentsInChildren)
+			PackedSprite[] sprites = this.railParticles[i].GetComponentsInChildren<PackedSprite>();
+			foreach (PackedSprite sprite in sprites)
 			{
-				packedSprite.SetSize(this.railParticleSize.x * 2f, this.railParticleSize.y * 2f);
+				sprite.SetSize(this.railParticleSize.x * 2f, this.railParticleSize.y * 2f);
 			}
 		}
 		base.Invoke("ResetRailParticles", 0.5f);
@@ -1405,10 +1405,10 @@ public class Player : MonoBehaviour
 	{
 		for (int i = 0; i < this.lives; i++)
 		{
-			PackedSprite[] componentsInChildren = this.railParticles[i].GetComponentsInChildren<PackedSprite>();
-			foreach (PackedSprite packedSprite in componentsInChildren)
+			PackedSprite[] sprites = this.railParticles[i].GetComponentsInChildren<PackedSprite>();
+			foreach (PackedSprite sprite in sprites)
 			{
-				packedSprite.SetSize(this.railParticleSize.x, this.railParticleSize.y);
+				sprite.SetSize(this.railParticleSize.x, this.railParticleSize.y);
 			}
 		}
 	}
@@ -1421,7 +1421,7 @@ public class Player : MonoBehaviour
 		}
 		// Losing the run within 65 units of a heart, or of any special when no heart is near,
 		// unlocks the achievement.
-		Special[] array = UnityEngine.Object.FindObjectsOfType(typeof(Special)) as Special[];
+		Special[] specials = UnityEngine.Object.FindObjectsOfType(typeof(Special)) as Special[];
 		HeartPickup heartPickup = UnityEngine.Object.FindObjectOfType(typeof(HeartPickup)) as HeartPickup;
 		if (heartPickup != null && Vector3.Distance(heartPickup.transform.position, this.Position) <= 65f)
 		{
@@ -1429,43 +1429,43 @@ public class Player : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < specials.Length; i++)
 			{
-				if (Vector3.Distance(array[i].transform.position, this.Position) <= 65f)
+				if (Vector3.Distance(specials[i].transform.position, this.Position) <= 65f)
 				{
 					Achievements.UnlockAchievement(GDAchievement.LOSE_WAGON_NEAR_POWERUP);
 				}
 			}
 		}
-		int num = 0;
+		int personalBest = 0;
 		if (Cloud.HasKey("personalBest"))
 		{
-			num = Cloud.GetInt("personalBest");
+			personalBest = Cloud.GetInt("personalBest");
 		}
 		// The personal best is kept in cloud storage as whole units, and is only raised.
-		if (Mathf.FloorToInt(ObjectiveData.currentRun.distanceReached) > num)
+		if (Mathf.FloorToInt(ObjectiveData.currentRun.distanceReached) > personalBest)
 		{
-			num = Mathf.FloorToInt(ObjectiveData.currentRun.distanceReached);
-			Cloud.SetInt("personalBest", num);
+			personalBest = Mathf.FloorToInt(ObjectiveData.currentRun.distanceReached);
+			Cloud.SetInt("personalBest", personalBest);
 		}
 		this.dead = true;
 		this.burnSource.Stop();
 		this.drillSource.volume = 0f;
 		Music.FadeOut(MusicTrack.Level);
-		int num2 = Inventory.ItemCount("resurrection");
-		int num3 = -1;
-		ItemList.PriceForItem("resurrection", ref num3);
+		int revivalsOwned = Inventory.ItemCount("resurrection");
+		int revivalPrice = -1;
+		ItemList.PriceForItem("resurrection", ref revivalPrice);
 		// One revival per run, not in tournaments. It is offered when one is owned or affordable.
 		// PriceForItem leaving -1 means no price, so it cannot be bought.
-		if (!StartUI.isTournamentRun && !this.resurrected && (num2 > 0 || (num3 != -1 && GoldManager.Gold >= num3)))
+		if (!StartUI.isTournamentRun && !this.resurrected && (revivalsOwned > 0 || (revivalPrice != -1 && GoldManager.Gold >= revivalPrice)))
 		{
-			if (num2 > 0)
+			if (revivalsOwned > 0)
 			{
 				StartupConsumables.AddConsumable("resurrection", 0.1f);
 			}
 			else
 			{
-				StartupConsumables.AddConsumable("resurrection", 0.1f, "YOU HAVE", GoldManager.Gold.ToString(), num3.ToString());
+				StartupConsumables.AddConsumable("resurrection", 0.1f, "YOU HAVE", GoldManager.Gold.ToString(), revivalPrice.ToString());
 			}
 			PauseManager.PauseForSeconds(3f);
 			// If ActivateResurrection has not been called within this delay, the run ends.
@@ -1492,11 +1492,11 @@ public class Player : MonoBehaviour
 	{
 		if (Inventory.ItemCount("resurrection") == 0)
 		{
-			int item = -1;
-			ItemList.PriceForItem("resurrection", ref item);
-			if (item != -1 && GoldManager.Gold >= item)
+			int price = -1;
+			ItemList.PriceForItem("resurrection", ref price);
+			if (price != -1 && GoldManager.Gold >= price)
 			{
-				GoldManager.Gold -= item;
+				GoldManager.Gold -= price;
 				Inventory.AddItem("resurrection");
 			}
 			else
@@ -1564,13 +1564,13 @@ public class Player : MonoBehaviour
 			// Each wagon starts 0.25 s after the previous one. Its drop eases with (1 - t²) and
 			// its white flash fades with t⁴. The animation ends after 1 + 0.25 × lives seconds:
 			// 1.75 s for 3 wagons.
-			float num = this.resurrectTimer - i * 0.25f;
-			if (num > 1f)
+			float t = this.resurrectTimer - i * 0.25f;
+			if (t > 1f)
 			{
-				num = 1f;
+				t = 1f;
 			}
-			this.drillChains[i].localPosition = this.originalPositions[i] + Vector3.up * 200f * (1f - num * num);
-			this.wagons[i].renderer.sharedMaterial.SetColor("_MainColor", Color.white * 0.5f + Color.white * 0.5f * (1f - num * num * num * num));
+			this.drillChains[i].localPosition = this.originalPositions[i] + Vector3.up * 200f * (1f - t * t);
+			this.wagons[i].renderer.sharedMaterial.SetColor("_MainColor", Color.white * 0.5f + Color.white * 0.5f * (1f - t * t * t * t));
 		}
 		// The fixed 4 in Init, EscapePod and the particle loops assumes at most four wagons in
 		// every array.
@@ -1675,9 +1675,9 @@ public class Player : MonoBehaviour
 
 	public void UpdateBurn(float burn)
 	{
-		Color white = Color.white;
-		white.g = 1f - burn;
-		white.b = 1f - burn;
+		Color tint = Color.white;
+		tint.g = 1f - burn;
+		tint.b = 1f - burn;
 		if (burn > 0f)
 		{
 			for (int i = 0; i < this.lives; i++)
@@ -1705,7 +1705,7 @@ public class Player : MonoBehaviour
 		{
 			this.burnSource.volume = 0f;
 		}
-		this.wagons[0].renderer.sharedMaterial.SetColor("_MainColor", white * 0.5f);
+		this.wagons[0].renderer.sharedMaterial.SetColor("_MainColor", tint * 0.5f);
 	}
 
 	private void HitEffect()
@@ -1835,7 +1835,7 @@ public class Player : MonoBehaviour
 	public void Boost()
 	{
 		ObjectiveData.currentRun.boostsUsed++;
-		float num = 0f;
+		float afterburnerBonus = 0f;
 		if (Player.UpgradeActive(Upgrade.AFTERBURNER, false))
 		{
 			if (this.boostTimer == null)
@@ -1846,13 +1846,13 @@ public class Player : MonoBehaviour
 			{
 				this.boostTimer.Start();
 			}
-			num = 0.2f * Inventory.GetUpgradeLevel(Upgrade.AFTERBURNER);
+			afterburnerBonus = 0.2f * Inventory.GetUpgradeLevel(Upgrade.AFTERBURNER);
 		}
 		this.boostSpeed += this.BOOST_INCREASE;
 		// Boost is capped at 1, plus 0.2 per afterburner level: level 3 allows 1.6.
-		if (this.boostSpeed > 1f + num)
+		if (this.boostSpeed > 1f + afterburnerBonus)
 		{
-			this.boostSpeed = 1f + num;
+			this.boostSpeed = 1f + afterburnerBonus;
 		}
 	}
 
@@ -2124,13 +2124,13 @@ public class Player : MonoBehaviour
 		this.wagons[2].T.localRotation = Quaternion.identity;
 		this.wagons[3].T.localRotation = Quaternion.identity;
 		this.SetWagon(this.selectedWagon);
-		foreach (GameObject gameObject in this.activeOnGO)
+		foreach (GameObject activeOn in this.activeOnGO)
 		{
-			gameObject.active = false;
+			activeOn.active = false;
 		}
-		foreach (GameObject gameObject2 in this.railParticles)
+		foreach (GameObject railParticle in this.railParticles)
 		{
-			gameObject2.SetActiveRecursively(false);
+			railParticle.SetActiveRecursively(false);
 		}
 		this.LavaTransform.gameObject.SetActiveRecursively(false);
 		this.drillParticles.Hide();
@@ -2194,9 +2194,9 @@ public class Player : MonoBehaviour
 			Achievements.UnlockAchievement(GDAchievement.ON_THE_RAILS, this.travelledOnRails / 10000f * 100f);
 			PlayerPrefs.SetFloat("travelledOnRails", this.travelledOnRails);
 			this.StartSpecialModes();
-			foreach (GameObject gameObject in this.railParticles)
+			foreach (GameObject railParticle in this.railParticles)
 			{
-				gameObject.SetActiveRecursively(false);
+				railParticle.SetActiveRecursively(false);
 			}
 			this.SetNextMode(GameMode.NORMAL);
 		}
@@ -2311,8 +2311,8 @@ public class Player : MonoBehaviour
 	public void SetDrill(string uniqueName)
 	{
 		// Item names carry a 6-character prefix before the wagon name. SetDigger below skips 7.
-		string text = uniqueName.Substring(6);
-		this.SetDrill(Player.StringToWagonType(text));
+		string wagonName = uniqueName.Substring(6);
+		this.SetDrill(Player.StringToWagonType(wagonName));
 	}
 
 	public void SetDrill(WagonType type)
@@ -2327,16 +2327,16 @@ public class Player : MonoBehaviour
 
 	public void SetWagon(string uniqueName)
 	{
-		string text = uniqueName.Substring(6);
-		this.SetWagon(Player.StringToWagonType(text));
+		string wagonName = uniqueName.Substring(6);
+		this.SetWagon(Player.StringToWagonType(wagonName));
 	}
 
 	public void SetWagon(WagonType type)
 	{
 		this.selectedWagon = type;
-		foreach (PackedSprite packedSprite in this.wagons)
+		foreach (PackedSprite wagon in this.wagons)
 		{
-			packedSprite.PlayAnim((int)this.selectedWagon * 2);
+			wagon.PlayAnim((int)this.selectedWagon * 2);
 		}
 		if (!Player.started)
 		{
@@ -2354,22 +2354,22 @@ public class Player : MonoBehaviour
 
 	public void SetDigger(string uniqueName)
 	{
-		string a = uniqueName.Substring(7);
-		if (a == "blonde")
+		string characterName = uniqueName.Substring(7);
+		if (characterName == "blonde")
 		{
 			this.character = Character.BLONDE;
 		}
-		else if (a == "redhead")
+		else if (characterName == "redhead")
 		{
 			this.character = Character.REDHEAD;
 		}
-        else if (a == "richdude")
+        else if (characterName == "richdude")
         {
             this.character = Character.RICHDUDE;
         }
         else
 		{
-			Debug.LogError("Unrecognized character: " + a);
+			Debug.LogError("Unrecognized character: " + characterName);
 		}
 		this.shouldInit = true;
 		PlayerPrefs.SetInt("selectedCharacter", (int)this.character);
@@ -2467,19 +2467,19 @@ public class Player : MonoBehaviour
 
 	public static void SpecialPickup()
 	{
-		int num = 0;
+		int specialsPicked = 0;
 		Player.Singleton.specialHits = 0;
 		Player.Singleton.shieldSoundTime = 3f;
 		if (PlayerPrefs.HasKey("numSpecials"))
 		{
-			num = PlayerPrefs.GetInt("numSpecials");
+			specialsPicked = PlayerPrefs.GetInt("numSpecials");
 		}
-		num++;
-		PlayerPrefs.SetInt("numSpecials", num);
+		specialsPicked++;
+		PlayerPrefs.SetInt("numSpecials", specialsPicked);
 		// Progress reported is numSpecials / 50 × 100 percent, and only once 50 have been reached.
-		if (num >= 50)
+		if (specialsPicked >= 50)
 		{
-			Achievements.UnlockAchievement(GDAchievement.ROCK_STAR, num / 50f * 100f);
+			Achievements.UnlockAchievement(GDAchievement.ROCK_STAR, specialsPicked / 50f * 100f);
 		}
 		Player.Singleton.fireTimer = refireTime;
 		Player.Singleton.face.Smile(Player.Singleton.Character);
@@ -2542,16 +2542,15 @@ public class Player : MonoBehaviour
 
 	private void DestroySurroundingObstacles()
 	{
-		int num = 65536;
 		// Clears destructibles on layer bitmask 65536 within 250 units, giving breathing room
 		// after a hit, heal or special.
-		Collider[] array = Physics.OverlapSphere(this.Position, 250f, num);
-		for (int i = 0; i < array.Length; i++)
+		Collider[] nearby = Physics.OverlapSphere(this.Position, 250f, 65536);
+		for (int i = 0; i < nearby.Length; i++)
 		{
-			Destructible component = array[i].GetComponent<Destructible>();
-			if (component)
+			Destructible destructible = nearby[i].GetComponent<Destructible>();
+			if (destructible)
 			{
-				component.SendMessage("Kill");
+				destructible.SendMessage("Kill");
 			}
 		}
 	}
