@@ -4,13 +4,13 @@ public class HeadstartTrail : MonoBehaviour
 {
 	private TronTrail trail = null;
 	private bool visible = false;
-	private Sprite s;
-	private Color c = Color.white;
-	private float a = 1;
+	private Sprite sprite;
+	private Color color = Color.white;
+	private float alpha = 1;
 	private void Start()
 	{
 		trail = GetComponentInChildren<TronTrail>();
-		s = gameObject.GetComponent<Sprite>();
+		sprite = gameObject.GetComponent<Sprite>();
 		renderer.enabled = false;
 		trail.renderer.enabled = false;
 		trail.enabled = false;
@@ -24,10 +24,10 @@ public class HeadstartTrail : MonoBehaviour
 	
 	private void Reset()
 	{
-		c.a = 0;
-		trail.startColor = c;
-		trail.endColor = c;
-		s.SetColor(c);
+		color.a = 0;
+		trail.startColor = color;
+		trail.endColor = color;
+		sprite.SetColor(color);
 		renderer.enabled = false;
 		trail.renderer.enabled = false;
 		trail.enabled = false;
@@ -39,11 +39,11 @@ public class HeadstartTrail : MonoBehaviour
 		// Shows the trail at full opacity the first frame a headstart is active.
 		if(Ground.HeadstartActive && !visible)
 		{
-			c = Color.white;
-			trail.startColor = c;
-			trail.endColor = c;
-			a = 1;
-			s.SetColor(c);
+			color = Color.white;
+			trail.startColor = color;
+			trail.endColor = color;
+			alpha = 1;
+			sprite.SetColor(color);
 			renderer.enabled = true;
 			trail.renderer.enabled = true;
 			trail.enabled = true;
@@ -52,12 +52,12 @@ public class HeadstartTrail : MonoBehaviour
 		else if(!Ground.HeadstartActive && visible)
 		{
 			// Fades out over a quarter second after the headstart ends, then hides.
-			a -= Time.deltaTime*4;
-			c.a = a;
-			trail.startColor = c;
-			trail.endColor = c;
-			s.SetColor(c);
-			if(a <= 0)
+			alpha -= Time.deltaTime*4;
+			color.a = alpha;
+			trail.startColor = color;
+			trail.endColor = color;
+			sprite.SetColor(color);
+			if(alpha <= 0)
 			{
 				renderer.enabled = false;
 				trail.renderer.enabled = false;
