@@ -152,20 +152,20 @@ public class RopeSim : MonoBehaviour
 
 	            float dot = Vector3.Dot((anchor.Value-myTransform.position).normalized, v.normalized);     
 
-                bool d = false;
+                bool pulledBack = false;
       
                 // When moving away from the anchor beyond the rope length, cancels the outward
                 // velocity component.
                 if(dot < 0 && Vector3.Distance(newPos, anchor.Value) > currentDistance)
                 {
-                    d = true;
+                    pulledBack = true;
 
                     v += (anchor.Value-myTransform.position).normalized * -dot*v.magnitude;
                 }
 
                 if(!startedAccelerating)
                 {
-                    if((v.y <= 0 && newPos.y < anchor.Value.y) || (newPos.y < anchor.Value.y && d))
+                    if((v.y <= 0 && newPos.y < anchor.Value.y) || (newPos.y < anchor.Value.y && pulledBack))
                         startedAccelerating = true;
                 }
 
@@ -222,10 +222,10 @@ public class RopeSim : MonoBehaviour
                 // On detaching from an elastic rope, upward speed is capped at 500.
                 if(rigidbody.velocity.y > 500)
                 {
-                    Vector3 f = rigidbody.velocity;
-                    f.y = 500;
+                    Vector3 velocity = rigidbody.velocity;
+                    velocity.y = 500;
 
-                    rigidbody.velocity = f;
+                    rigidbody.velocity = velocity;
                 }
             }
         }
