@@ -73,8 +73,8 @@ public class Player : MonoBehaviour
 		}
 		// Without the equip-slot item only the first slot can be filled. Returns false when every
 		// usable slot is taken.
-		int num = (Inventory.ItemCount("upgrade_equipslot") <= 0) ? 1 : 2;
-		for (int i = 0; i < num; i++)
+		int usableSlots = (Inventory.ItemCount("upgrade_equipslot") <= 0) ? 1 : 2;
+		for (int i = 0; i < usableSlots; i++)
 		{
 			if (Player.Upgrades[i] == Upgrade.NONE)
 			{
@@ -233,15 +233,15 @@ public class Player : MonoBehaviour
 		{
 			this.chainDistance = Vector3.Distance(this.drillChains[0].position, this.drillChains[1].position);
 		}
-		foreach (Transform transform in this.drillChains)
+		foreach (Transform chain in this.drillChains)
 		{
-			Animation componentInChildren = transform.GetComponentInChildren<Animation>();
-			componentInChildren[componentInChildren.clip.name].time = UnityEngine.Random.Range(0f, componentInChildren.clip.length);
-			componentInChildren[componentInChildren.clip.name].speed = UnityEngine.Random.Range(0.9f, 1.1f);
+			Animation chainAnimation = chain.GetComponentInChildren<Animation>();
+			chainAnimation[chainAnimation.clip.name].time = UnityEngine.Random.Range(0f, chainAnimation.clip.length);
+			chainAnimation[chainAnimation.clip.name].speed = UnityEngine.Random.Range(0.9f, 1.1f);
 		}
-		foreach (PackedSprite packedSprite in this.wagons)
+		foreach (PackedSprite wagon in this.wagons)
 		{
-			packedSprite.PlayAnim((int)this.selectedWagon * 2);
+			wagon.PlayAnim((int)this.selectedWagon * 2);
 		}
 		this.drill.PlayAnim((int)this.selectedDrill * 2 + 1);
 		// Captured once so Init can restore the rig. Index 0 is the root's world position, 1–4 the
@@ -252,9 +252,9 @@ public class Player : MonoBehaviour
 		this.basePositions[2] = this.drillChains[1].localPosition;
 		this.basePositions[3] = this.drillChains[2].localPosition;
 		this.basePositions[4] = this.drillChains[3].localPosition;
-		foreach (GameObject gameObject in this.railParticles)
+		foreach (GameObject railParticle in this.railParticles)
 		{
-			gameObject.SetActiveRecursively(false);
+			railParticle.SetActiveRecursively(false);
 		}
 		this.wagons[0].animation.Stop();
 		this.wagons[1].animation.Stop();
@@ -321,10 +321,10 @@ public class Player : MonoBehaviour
 	public static void Go()
 	{
 		Player.Singleton.unloaded = false;
-		int num = 0;
+		int runs = 0;
 		if (PlayerPrefs.HasKey("runs"))
 		{
-			num = PlayerPrefs.GetInt("runs");
+			runs = PlayerPrefs.GetInt("runs");
 		}
 		if (PlayerPrefs.HasKey("timePlayed"))
 		{
@@ -345,29 +345,29 @@ public class Player : MonoBehaviour
 		{
 			Achievements.UnlockAchievement(GDAchievement.PLAY_250);
 		}
-		num++;
-		PlayerPrefs.SetInt("runs", num);
-		if (num == 10)
+		runs++;
+		PlayerPrefs.SetInt("runs", runs);
+		if (runs == 10)
 		{
 			TestFlightSDK.PassCheckpoint("Played 10 Games");
 		}
-		if (num == 50)
+		if (runs == 50)
 		{
 			TestFlightSDK.PassCheckpoint("Played 50 Games");
 		}
-		if (num == 100)
+		if (runs == 100)
 		{
 			TestFlightSDK.PassCheckpoint("Played 100 Games");
 		}
-		if (num == 250)
+		if (runs == 250)
 		{
 			TestFlightSDK.PassCheckpoint("Played 250 Games");
 		}
-		if (num == 500)
+		if (runs == 500)
 		{
 			TestFlightSDK.PassCheckpoint("Played 500 Games");
 		}
-		if (num == 1000)
+		if (runs == 1000)
 		{
 			TestFlightSDK.PassCheckpoint("Played 1000 Games");
 		}
@@ -393,9 +393,9 @@ public class Player : MonoBehaviour
 		{
 			Player.Singleton.wagons[i].animation.Play();
 		}
-		foreach (GameObject gameObject in Player.Singleton.activeOnGO)
+		foreach (GameObject activeOn in Player.Singleton.activeOnGO)
 		{
-			gameObject.active = true;
+			activeOn.active = true;
 		}
 		for (int j = 0; j < Player.Singleton.lives; j++)
 		{
@@ -474,14 +474,14 @@ public class Player : MonoBehaviour
 	public void ActivateMagnet()
 	{
 		Player.Singleton.magnetActive = true;
-		Player.Singleton.magnetSize = 30f;
+		Player.Singleton.magnetSize = MAGNET_CONSUMABLE;
 		if (Inventory.ItemCount("permanent_magnet_medium") > 0)
 		{
-			Player.Singleton.magnetSize = 75f;
+			Player.Singleton.magnetSize = MAGNET_MEDIUM;
 		}
 		else if (Inventory.ItemCount("permanent_magnet_small") > 0)
 		{
-			Player.Singleton.magnetSize = 45f;
+			Player.Singleton.magnetSize = MAGNET_SMALL;
 		}
 		Inventory.RemoveItem("magnet");
 	}
@@ -535,8 +535,8 @@ public class Player : MonoBehaviour
 		if (this.shieldWhiteTimer > 0f)
 		{
 			this.shieldWhiteTimer -= Time.deltaTime;
-			float num = 0.25f + Mathf.Clamp01(this.shieldWhiteTimer) * 0.75f;
-			this.shieldColor.r = (this.shieldColor.g = (this.shieldColor.b = num));
+			float brightness = 0.25f + Mathf.Clamp01(this.shieldWhiteTimer) * 0.75f;
+			this.shieldColor.r = (this.shieldColor.g = (this.shieldColor.b = brightness));
 			this.shieldEffect[0].renderer.sharedMaterial.SetColor("_MainColor", this.shieldColor);
 		}
 		if (Player.started && !PauseManager.Paused)
@@ -597,30 +597,30 @@ public class Player : MonoBehaviour
 				this.lavaSource.Play();
 			}
 			this.onTrack = false;
-			Vector3 vector = this.drillChains[0].localPosition;
-			Vector3 vector2 = vector;
+			Vector3 leadOffset = this.drillChains[0].localPosition;
+			Vector3 targetOffset = leadOffset;
 			if (this.currentMode == GameMode.MOTHERWORM)
 			{
-				float num2 = this.BOOST_DECREASE;
+				float boostDecrease = this.BOOST_DECREASE;
 				if (Player.UpgradeActive(Upgrade.AFTERBURNER, false))
 				{
 					switch (Inventory.GetUpgradeLevel(Upgrade.AFTERBURNER))
 					{
 					case 1:
-						num2 *= 0.75f;
+						boostDecrease *= 0.75f;
 						break;
 					case 2:
-						num2 *= 0.5f;
+						boostDecrease *= 0.5f;
 						break;
 					case 3:
-						num2 *= 0.25f;
+						boostDecrease *= 0.25f;
 						break;
 					default:
 						Debug.LogError("No level for active upgrade (afterburner)");
 						break;
 					}
 				}
-				this.boostSpeed -= num2 * Time.deltaTime;
+				this.boostSpeed -= boostDecrease * Time.deltaTime;
 				if (this.boostSpeed < 0f)
 				{
 					this.boostSpeed = 0f;
@@ -628,14 +628,14 @@ public class Player : MonoBehaviour
 				// During the worm phase the lead wagon rises above its base by 100 units per unit
 				// of boost. Boost decays by BOOST_DECREASE per second, reduced to 75%, 50% or 25%
 				// by afterburner levels 1–3.
-				vector2.y = -100f * this.boostSpeed;
+				targetOffset.y = -100f * this.boostSpeed;
 			}
-			else if (vector.y < 0f)
+			else if (leadOffset.y < 0f)
 			{
 				this.boostSpeed = 0f;
-				vector2.y = vector2.y * 0.75f;
+				targetOffset.y = targetOffset.y * 0.75f;
 			}
-			this.drillChains[0].localPosition = Vector3.Lerp(vector, vector2, Time.deltaTime * 6f);
+			this.drillChains[0].localPosition = Vector3.Lerp(leadOffset, targetOffset, Time.deltaTime * 6f);
 			if (this.currentMode != GameMode.RAILCARTS && (this.currentMode != GameMode.IDLE || this.prevMode != GameMode.RAILCARTS))
 			{
 				if (this.railParticles[0].active)
@@ -667,17 +667,17 @@ public class Player : MonoBehaviour
 					// The tilt angle is proportional to the horizontal gap to the finger, capped
 					// at ±45° (±10° in a headstart). The same ratio drives drill volume: a gap of
 					// 22.5 with power 2 gives 0.25 of the drill's volume.
-					float value = this.drillChains[0].position.x - this.mousePos.x;
-					value = Mathf.Clamp(value, -45f, 45f);
+					float tilt = this.drillChains[0].position.x - this.mousePos.x;
+					tilt = Mathf.Clamp(tilt, -45f, 45f);
 					if (Ground.HeadstartActive)
 					{
-						value = Mathf.Clamp(value, -10f, 10f);
+						tilt = Mathf.Clamp(tilt, -10f, 10f);
 					}
 					if (SFX.Enabled)
 					{
 						// Indexed by selectedDrill, so drillSourceVolumes needs one entry per
 						// WagonType value. The 16 entries match the 16 names in StringToWagonType.
-						this.drillSource.volume = Mathf.Pow(Mathf.Abs(value) / 45f, (float)this.drillSourcePower) * this.drillSourceVolumes[(int)this.selectedDrill];
+						this.drillSource.volume = Mathf.Pow(Mathf.Abs(tilt) / 45f, this.drillSourcePower) * this.drillSourceVolumes[(int)this.selectedDrill];
 					}
 					else
 					{
@@ -685,12 +685,12 @@ public class Player : MonoBehaviour
 					}
 					this.mousePos.z = this.drillChains[0].position.z;
 					this.mousePos.y = this.drillChains[0].position.y;
-					Vector3 vector3 = this.mousePos - this.drillChains[0].position;
-					vector3.z = 0f;
-					this.drillChains[0].eulerAngles = -Vector3.forward * value;
+					Vector3 toFinger = this.mousePos - this.drillChains[0].position;
+					toFinger.z = 0f;
+					this.drillChains[0].eulerAngles = -Vector3.forward * tilt;
 					// Moves 4× the remaining gap per second, an exponential approach toward the
 					// finger.
-					this.drillChains[0].Translate(vector3 * Time.deltaTime * 4f, Space.World);
+					this.drillChains[0].Translate(toFinger * Time.deltaTime * 4f, Space.World);
 				}
 				else
 				{
@@ -703,11 +703,11 @@ public class Player : MonoBehaviour
 					}
 					float z = eulerAngles.z;
 					eulerAngles.z += -eulerAngles.z * Time.deltaTime * 10f;
-					float num3 = z - eulerAngles.z;
+					float unwound = z - eulerAngles.z;
 					// As the drill straightens, it slides sideways by the sine of the angle it
 					// just unwound times 32.5. This keeps the tip roughly where it was instead of
 					// pivoting in place.
-					this.drillChains[0].Translate(Mathf.Sin(num3 / 180f * 3.1415927f) * 32.5f, 0f, 0f, Space.World);
+					this.drillChains[0].Translate(Mathf.Sin(unwound / 180f * Mathf.PI) * 32.5f, 0f, 0f, Space.World);
 					this.drillChains[0].eulerAngles = eulerAngles;
 					if (this.drillSource.volume > 0f)
 					{
@@ -725,7 +725,7 @@ public class Player : MonoBehaviour
 				Vector3 position = this.drillChains[0].position;
 				// Lanes are 50 units apart around railBasePosition, so offset -1, 0, 1 gives
 				// railBasePosition -50, +0, +50.
-				position.x = (float)this.trackOffset * 50f + Spawner.railBasePosition;
+				position.x = this.trackOffset * 50f + Spawner.railBasePosition;
 				this.drillChains[0].position = Vector3.Lerp(this.drillChains[0].position, position, Time.deltaTime * 10f);
 				this.drillChains[0].eulerAngles = new Vector3(0f, 0f, 0f);
 				if (!this.abyssFalling && !this.resurrecting)
@@ -814,7 +814,7 @@ public class Player : MonoBehaviour
 				{
 					// Adding rather than setting the interval keeps the rate at 10 volleys a
 					// second when frames run long.
-					this.fireTimer += 0.1f;
+					this.fireTimer += refireTime;
 					Bullet.Create(this.drillParticles.T.position - this.drillParticles.T.right * 5f, Quaternion.Euler(this.drillChains[0].eulerAngles));
 					Bullet.Create(this.drillParticles.T.position + this.drillParticles.T.right * 5f, Quaternion.Euler(this.drillChains[0].eulerAngles));
 				}
@@ -829,9 +829,9 @@ public class Player : MonoBehaviour
 				{
 					// In the last 2.5 s the shield blinks on a cosine, a full cycle every 0.5 s,
 					// while the gun sound fades linearly to zero.
-					float num4 = (-Mathf.Cos(Ground.SpecialTimeLeft * 2f * 3.1415927f) + 1f) * 0.5f;
+					float blink = (-Mathf.Cos(Ground.SpecialTimeLeft * 2f * Mathf.PI) + 1f) * 0.5f;
 					Color color = Color.white;
-					color.a = num4;
+					color.a = blink;
 					this.gunSource.volume = this.gunSourceVolume * (Ground.SpecialTimeLeft / 2.5f);
 					for (int k = 0; k < this.lives; k++)
 					{
@@ -851,7 +851,7 @@ public class Player : MonoBehaviour
 				}
 			}
 			this.CheckDrag();
-			int num5 = 0;
+			int fanIndex = 0;
 			if (!this.resurrecting)
 			{
 				for (int m = 1; m < this.drillChains.Count; m++)
@@ -862,24 +862,24 @@ public class Player : MonoBehaviour
 						{
 							this.trackOffset = 0;
 						}
-						Vector3 position2 = this.drillChains[0].position;
-						position2.z = this.drillChains[m].position.z;
+						Vector3 leadPosition = this.drillChains[0].position;
+						leadPosition.z = this.drillChains[m].position.z;
 						// In side-by-side mode the followers fan out alternately: the first goes
 						// one spacing right, the second one left, the third two spacings right.
 						// Spacing is chainDistance, or 50 (one lane) on rails.
-						if (num5 % 2 == 0)
+						if (fanIndex % 2 == 0)
 						{
-							int num6 = num5 / 2 + 1;
+							int spacings = fanIndex / 2 + 1;
 							this.drillChains[m].eulerAngles = this.drillChains[0].eulerAngles;
-							this.drillChains[m].Translate(position2 + Vector3.right * (float)num6 * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
+							this.drillChains[m].Translate(leadPosition + Vector3.right * spacings * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
 						}
 						else
 						{
-							int num7 = (num5 - 1) / 2 + 1;
+							int spacings = (fanIndex - 1) / 2 + 1;
 							this.drillChains[m].eulerAngles = this.drillChains[0].eulerAngles;
-							this.drillChains[m].Translate(position2 - Vector3.right * (float)num7 * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
+							this.drillChains[m].Translate(leadPosition - Vector3.right * spacings * ((this.currentMode != GameMode.RAILCARTS) ? this.chainDistance : 50f) - this.drillChains[m].position);
 						}
-						num5++;
+						fanIndex++;
 					}
 					else
 					{
@@ -890,18 +890,18 @@ public class Player : MonoBehaviour
 						// each follower one unit behind in depth.
 						if (Vector3.Distance(this.drillChains[m].position, this.drillChains[m - 1].position) > this.chainDistance)
 						{
-							Vector3 vector4 = this.drillChains[m].position - this.drillChains[m - 1].position;
-							vector4.z = 0f;
-							float num8 = MathUtils.AbsoluteAngleBetween(vector4, Vector3.up);
+							Vector3 fromLeader = this.drillChains[m].position - this.drillChains[m - 1].position;
+							fromLeader.z = 0f;
+							float tilt = MathUtils.AbsoluteAngleBetween(fromLeader, Vector3.up);
 							// During a headstart the follower tilt is reduced to 20% of its angle,
 							// so the chain stays nearly straight.
 							if (Ground.HeadstartActive)
 							{
-								num8 *= 0.2f;
-								vector4 = Quaternion.Euler(0f, 0f, num8) * Vector3.up;
+								tilt *= 0.2f;
+								fromLeader = Quaternion.Euler(0f, 0f, tilt) * Vector3.up;
 							}
-							this.drillChains[m].eulerAngles = new Vector3(0f, 0f, -num8);
-							this.drillChains[m].position = this.drillChains[m - 1].position + vector4.normalized * this.chainDistance + Vector3.forward;
+							this.drillChains[m].eulerAngles = new Vector3(0f, 0f, -tilt);
+							this.drillChains[m].position = this.drillChains[m - 1].position + fromLeader.normalized * this.chainDistance + Vector3.forward;
 						}
 					}
 				}
@@ -943,19 +943,18 @@ public class Player : MonoBehaviour
 					// so the trail reads as one tunnel.
 					if (!this.lastSpawn || Vector3.Distance(this.lastSpawn.position, this.HoleTransform.position - Vector3.forward) > 10f)
 					{
-						GameObject gameObject = DigHole.Create();
-						Transform transform = gameObject.transform;
-						transform.parent = this.LevelTransform;
-						transform.position = this.HoleTransform.position - Vector3.forward;
+						Transform hole = DigHole.Create().transform;
+						hole.parent = this.LevelTransform;
+						hole.position = this.HoleTransform.position - Vector3.forward;
 						if (!this.lastSpawn)
 						{
-							transform.rotation = this.HoleTransform.rotation;
+							hole.rotation = this.HoleTransform.rotation;
 						}
 						else
 						{
-							transform.rotation = Quaternion.Euler(0f, 0f, MathUtils.AbsoluteAngleBetween(Vector3.up, (this.lastSpawn.position - transform.position).normalized));
+							hole.rotation = Quaternion.Euler(0f, 0f, MathUtils.AbsoluteAngleBetween(Vector3.up, (this.lastSpawn.position - hole.position).normalized));
 						}
-						this.lastSpawn = transform;
+						this.lastSpawn = hole;
 					}
 					this.HoleTransform.gameObject.active = true;
 					if (!this.dead && !this.escapePod)
@@ -977,24 +976,24 @@ public class Player : MonoBehaviour
 
 	private void UpdateDrillEffects()
 	{
-		Vector3 vector = this.drillChains[0].position;
+		Vector3 drillPosition = this.drillChains[0].position;
 		this.LavaTransform.rotation = this.lavaDummy.rotation;
-		float num = this.lavaDummy.rotation.eulerAngles.z;
-		if (num > 180f)
+		float dummyTilt = this.lavaDummy.rotation.eulerAngles.z;
+		if (dummyTilt > 180f)
 		{
-			num -= 360f;
+			dummyTilt -= 360f;
 		}
-		float num2 = Vector3.Distance(vector, this.lavaDummy.position);
+		float distance = Vector3.Distance(drillPosition, this.lavaDummy.position);
 		// The lava and hole effects are kept at their dummy's distance from the drill, but along
 		// the drill's down direction, turned back by 20% (lava) and 30% (hole) of the dummy's
 		// tilt.
-		Vector3 vector2 = MathUtils.RotateZ(-this.drillChains[0].up, -num * 0.2f);
-		vector.z = this.lavaDummy.position.z;
-		this.LavaTransform.position = vector + num2 * vector2;
-		vector.z = this.holeDummy.position.z;
-		num2 = Vector3.Distance(vector, this.holeDummy.position);
-		vector2 = MathUtils.RotateZ(-this.drillChains[0].up, -num * 0.3f);
-		this.HoleTransform.position = vector + num2 * vector2;
+		Vector3 direction = MathUtils.RotateZ(-this.drillChains[0].up, -dummyTilt * 0.2f);
+		drillPosition.z = this.lavaDummy.position.z;
+		this.LavaTransform.position = drillPosition + distance * direction;
+		drillPosition.z = this.holeDummy.position.z;
+		distance = Vector3.Distance(drillPosition, this.holeDummy.position);
+		direction = MathUtils.RotateZ(-this.drillChains[0].up, -dummyTilt * 0.3f);
+		this.HoleTransform.position = drillPosition + distance * direction;
 		this.HoleTransform.rotation = this.holeDummy.rotation;
 		if (!this.dead)
 		{
@@ -1010,7 +1009,7 @@ public class Player : MonoBehaviour
 		}
 		// A special's length field counts tens of ground units: a length of 12 gives 120. Lava
 		// ignores it and always runs 5000.
-		this.specialLength = (float)this.nextSpecialInfo.length * 10f;
+		this.specialLength = this.nextSpecialInfo.length * 10f;
 		// During a headstart no mode is queued, but the event is still used up and the next one
 		// fetched.
 		if (!Ground.HeadstartActive)
@@ -1273,10 +1272,10 @@ public class Player : MonoBehaviour
 		}
 		Player.MouseXPosition = HudManager.mousePosition.x;
 		this.mouseDown = MouseInputManager.MouseDown(false);
-		float num = 1f;
+		float dragScale = 1f;
 		if (Global.SIMULATE_TABLET && Application.isEditor)
 		{
-			num = 3f;
+			dragScale = 3f;
 			this.mousePos = Camera.main.ScreenToWorldPoint(MouseInputManager.MousePosition);
 		}
 		else
@@ -1302,7 +1301,7 @@ public class Player : MonoBehaviour
 				this.dragging = true;
 				this.startDragX = this.mousePos.x;
 			}
-			if (!this.switched && this.dragging && Mathf.Abs(this.startDragX - this.mousePos.x) * num > 0.05f * (float)Screen.width)
+			if (!this.switched && this.dragging && Mathf.Abs(this.startDragX - this.mousePos.x) * dragScale > 0.05f * Screen.width)
 			{
 				this.sideBySide = false;
 				this.switches++;
@@ -1314,7 +1313,7 @@ public class Player : MonoBehaviour
 				{
 					this.AnimateRailParticles();
 					ObjectiveData.currentRun.laneSwitches++;
-					this.switchTimer = 0.2f;
+					this.switchTimer = SWITCH_TIME;
 					this.startDragX = this.mousePos.x;
 					SFX.Play(ref this.railSwitch, this.railSwitchVolume);
 					// Only moves while inside -1..1, so swiping beyond the outer lane is counted
@@ -1328,7 +1327,7 @@ public class Player : MonoBehaviour
 				{
 					this.AnimateRailParticles();
 					ObjectiveData.currentRun.laneSwitches++;
-					this.switchTimer = 0.2f;
+					this.switchTimer = SWITCH_TIME;
 					this.startDragX = this.mousePos.x;
 					SFX.Play(ref this.railSwitch, this.railSwitchVolume);
 					if (this.trackOffset <= 0)
@@ -1387,16 +1386,16 @@ public class Player : MonoBehaviour
 		}
 		if (this.railParticleSize == -Vector2.one)
 		{
-			PackedSprite componentInChildren = this.railParticles[0].GetComponentInChildren<PackedSprite>();
-			this.railParticleSize.x = (float)componentInChildren.width;
-			this.railParticleSize.y = (float)componentInChildren.height;
+			PackedSprite firstSprite = this.railParticles[0].GetComponentInChildren<PackedSprite>();
+			this.railParticleSize.x = firstSprite.width;
+			this.railParticleSize.y = firstSprite.height;
 		}
 		for (int i = 0; i < this.lives; i++)
 		{
-			PackedSprite[] componentsInChildren = this.railParticles[i].GetComponentsInChildren<PackedSprite>();
-			foreach (PackedSprite packedSprite in componentsInChildren)
+			PackedSprite[] sprites = this.railParticles[i].GetComponentsInChildren<PackedSprite>();
+			foreach (PackedSprite sprite in sprites)
 			{
-				packedSprite.SetSize(this.railParticleSize.x * 2f, this.railParticleSize.y * 2f);
+				sprite.SetSize(this.railParticleSize.x * 2f, this.railParticleSize.y * 2f);
 			}
 		}
 		base.Invoke("ResetRailParticles", 0.5f);
@@ -1406,10 +1405,10 @@ public class Player : MonoBehaviour
 	{
 		for (int i = 0; i < this.lives; i++)
 		{
-			PackedSprite[] componentsInChildren = this.railParticles[i].GetComponentsInChildren<PackedSprite>();
-			foreach (PackedSprite packedSprite in componentsInChildren)
+			PackedSprite[] sprites = this.railParticles[i].GetComponentsInChildren<PackedSprite>();
+			foreach (PackedSprite sprite in sprites)
 			{
-				packedSprite.SetSize(this.railParticleSize.x, this.railParticleSize.y);
+				sprite.SetSize(this.railParticleSize.x, this.railParticleSize.y);
 			}
 		}
 	}
@@ -1422,7 +1421,7 @@ public class Player : MonoBehaviour
 		}
 		// Losing the run within 65 units of a heart, or of any special when no heart is near,
 		// unlocks the achievement.
-		Special[] array = UnityEngine.Object.FindObjectsOfType(typeof(Special)) as Special[];
+		Special[] specials = UnityEngine.Object.FindObjectsOfType(typeof(Special)) as Special[];
 		HeartPickup heartPickup = UnityEngine.Object.FindObjectOfType(typeof(HeartPickup)) as HeartPickup;
 		if (heartPickup != null && Vector3.Distance(heartPickup.transform.position, this.Position) <= 65f)
 		{
@@ -1430,43 +1429,43 @@ public class Player : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < specials.Length; i++)
 			{
-				if (Vector3.Distance(array[i].transform.position, this.Position) <= 65f)
+				if (Vector3.Distance(specials[i].transform.position, this.Position) <= 65f)
 				{
 					Achievements.UnlockAchievement(GDAchievement.LOSE_WAGON_NEAR_POWERUP);
 				}
 			}
 		}
-		int num = 0;
+		int personalBest = 0;
 		if (Cloud.HasKey("personalBest"))
 		{
-			num = Cloud.GetInt("personalBest");
+			personalBest = Cloud.GetInt("personalBest");
 		}
 		// The personal best is kept in cloud storage as whole units, and is only raised.
-		if (Mathf.FloorToInt(ObjectiveData.currentRun.distanceReached) > num)
+		if (Mathf.FloorToInt(ObjectiveData.currentRun.distanceReached) > personalBest)
 		{
-			num = Mathf.FloorToInt(ObjectiveData.currentRun.distanceReached);
-			Cloud.SetInt("personalBest", num);
+			personalBest = Mathf.FloorToInt(ObjectiveData.currentRun.distanceReached);
+			Cloud.SetInt("personalBest", personalBest);
 		}
 		this.dead = true;
 		this.burnSource.Stop();
 		this.drillSource.volume = 0f;
 		Music.FadeOut(MusicTrack.Level);
-		int num2 = Inventory.ItemCount("resurrection");
-		int num3 = -1;
-		ItemList.PriceForItem("resurrection", ref num3);
+		int revivalsOwned = Inventory.ItemCount("resurrection");
+		int revivalPrice = -1;
+		ItemList.PriceForItem("resurrection", ref revivalPrice);
 		// One revival per run, not in tournaments. It is offered when one is owned or affordable.
 		// PriceForItem leaving -1 means no price, so it cannot be bought.
-		if (!StartUI.isTournamentRun && !this.resurrected && (num2 > 0 || (num3 != -1 && GoldManager.Gold >= num3)))
+		if (!StartUI.isTournamentRun && !this.resurrected && (revivalsOwned > 0 || (revivalPrice != -1 && GoldManager.Gold >= revivalPrice)))
 		{
-			if (num2 > 0)
+			if (revivalsOwned > 0)
 			{
 				StartupConsumables.AddConsumable("resurrection", 0.1f);
 			}
 			else
 			{
-				StartupConsumables.AddConsumable("resurrection", 0.1f, "YOU HAVE", GoldManager.Gold.ToString(), num3.ToString());
+				StartupConsumables.AddConsumable("resurrection", 0.1f, "YOU HAVE", GoldManager.Gold.ToString(), revivalPrice.ToString());
 			}
 			PauseManager.PauseForSeconds(3f);
 			// If ActivateResurrection has not been called within this delay, the run ends.
@@ -1493,11 +1492,11 @@ public class Player : MonoBehaviour
 	{
 		if (Inventory.ItemCount("resurrection") == 0)
 		{
-			int item = -1;
-			ItemList.PriceForItem("resurrection", ref item);
-			if (item != -1 && GoldManager.Gold >= item)
+			int price = -1;
+			ItemList.PriceForItem("resurrection", ref price);
+			if (price != -1 && GoldManager.Gold >= price)
 			{
-				GoldManager.Gold -= item;
+				GoldManager.Gold -= price;
 				Inventory.AddItem("resurrection");
 			}
 			else
@@ -1565,17 +1564,17 @@ public class Player : MonoBehaviour
 			// Each wagon starts 0.25 s after the previous one. Its drop eases with (1 - t²) and
 			// its white flash fades with t⁴. The animation ends after 1 + 0.25 × lives seconds:
 			// 1.75 s for 3 wagons.
-			float num = this.resurrectTimer - (float)i * 0.25f;
-			if (num > 1f)
+			float t = this.resurrectTimer - i * 0.25f;
+			if (t > 1f)
 			{
-				num = 1f;
+				t = 1f;
 			}
-			this.drillChains[i].localPosition = this.originalPositions[i] + Vector3.up * 200f * (1f - num * num);
-			this.wagons[i].renderer.sharedMaterial.SetColor("_MainColor", Color.white * 0.5f + Color.white * 0.5f * (1f - num * num * num * num));
+			this.drillChains[i].localPosition = this.originalPositions[i] + Vector3.up * 200f * (1f - t * t);
+			this.wagons[i].renderer.sharedMaterial.SetColor("_MainColor", Color.white * 0.5f + Color.white * 0.5f * (1f - t * t * t * t));
 		}
 		// The fixed 4 in Init, EscapePod and the particle loops assumes at most four wagons in
 		// every array.
-		if (this.resurrectTimer > 1f + (float)this.lives * 0.25f)
+		if (this.resurrectTimer > 1f + this.lives * 0.25f)
 		{
 			this.updateFunction = null;
 			for (int j = 0; j < this.lives; j++)
@@ -1676,9 +1675,9 @@ public class Player : MonoBehaviour
 
 	public void UpdateBurn(float burn)
 	{
-		Color white = Color.white;
-		white.g = 1f - burn;
-		white.b = 1f - burn;
+		Color tint = Color.white;
+		tint.g = 1f - burn;
+		tint.b = 1f - burn;
 		if (burn > 0f)
 		{
 			for (int i = 0; i < this.lives; i++)
@@ -1706,7 +1705,7 @@ public class Player : MonoBehaviour
 		{
 			this.burnSource.volume = 0f;
 		}
-		this.wagons[0].renderer.sharedMaterial.SetColor("_MainColor", white * 0.5f);
+		this.wagons[0].renderer.sharedMaterial.SetColor("_MainColor", tint * 0.5f);
 	}
 
 	private void HitEffect()
@@ -1836,7 +1835,7 @@ public class Player : MonoBehaviour
 	public void Boost()
 	{
 		ObjectiveData.currentRun.boostsUsed++;
-		float num = 0f;
+		float afterburnerBonus = 0f;
 		if (Player.UpgradeActive(Upgrade.AFTERBURNER, false))
 		{
 			if (this.boostTimer == null)
@@ -1847,13 +1846,13 @@ public class Player : MonoBehaviour
 			{
 				this.boostTimer.Start();
 			}
-			num = 0.2f * (float)Inventory.GetUpgradeLevel(Upgrade.AFTERBURNER);
+			afterburnerBonus = 0.2f * Inventory.GetUpgradeLevel(Upgrade.AFTERBURNER);
 		}
 		this.boostSpeed += this.BOOST_INCREASE;
 		// Boost is capped at 1, plus 0.2 per afterburner level: level 3 allows 1.6.
-		if (this.boostSpeed > 1f + num)
+		if (this.boostSpeed > 1f + afterburnerBonus)
 		{
-			this.boostSpeed = 1f + num;
+			this.boostSpeed = 1f + afterburnerBonus;
 		}
 	}
 
@@ -2125,13 +2124,13 @@ public class Player : MonoBehaviour
 		this.wagons[2].T.localRotation = Quaternion.identity;
 		this.wagons[3].T.localRotation = Quaternion.identity;
 		this.SetWagon(this.selectedWagon);
-		foreach (GameObject gameObject in this.activeOnGO)
+		foreach (GameObject activeOn in this.activeOnGO)
 		{
-			gameObject.active = false;
+			activeOn.active = false;
 		}
-		foreach (GameObject gameObject2 in this.railParticles)
+		foreach (GameObject railParticle in this.railParticles)
 		{
-			gameObject2.SetActiveRecursively(false);
+			railParticle.SetActiveRecursively(false);
 		}
 		this.LavaTransform.gameObject.SetActiveRecursively(false);
 		this.drillParticles.Hide();
@@ -2195,9 +2194,9 @@ public class Player : MonoBehaviour
 			Achievements.UnlockAchievement(GDAchievement.ON_THE_RAILS, this.travelledOnRails / 10000f * 100f);
 			PlayerPrefs.SetFloat("travelledOnRails", this.travelledOnRails);
 			this.StartSpecialModes();
-			foreach (GameObject gameObject in this.railParticles)
+			foreach (GameObject railParticle in this.railParticles)
 			{
-				gameObject.SetActiveRecursively(false);
+				railParticle.SetActiveRecursively(false);
 			}
 			this.SetNextMode(GameMode.NORMAL);
 		}
@@ -2312,8 +2311,8 @@ public class Player : MonoBehaviour
 	public void SetDrill(string uniqueName)
 	{
 		// Item names carry a 6-character prefix before the wagon name. SetDigger below skips 7.
-		string text = uniqueName.Substring(6);
-		this.SetDrill(Player.StringToWagonType(text));
+		string wagonName = uniqueName.Substring(6);
+		this.SetDrill(Player.StringToWagonType(wagonName));
 	}
 
 	public void SetDrill(WagonType type)
@@ -2328,16 +2327,16 @@ public class Player : MonoBehaviour
 
 	public void SetWagon(string uniqueName)
 	{
-		string text = uniqueName.Substring(6);
-		this.SetWagon(Player.StringToWagonType(text));
+		string wagonName = uniqueName.Substring(6);
+		this.SetWagon(Player.StringToWagonType(wagonName));
 	}
 
 	public void SetWagon(WagonType type)
 	{
 		this.selectedWagon = type;
-		foreach (PackedSprite packedSprite in this.wagons)
+		foreach (PackedSprite wagon in this.wagons)
 		{
-			packedSprite.PlayAnim((int)this.selectedWagon * 2);
+			wagon.PlayAnim((int)this.selectedWagon * 2);
 		}
 		if (!Player.started)
 		{
@@ -2355,22 +2354,22 @@ public class Player : MonoBehaviour
 
 	public void SetDigger(string uniqueName)
 	{
-		string a = uniqueName.Substring(7);
-		if (a == "blonde")
+		string characterName = uniqueName.Substring(7);
+		if (characterName == "blonde")
 		{
 			this.character = Character.BLONDE;
 		}
-		else if (a == "redhead")
+		else if (characterName == "redhead")
 		{
 			this.character = Character.REDHEAD;
 		}
-        else if (a == "richdude")
+        else if (characterName == "richdude")
         {
             this.character = Character.RICHDUDE;
         }
         else
 		{
-			Debug.LogError("Unrecognized character: " + a);
+			Debug.LogError("Unrecognized character: " + characterName);
 		}
 		this.shouldInit = true;
 		PlayerPrefs.SetInt("selectedCharacter", (int)this.character);
@@ -2468,21 +2467,21 @@ public class Player : MonoBehaviour
 
 	public static void SpecialPickup()
 	{
-		int num = 0;
+		int specialsPicked = 0;
 		Player.Singleton.specialHits = 0;
 		Player.Singleton.shieldSoundTime = 3f;
 		if (PlayerPrefs.HasKey("numSpecials"))
 		{
-			num = PlayerPrefs.GetInt("numSpecials");
+			specialsPicked = PlayerPrefs.GetInt("numSpecials");
 		}
-		num++;
-		PlayerPrefs.SetInt("numSpecials", num);
+		specialsPicked++;
+		PlayerPrefs.SetInt("numSpecials", specialsPicked);
 		// Progress reported is numSpecials / 50 × 100 percent, and only once 50 have been reached.
-		if (num >= 50)
+		if (specialsPicked >= 50)
 		{
-			Achievements.UnlockAchievement(GDAchievement.ROCK_STAR, (float)num / 50f * 100f);
+			Achievements.UnlockAchievement(GDAchievement.ROCK_STAR, specialsPicked / 50f * 100f);
 		}
-		Player.Singleton.fireTimer = 0.1f;
+		Player.Singleton.fireTimer = refireTime;
 		Player.Singleton.face.Smile(Player.Singleton.Character);
 		Player.Singleton.specialPickup.gameObject.active = true;
 		Player.Singleton.specialPickup.PlayAnim("SpecialPickup");
@@ -2543,16 +2542,15 @@ public class Player : MonoBehaviour
 
 	private void DestroySurroundingObstacles()
 	{
-		int num = 65536;
 		// Clears destructibles on layer bitmask 65536 within 250 units, giving breathing room
 		// after a hit, heal or special.
-		Collider[] array = Physics.OverlapSphere(this.Position, 250f, num);
-		for (int i = 0; i < array.Length; i++)
+		Collider[] nearby = Physics.OverlapSphere(this.Position, 250f, 65536);
+		for (int i = 0; i < nearby.Length; i++)
 		{
-			Destructible component = array[i].GetComponent<Destructible>();
-			if (component)
+			Destructible destructible = nearby[i].GetComponent<Destructible>();
+			if (destructible)
 			{
-				component.SendMessage("Kill");
+				destructible.SendMessage("Kill");
 			}
 		}
 	}
@@ -2831,7 +2829,7 @@ public class Player : MonoBehaviour
 
 	private float specialPickupTimer;
 
-	private float magnetSize = 30f;
+	private float magnetSize = MAGNET_CONSUMABLE;
 
 	private Color specialColor = Color.white;
 
