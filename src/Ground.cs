@@ -424,7 +424,7 @@ public class Ground : MonoBehaviour
 			}
 		}
 		
-		float deltaTime = speed * Time.deltaTime;
+		float scrollAmount = speed * Time.deltaTime;
 		
 		if(shouldContinue)
 		{
@@ -433,33 +433,33 @@ public class Ground : MonoBehaviour
 				CameraAnimation.Singleton.Shake(2.5f);
 			}
 			// Freezes scrolling during the shake pause after a red-ground drop.
-			deltaTime = 0;
+			scrollAmount = 0;
 		}
 		
 		if(headStartAmount > 0)
 		{
 			// A headstart scrolls 3500 units per second regardless of speed until the amount is
 			// used up.
-			deltaTime = 3500 * Time.deltaTime;
-			if(deltaTime > headStartAmount)
+			scrollAmount = 3500 * Time.deltaTime;
+			if(scrollAmount > headStartAmount)
 			{
-				deltaTime = headStartAmount;
+				scrollAmount = headStartAmount;
 				// The last headstart frame grants brief invulnerability so the player does not
 				// land straight on a hazard.
 				Player.Invulnirable(1.0f);
 				Player.SetupSpecialModes();
 			}
-			headStartAmount -= deltaTime;
+			headStartAmount -= scrollAmount;
 		}
 		
 		// During moveDown, dist is advanced only once the player is clamped at y 95.
-		if(!moveDown && !Player.Singleton.Falling) dist += deltaTime;
+		if(!moveDown && !Player.Singleton.Falling) dist += scrollAmount;
 		
 		if(!translatePlayer && !moveDown)
 		{
 			foreach(GroundLayer layer in groundLayers)
 			{
-				layer.AddDepth(deltaTime);
+				layer.AddDepth(scrollAmount);
 			}
 		}
 		
@@ -486,7 +486,7 @@ public class Ground : MonoBehaviour
 		}
 		else if(!translatePlayer)
 		{
-			level.Move(Vector3.up * deltaTime);
+			level.Move(Vector3.up * scrollAmount);
 		}
 		
 		// delete unused layers
@@ -510,16 +510,16 @@ public class Ground : MonoBehaviour
 		
 		if(!Player.Started)
 		{
-			player.transform.Translate(0, deltaTime, 0);
+			player.transform.Translate(0, scrollAmount, 0);
 		}
 		else
 		{
-			distTravelled += deltaTime;
+			distTravelled += scrollAmount;
 			ObjectiveData.currentRun.distanceReached = (int)(distTravelled * 0.1f);
 			
 			if(Input.GetAxis("Fire1") <= 0 && Player.Singleton.currentMode == GameMode.NORMAL)
 			{
-				distNotSteering += deltaTime * 0.1f;
+				distNotSteering += scrollAmount * 0.1f;
 				if(distNotSteering > ObjectiveData.currentRun.distanceNotSteering)
 				{
 					ObjectiveData.currentRun.distanceNotSteering = distNotSteering;
@@ -529,7 +529,7 @@ public class Ground : MonoBehaviour
 		
 		if(translatePlayer)
 		{
-			player.transform.Translate(0, -deltaTime, 0);
+			player.transform.Translate(0, -scrollAmount, 0);
 		}
 		
 		// going!
@@ -621,15 +621,15 @@ public class Ground : MonoBehaviour
 			if(depth == 0)
 			{
 				// A zero depth places the layer at a fixed default offset.
-				depth = SPECIAL_TIME_TO_SPEED_UP;
+				depth = 10.0f;
 			}
 			else
 			{
-				float numberZ = convert ? depthToY(depth) : depth;
+				float layerY = convert ? depthToY(depth) : depth;
 				
 				// Converts to the parent's z scale, then shifts 5 units; the sign depends on
 				// whether depth or raw y was given.
-				depth = (numberZ + transform.position.y) / (transform.localScale.z);
+				depth = (layerY + transform.position.y) / (transform.localScale.z);
 				if(convert)
 					depth += 5;
 				else
@@ -779,7 +779,7 @@ public class Ground : MonoBehaviour
 
 public class GroundAnimationTrigger : MonoBehaviour
 {
-	private void OnTriggerEnter(Collider enter)
+	private void OnTriggerEnter(Collider other)
 	{
 		Ground.RedGroundAnimation();
 	}
