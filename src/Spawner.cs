@@ -680,10 +680,10 @@ public class Spawner : MonoBehaviour
 				sectionTwo.gameObject.transform.localPosition = new Vector3(railBasePosition,-obstacleSpawnDepth,20);
 				lastSection = sectionTwo;
 				
-				int rand = UnityEngine.Random.Range(0, TrackSection.availablePieces[(int)lastSection.sectionType].Length);
-				int rand2 = TrackSection.availablePieces[(int)lastSection.sectionType][rand];
+				int choice = UnityEngine.Random.Range(0, TrackSection.availablePieces[(int)lastSection.sectionType].Length);
+				int nextPiece = TrackSection.availablePieces[(int)lastSection.sectionType][choice];
 				
-				sectionTwo = TrackSection.Create((TrackPiece)rand2);
+				sectionTwo = TrackSection.Create((TrackPiece)nextPiece);
 				sectionTwo.gameObject.transform.parent = LevelTransform;
 				sectionTwo.gameObject.transform.localPosition = new Vector3(railBasePosition,lastSection.transform.localPosition.y - 200,20);
 				
@@ -850,10 +850,10 @@ public class Spawner : MonoBehaviour
 							{
 								// The next piece is chosen from those allowed to follow the last
 								// piece. Both ends are linked so the track joins up.
-								int rand = UnityEngine.Random.Range(0, TrackSection.availablePieces[(int)lastSection.sectionType].Length);
-								int rand2 = TrackSection.availablePieces[(int)lastSection.sectionType][rand];
+								int choice = UnityEngine.Random.Range(0, TrackSection.availablePieces[(int)lastSection.sectionType].Length);
+								int nextPiece = TrackSection.availablePieces[(int)lastSection.sectionType][choice];
 								
-								TrackSection section = TrackSection.Create((TrackPiece)rand2);
+								TrackSection section = TrackSection.Create((TrackPiece)nextPiece);
 								section.gameObject.transform.parent = LevelTransform;
 								section.gameObject.transform.localPosition = new Vector3(railBasePosition,lastSection.transform.localPosition.y - 200,20);
 								
@@ -969,9 +969,8 @@ public class Spawner : MonoBehaviour
 			spawnMode = manual;
 		}
 		
-		// MIN_SECONDS_TIME (10) also serves here as the spawn offset, so content starts 250 units
-		// below the current distance.
-		nextSpawnDepth = Ground.Distance + distanceToBottom + MIN_SECONDS_TIME;
+		// Content starts 250 units below the current distance.
+		nextSpawnDepth = Ground.Distance + distanceToBottom + 10;
 		numSpawns = 0;
 		
 		switch(spawnMode)
@@ -1052,7 +1051,7 @@ public class Spawner : MonoBehaviour
 			}
 		}
 		int spawnIndex = 0;
-		float startDepth = Ground.Distance + distanceToBottom + MIN_SECONDS_TIME;
+		float startDepth = Ground.Distance + distanceToBottom + 10;
 		
 		float highestDepth = startDepth;
 		
@@ -1234,8 +1233,8 @@ public class Spawner : MonoBehaviour
 		// forward by the obstacle width plus a random gap.
 		obstacleSpawnDepth = nextSpawnDepth;
 		
-		GameObject obj = Obstacle.Create();
-		obj.transform.parent = LevelTransform;
+		GameObject pillar = Obstacle.Create();
+		pillar.transform.parent = LevelTransform;
 		
 		float chosenX = 0; 
 		if(currentInfo.obstacleSequence.possibleLocations.Length > 0)
@@ -1247,14 +1246,14 @@ public class Spawner : MonoBehaviour
 		
 		float ClampedX = Mathf.Clamp(chosenX, xMin, xMax);
 		
-		obj.transform.localPosition = new Vector3(ClampedX, -obstacleSpawnDepth, 0);
+		pillar.transform.localPosition = new Vector3(ClampedX, -obstacleSpawnDepth, 0);
 		
 		float dist = 0;
-		obj.GetComponent<Obstacle>().Initialize(toSpawn);
+		pillar.GetComponent<Obstacle>().Initialize(toSpawn);
 		// The obstacle is shifted down by half its width, so its top edge lines up with the spawn
 		// depth.
-		obj.transform.localPosition = obj.transform.localPosition - Vector3.up * (obj.GetComponent<Obstacle>().width * 0.5f);
-		dist += obj.GetComponent<Obstacle>().width;
+		pillar.transform.localPosition = pillar.transform.localPosition - Vector3.up * (pillar.GetComponent<Obstacle>().width * 0.5f);
+		dist += pillar.GetComponent<Obstacle>().width;
 		dist += UnityEngine.Random.Range(currentInfo.minInterdistance, currentInfo.maxInterdistance) + toSpawn.interdistanceModifier;
 		
 		nextSpawnDepth += dist;
@@ -1271,8 +1270,8 @@ public class Spawner : MonoBehaviour
 	{
 		obstacleSpawnDepth = nextSpawnDepth;
 				
-		GameObject obj = Obstacle.Create();
-		obj.transform.parent = LevelTransform;
+		GameObject pillar = Obstacle.Create();
+		pillar.transform.parent = LevelTransform;
 		
 		float chosenX = 0; 
 		if(currentInfo.obstacleSequence.possibleLocations.Length > 0)
@@ -1282,12 +1281,12 @@ public class Spawner : MonoBehaviour
 		
 		float ClampedX = Mathf.Clamp(chosenX, xMin, xMax);
 		
-		obj.transform.localPosition = new Vector3(ClampedX, -obstacleSpawnDepth, 0);
+		pillar.transform.localPosition = new Vector3(ClampedX, -obstacleSpawnDepth, 0);
 		
 		float dist = 0;
-		obj.GetComponent<Obstacle>().Initialize(toSpawn);
-		obj.transform.localPosition = obj.transform.localPosition - Vector3.up * (obj.GetComponent<Obstacle>().width * 0.5f);
-		dist += obj.GetComponent<Obstacle>().width;
+		pillar.GetComponent<Obstacle>().Initialize(toSpawn);
+		pillar.transform.localPosition = pillar.transform.localPosition - Vector3.up * (pillar.GetComponent<Obstacle>().width * 0.5f);
+		dist += pillar.GetComponent<Obstacle>().width;
 		dist += UnityEngine.Random.Range(currentInfo.minInterdistance, currentInfo.maxInterdistance) + toSpawn.interdistanceModifier;
 		
 		nextSpawnDepth += dist;
@@ -1443,8 +1442,8 @@ public class Spawner : MonoBehaviour
 	{
 		obstacleSpawnDepth = nextSpawnDepth;
 		
-		GameObject obj = Obstacle.Create();
-		obj.transform.parent = LevelTransform;
+		GameObject pillar = Obstacle.Create();
+		pillar.transform.parent = LevelTransform;
 		
 		float chosenX = 0; 
 		if(currentInfo.obstacleSequence.possibleLocations.Length > 0)
@@ -1454,11 +1453,11 @@ public class Spawner : MonoBehaviour
 		
 		float ClampedX = Mathf.Clamp(chosenX, xMin, xMax);
 		
-		obj.transform.localPosition = new Vector3(ClampedX, -obstacleSpawnDepth, 0);
+		pillar.transform.localPosition = new Vector3(ClampedX, -obstacleSpawnDepth, 0);
 		
 		float dist = 0;
 		
-		if(obj.GetComponent<Obstacle>())
+		if(pillar.GetComponent<Obstacle>())
 		{
 			int ran;
 			
@@ -1472,35 +1471,35 @@ public class Spawner : MonoBehaviour
 				if(ran < currentInfo.obstacleSequence.NormalObstacles.Length)
 				{
 					ran = UnityEngine.Random.Range(0, currentInfo.obstacleSequence.NormalObstacles.Length);	
-					obj.GetComponent<Obstacle>().Initialize(currentInfo.obstacleSequence.NormalObstacles[ran]);
-					obj.transform.localPosition = obj.transform.localPosition - Vector3.up * (obj.GetComponent<Obstacle>().width * 0.5f);
-					dist += obj.GetComponent<Obstacle>().width;
+					pillar.GetComponent<Obstacle>().Initialize(currentInfo.obstacleSequence.NormalObstacles[ran]);
+					pillar.transform.localPosition = pillar.transform.localPosition - Vector3.up * (pillar.GetComponent<Obstacle>().width * 0.5f);
+					dist += pillar.GetComponent<Obstacle>().width;
 					dist += UnityEngine.Random.Range(currentInfo.minInterdistance, currentInfo.maxInterdistance);
 				}
 				else
 				{
 					ran -= currentInfo.obstacleSequence.NormalObstacles.Length;
 					ran = UnityEngine.Random.Range(0, currentInfo.obstacleSequence.RotatingObstacles.Length);
-					obj.GetComponent<Obstacle>().Initialize(currentInfo.obstacleSequence.RotatingObstacles[ran]);
-					obj.transform.localPosition = obj.transform.localPosition - Vector3.up * (obj.GetComponent<Obstacle>().width * 0.5f);
-					dist += obj.GetComponent<Obstacle>().width;
+					pillar.GetComponent<Obstacle>().Initialize(currentInfo.obstacleSequence.RotatingObstacles[ran]);
+					pillar.transform.localPosition = pillar.transform.localPosition - Vector3.up * (pillar.GetComponent<Obstacle>().width * 0.5f);
+					dist += pillar.GetComponent<Obstacle>().width;
 					dist += UnityEngine.Random.Range(currentInfo.minInterdistance, currentInfo.maxInterdistance);
 				}
 			}
 			else if(currentInfo.obstacleSequence.NormalObstacles.Length > 0)
 			{
 				ran = UnityEngine.Random.Range(0, currentInfo.obstacleSequence.NormalObstacles.Length);	
-				obj.GetComponent<Obstacle>().Initialize(currentInfo.obstacleSequence.NormalObstacles[ran]);
-				obj.transform.localPosition = obj.transform.localPosition - Vector3.up * (obj.GetComponent<Obstacle>().width * 0.5f);
-				dist += obj.GetComponent<Obstacle>().width;
+				pillar.GetComponent<Obstacle>().Initialize(currentInfo.obstacleSequence.NormalObstacles[ran]);
+				pillar.transform.localPosition = pillar.transform.localPosition - Vector3.up * (pillar.GetComponent<Obstacle>().width * 0.5f);
+				dist += pillar.GetComponent<Obstacle>().width;
 				dist += UnityEngine.Random.Range(currentInfo.minInterdistance, currentInfo.maxInterdistance);
 			}
 			else
 			{
 				ran = UnityEngine.Random.Range(0, currentInfo.obstacleSequence.RotatingObstacles.Length);
-				obj.GetComponent<Obstacle>().Initialize(currentInfo.obstacleSequence.RotatingObstacles[ran]);
-				obj.transform.localPosition = obj.transform.localPosition - Vector3.up * (obj.GetComponent<Obstacle>().width * 0.5f);
-				dist += obj.GetComponent<Obstacle>().width;
+				pillar.GetComponent<Obstacle>().Initialize(currentInfo.obstacleSequence.RotatingObstacles[ran]);
+				pillar.transform.localPosition = pillar.transform.localPosition - Vector3.up * (pillar.GetComponent<Obstacle>().width * 0.5f);
+				dist += pillar.GetComponent<Obstacle>().width;
 				dist += UnityEngine.Random.Range(currentInfo.minInterdistance, currentInfo.maxInterdistance);
 			}
 		}
@@ -1532,9 +1531,9 @@ public class Spawner : MonoBehaviour
 		
 		for(int counter = 0; counter < amountToSpawn; counter++)
 		{
-			GameObject obj = SideMountain.Create();
+			GameObject rock = SideMountain.Create();
 				
-			obj.transform.parent = LevelTransform;
+			rock.transform.parent = LevelTransform;
 			
 			float chosenX = 0;
 			
@@ -1553,22 +1552,22 @@ public class Spawner : MonoBehaviour
 				chosenX = UnityEngine.Random.Range(0f,100f) < 50 ? xMin : xMax;
 			}
 			
-			obj.transform.localPosition = new Vector3(chosenX, -rockSpawnDepth, -10);
+			rock.transform.localPosition = new Vector3(chosenX, -rockSpawnDepth, -10);
 			
 			if(chosenX == xMin)
 			{
-				obj.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.LEFT : (int)MountainType.LEFT_BIG));
+				rock.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.LEFT : (int)MountainType.LEFT_BIG));
 			}
 			else
 			{
-				obj.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.RIGHT : (int)MountainType.RIGHT_BIG));
+				rock.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.RIGHT : (int)MountainType.RIGHT_BIG));
 			}
 			
-			PackedSprite sprite = obj.GetComponent<PackedSprite>();
+			PackedSprite sprite = rock.GetComponent<PackedSprite>();
 			
 			if(sprite)
 			{
-				obj.transform.localPosition = obj.transform.localPosition - Vector3.up * (sprite.height * 0.5f);
+				rock.transform.localPosition = rock.transform.localPosition - Vector3.up * (sprite.height * 0.5f);
 				dist += sprite.height;
 			}
 		}
@@ -1602,18 +1601,18 @@ public class Spawner : MonoBehaviour
 			obstacleSpawnDepth = nextSpawnDepth;
 		}
 		
-		GameObject obj = GoldCluster.Create(clusterName);
-		obj.transform.parent = LevelTransform;
+		GameObject cluster = GoldCluster.Create(clusterName);
+		cluster.transform.parent = LevelTransform;
 
-		obj.transform.localPosition = new Vector3(location, -obstacleSpawnDepth, 0);
+		cluster.transform.localPosition = new Vector3(location, -obstacleSpawnDepth, 0);
 		
-		obj.GetComponent<GoldCluster>().Activate();
+		cluster.GetComponent<GoldCluster>().Activate();
 		
 		float dist = 100;
 			
-		if(obj.GetComponent<GoldCluster>())
+		if(cluster.GetComponent<GoldCluster>())
 		{
-			dist = obj.GetComponent<GoldCluster>().Size;
+			dist = cluster.GetComponent<GoldCluster>().Size;
 		}
 		
 		// The next cluster starts below this one by the cluster's size plus 100. The sequence may
@@ -1639,9 +1638,9 @@ public class Spawner : MonoBehaviour
 		// exists, the threshold stays the same and the next queue tries again.
 		specialSpawnDistance = YPos + 7500;
 		
-		GameObject obj = (GameObject)Instantiate(specialObject);
-		obj.transform.parent = LevelTransform;
-		obj.transform.localPosition = new Vector3(XPos, -YPos, 0);
+		GameObject special = (GameObject)Instantiate(specialObject);
+		special.transform.parent = LevelTransform;
+		special.transform.localPosition = new Vector3(XPos, -YPos, 0);
 	}
 	
 	private void SpawnHealth(SpawnQueue queue, float startDepth)
@@ -1666,9 +1665,9 @@ public class Spawner : MonoBehaviour
 		// first and the threshold stays the same.
 		healthSpawnDistance += 20000;
 		
-		GameObject obj = HeartPickup.Create();
-		obj.transform.parent = LevelTransform;
-		obj.transform.localPosition = new Vector3(XPos, -YPos, 0);
+		GameObject heart = HeartPickup.Create();
+		heart.transform.parent = LevelTransform;
+		heart.transform.localPosition = new Vector3(XPos, -YPos, 0);
 	}
 	
 	private Spawnable RandomDummyFromQueue(SpawnQueue q)
@@ -1825,8 +1824,8 @@ public class Spawner : MonoBehaviour
 			case GameMode.RAILCARTS:
 				// Random.Range(-1,2) with ints returns -1, 0 or 1, so this offset is -50, 0 or 50.
 				// Only every other point picks a new x; the rest copy the previous point's x.
-				float rando = UnityEngine.Random.Range(-1,2) * 50 + railBasePosition;
-				newVec = new Vector2(pathIndex++ % 2 == 0 ? rando : pathPositions[pathPositions.Count - 1].x, -pathDepth);
+				float railX = UnityEngine.Random.Range(-1,2) * 50 + railBasePosition;
+				newVec = new Vector2(pathIndex++ % 2 == 0 ? railX : pathPositions[pathPositions.Count - 1].x, -pathDepth);
 				break;
 			default:
 				newVec = new Vector2(UnityEngine.Random.Range(xMin,xMax), -pathDepth);
