@@ -86,8 +86,8 @@ public class MathUtils
 		// the centre crosses.
 		float ratio = (width/height);
 		// If dist_y is zero this divides to infinity and the vertical edge branch is taken.
-		float dist = Mathf.Abs(dist_x/dist_y);
-		if (dist > ratio)
+		float slope = Mathf.Abs(dist_x/dist_y);
+		if (slope > ratio)
 		{
 			x = width * 0.5f;
 			if (dist_x < 0)
@@ -107,9 +107,7 @@ public class MathUtils
 			}
 			x = dist_x * (y/dist_y);
 		}
-		Vector3 p = new Vector3(x ,y);
-		
-		return (center + p);
+		return (center + new Vector3(x, y));
 	}
 	
 	/// <summary>
@@ -272,10 +270,10 @@ public class MathUtils
 		retVal.width = 1;
 		
 		// Assumes points are evenly spaced and ordered by decreasing y; at least two are needed.
-		float inc = (pathPoints[0].y - pathPoints[1].y);
+		float spacing = (pathPoints[0].y - pathPoints[1].y);
 		// Index of the first point at or below y, the lower end of its segment; a y at or above
 		// the first point gives 0 or a negative index.
-		int start = Mathf.CeilToInt((pathPoints[0].y - y)/inc);
+		int start = Mathf.CeilToInt((pathPoints[0].y - y)/spacing);
 		PathPoint a,b;
 		if(start <= 0)
 		{
@@ -290,8 +288,7 @@ public class MathUtils
 			// d is 0 at b and 1 at a, so the interpolation runs from b's values toward a's.
 			float d = (y - b.y) / (a.y - b.y);
 			
-			float x = MathUtils.CosInterpolate(b.x, a.x, d);
-			retVal.x = x;
+			retVal.x = MathUtils.CosInterpolate(b.x, a.x, d);
 			retVal.width = MathUtils.CosInterpolate(b.width, a.width, d);
 		}
 		else
