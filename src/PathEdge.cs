@@ -64,11 +64,11 @@ public class PathEdge : MonoBehaviour {
 			MathUtils.GetPointOnPath( pathPoints, transform, t.position.y - i * polygonHeight, ref p0);
 			// The path direction turned by 90 degrees gives the strip's cross axis. The width is
 			// centred on it and shifted by offset.
-			Vector3 v = MathUtils.RotateZ(MathUtils.GetVectorOnPath( pathPoints, transform, transform.position.y - i * polygonHeight, ref p1, ref p2, ref p3), -90);
+			Vector3 across = MathUtils.RotateZ(MathUtils.GetVectorOnPath( pathPoints, transform, transform.position.y - i * polygonHeight, ref p1, ref p2, ref p3), -90);
 			
 			Vector3 vpos = new Vector3(p0.x + p0.width * 0.5f * side, p0.y, transform.position.z);
-			vertices[i*2+0] = t.InverseTransformPoint(vpos + v * (-width * 0.5f + offset));
-			vertices[i*2+1] = t.InverseTransformPoint(vpos + v * ( width * 0.5f + offset));
+			vertices[i*2+0] = t.InverseTransformPoint(vpos + across * (-width * 0.5f + offset));
+			vertices[i*2+1] = t.InverseTransformPoint(vpos + across * ( width * 0.5f + offset));
 			
 			
 			// u is swapped by side, so left and right strips mirror the texture. v grows by

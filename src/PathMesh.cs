@@ -96,11 +96,11 @@ public class PathMesh : MonoBehaviour {
 		// Two vertices per row, left and right edge; length 100 with height 1 gives 100 rows, 200
 		// vertices and 99 quads of 6 indices each.
 		int numSections = (int) (this.length / polygonHeight);
-		int length = numSections * 2;
-		Vector3[] vertices = new Vector3[length];
+		int vertexCount = numSections * 2;
+		Vector3[] vertices = new Vector3[vertexCount];
 		int[] triangles = new int[Mathf.Max(numSections - 1, 0) * 6];
-		Vector3[] normals = new Vector3[length];
-		Vector2[] uvs = new Vector2[length];
+		Vector3[] normals = new Vector3[vertexCount];
+		Vector2[] uvs = new Vector2[vertexCount];
 		vertices[0] = transform.InverseTransformPoint(transform.position + Vector3.zero);
 		normals[0] = Vector3.back;
 		
@@ -109,7 +109,7 @@ public class PathMesh : MonoBehaviour {
 		Vector3 posTemp = new Vector3();
 		Transform trans = transform;
 		int i;
-		for (i = 0; i < (length / 2); i++) {
+		for (i = 0; i < (vertexCount / 2); i++) {
 			// Rows advance downward in world y from the object's position.
 			MathUtils.GetPointOnPath(pathPoints, trans, trans.position.y - (i * polygonHeight), ref temp);
 			posTemp.x = temp.x - temp.width * 0.5f;
