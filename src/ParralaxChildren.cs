@@ -34,13 +34,13 @@ public class ParralaxChildren : MonoBehaviour {
 		diff.z = 0;
 		// Only horizontal camera movement moves the children.
 		diff.y = 0;
-		float tDiff = 0;
+		float beyondThreshold = 0;
 		
 		foreach (Transform child in childTransforms) {
-			tDiff = child.localPosition.z - parralaxThreshold;
+			beyondThreshold = child.localPosition.z - parralaxThreshold;
 			// Children less than 1 unit beyond the threshold are skipped, which also keeps the
 			// division below away from zero depth.
-			if (tDiff < 1) {
+			if (beyondThreshold < 1) {
 				continue;
 			}
 			// With strength 0.1, a child at z 50 moves 1/5 of the camera's movement, in the
