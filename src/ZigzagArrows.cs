@@ -14,22 +14,22 @@ public class ZigzagArrows : MonoBehaviour
 	/// State is static, so only one ZigzagArrows instance can exist; a second Awake overwrites the
 	/// first.
 	/// </summary>
-	static Sprite s = null;
-	static Transform T = null;
-	static Renderer r = null;
-	static Material m = null;
+	static Sprite sprite = null;
+	static Transform cachedTransform = null;
+	static Renderer arrowRenderer = null;
+	static Material material = null;
 	static CallBack updateFunction = null;
-	static Color c;
+	static Color color;
 	static float width = 0;
 	static Vector2 texOffset = new Vector2();
 
 	void Awake()
 	{
-		T = transform;
-		s = GetComponent<Sprite>();
-		width = s.width;
-		r = renderer;
-		m = r.material;
+		cachedTransform = transform;
+		sprite = GetComponent<Sprite>();
+		width = sprite.width;
+		arrowRenderer = renderer;
+		material = arrowRenderer.material;
 	}
 
 	void Start()
@@ -46,18 +46,18 @@ public class ZigzagArrows : MonoBehaviour
 		// never grows without bound.
 		texOffset.x -= Time.deltaTime;
 		while(texOffset.x < -1 ) texOffset.x++;
-		m.mainTextureOffset = texOffset;
+		material.mainTextureOffset = texOffset;
 
 		if(updateFunction != null) updateFunction();
 	}
 
 	static void FadeIn()
 	{
-		c.a += Time.deltaTime;
-		c.a = Mathf.Clamp(c.a, 0, MAX_ALPHA);
-		s.SetColor(c);
+		color.a += Time.deltaTime;
+		color.a = Mathf.Clamp(color.a, 0, MAX_ALPHA);
+		sprite.SetColor(color);
 
-		if(c.a >= MAX_ALPHA)
+		if(color.a >= MAX_ALPHA)
 		{
 			updateFunction = null;
 		}
@@ -65,14 +65,14 @@ public class ZigzagArrows : MonoBehaviour
 
 	static void FadeOut()
 	{
-		c.a -= Time.deltaTime;
+		color.a -= Time.deltaTime;
 		// Alpha may go slightly below zero here; the renderer is disabled at that point, so it is
 		// not shown.
-		s.SetColor(c);
+		sprite.SetColor(color);
 
-		if(c.a <= 0)
+		if(color.a <= 0)
 		{
-			r.enabled = false;
+			arrowRenderer.enabled = false;
 			updateFunction = null;
 		}
 	}
@@ -95,15 +95,15 @@ public class ZigzagArrows : MonoBehaviour
 				break;
 		}
 
-		T.position = position;
-		s.SetSize(width, s.height);
+		cachedTransform.position = position;
+		sprite.SetSize(width, sprite.height);
 
 		// Every Show restarts from fully transparent white, even if a fade-out was still running.
-		c = Color.white;
-		c.a = 0;
-		s.SetColor( c );
+		color = Color.white;
+		color.a = 0;
+		sprite.SetColor( color );
 
-		r.enabled = true;
+		arrowRenderer.enabled = true;
 		updateFunction = FadeIn;
 	}
 
