@@ -113,17 +113,17 @@ public class SpawnObstacle : Spawnable
 
         public override Transform Spawn ()
         {
-                int obstacleCounter = 0;
+                int argIndex = 0;
                 // Flags are encoded as floats; any value above zero means true.
-                bool useIndex = args[obstacleCounter++] > 0;
+                bool useIndex = args[argIndex++] > 0;
                 // Arguments are read in order: useIndex, index min, index max, width, useAngle,
                 // angle, flip, so args needs at least seven entries. Range with float bounds can
                 // return the max itself, e.g. (0, 3) may give 3 after the cast.
-                int index = (int)UnityEngine.Random.Range(args[obstacleCounter++], args[obstacleCounter++]);
-                float width = args[obstacleCounter++];
-                bool useAngle = args[obstacleCounter++] > 0;
-                float angle = args[obstacleCounter++];
-                bool flip = args[obstacleCounter++] > 0;
+                int index = (int)UnityEngine.Random.Range(args[argIndex++], args[argIndex++]);
+                float width = args[argIndex++];
+                bool useAngle = args[argIndex++] > 0;
+                float angle = args[argIndex++];
+                bool flip = args[argIndex++] > 0;
                 GameObject obstacle = Obstacle.Create();
                 obstacle.GetComponent<Obstacle>().Initialize(useIndex, index, width, useAngle, angle, flip);
 
@@ -138,15 +138,15 @@ public class SpawnMountain : Spawnable
 
        public override Transform Spawn ()
         {
-                int obstacleCounter = 0;
+                int argIndex = 0;
                 // args[0] is cast straight to MountainType, so it must be 0 to 4 for a named type.
-                int index = (int)args[obstacleCounter++];
+                int index = (int)args[argIndex++];
 
                 bool flip = false;
                 // The flip argument is optional; a one-element args leaves the mountain unflipped.
                 if (args.Length > 1)
                 {
-                        flip = args[obstacleCounter++] > 0;
+                        flip = args[argIndex++] > 0;
                 }
 
                 GameObject mountain = SideMountain.Create();
