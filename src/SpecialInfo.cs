@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Serialized settings for one special mode segment, edited in the inspector and read by unshown
-/// code.
+/// Serialized settings for one special mode segment; the Spawner loads them from StreamingAssets
+/// and hands them out in turn.
 /// </summary>
 [System.Serializable]
 public class SpecialInfo{
