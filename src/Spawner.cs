@@ -1556,11 +1556,11 @@ public class Spawner : MonoBehaviour
 			
 			if(chosenX == xMin)
 			{
-				rock.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.LEFT : (int)MountainType.LEFT_BIG));
+				rock.GetComponent<SideMountain>().SetType(UnityEngine.Random.Range(0f,100f) < 50 ? MountainType.LEFT : MountainType.LEFT_BIG);
 			}
 			else
 			{
-				rock.GetComponent<SideMountain>().SetType((MountainType)(UnityEngine.Random.Range(0f,100f) < 50 ? (int)MountainType.RIGHT : (int)MountainType.RIGHT_BIG));
+				rock.GetComponent<SideMountain>().SetType(UnityEngine.Random.Range(0f,100f) < 50 ? MountainType.RIGHT : MountainType.RIGHT_BIG);
 			}
 			
 			PackedSprite sprite = rock.GetComponent<PackedSprite>();
