@@ -32,13 +32,13 @@ public class RedGround : MonoBehaviour
         {
             // Spawned far off-screen once and destroyed, presumably to warm up the particle prefab
             // before it is needed.
-            GameObject g = Instantiate(entryParticle, Vector3.right * 1000, Quaternion.identity) as GameObject;
-            Destroy(g, destroy_time);
+            GameObject particle = Instantiate(entryParticle, Vector3.right * 1000, Quaternion.identity) as GameObject;
+            Destroy(particle, destroy_time);
         }
         if(exitParticle)
         {
-            GameObject g = Instantiate(exitParticle, Vector3.right * 1000, Quaternion.identity) as GameObject;
-            Destroy(g, destroy_time);
+            GameObject particle = Instantiate(exitParticle, Vector3.right * 1000, Quaternion.identity) as GameObject;
+            Destroy(particle, destroy_time);
         }
 
         // Reset returns the layer to its start position when pools are reset.
@@ -49,18 +49,18 @@ public class RedGround : MonoBehaviour
     {
         if(entryParticle)
         {
-            GameObject g = Instantiate(entryParticle, Player.Singleton.Position, Quaternion.identity) as GameObject;
-            Destroy(g, destroy_time);
+            GameObject particle = Instantiate(entryParticle, Player.Singleton.Position, Quaternion.identity) as GameObject;
+            Destroy(particle, destroy_time);
         }
 
         SFX.Play(ref breakthroughSound, 0.35f);
 
         // Exit trigger is moved relative to the player's x at entry, offset by 50 per unit of
         // trackOffset.
-        Vector3 p = exitCollider.transform.position;
-        p.x = Player.Singleton.Position.x-50*Player.Singleton.trackOffset;
+        Vector3 exitPosition = exitCollider.transform.position;
+        exitPosition.x = Player.Singleton.Position.x-50*Player.Singleton.trackOffset;
 
-        exitCollider.transform.position = p;
+        exitCollider.transform.position = exitPosition;
 
         Player.Singleton.DeactivateExhaust();
     }
@@ -71,8 +71,8 @@ public class RedGround : MonoBehaviour
 
         if(exitParticle)
         {            
-            GameObject g = Instantiate(exitParticle, Player.Singleton.Position, Quaternion.identity) as GameObject;
-            Destroy(g, destroy_time);
+            GameObject particle = Instantiate(exitParticle, Player.Singleton.Position, Quaternion.identity) as GameObject;
+            Destroy(particle, destroy_time);
         }
         SFX.Play(ref breakthroughSound, 0.35f);
         Player.Singleton.face.Epic(Player.Singleton.Character);

@@ -28,9 +28,9 @@ public class ZigzagCollider : MonoBehaviour
 
 	private static void ShowArrows()
 	{
-		Vector3 p = queue[0].dObject.transform.position;
-		p.x += queue[0].side == Side.LEFT ? -ARROW_OFFSET : ARROW_OFFSET;
-		ZigzagArrows.Show(p, queue[0].side);
+		Vector3 arrowPosition = queue[0].dObject.transform.position;
+		arrowPosition.x += queue[0].side == Side.LEFT ? -ARROW_OFFSET : ARROW_OFFSET;
+		ZigzagArrows.Show(arrowPosition, queue[0].side);
 	}
 
 	private void Awake()
