@@ -11,7 +11,7 @@ public class Worm : MonoBehaviour {
 	private Vector3 direction = Vector3.up;
 	private float timer;
 	public float warningTime = 0.1f;
-	private WormSpawnPoint pos;
+	private WormSpawnPoint spawnPoint;
 	public float turnSpeed = 1f;
 
 	private float speed = 15f;
@@ -30,7 +30,7 @@ public class Worm : MonoBehaviour {
 	/// same lane at once, and OnDestroy puts the lane back.
 	/// </summary>
 	private static List<float> availablePositions = new List<float>(new[]{0f,-20f,20f,-40f,40f,-60f,60f,-80f,80f});
-	private float position;
+	private float lane;
 	private bool laneTaken;
 	
 	private static AudioClip wormDeathSound;
@@ -59,13 +59,13 @@ public class Worm : MonoBehaviour {
 			
 			// If no lane is free, availablePositions is empty and Random.Range returns 0, so
 			// indexing it throws.
-			int r = Random.Range(0, availablePositions.Count);
-			position = availablePositions[r];
+			int laneIndex = Random.Range(0, availablePositions.Count);
+			lane = availablePositions[laneIndex];
 			
 			for(int i = 0; i < explosions.Length; i++)
 				explosions[i].renderer.enabled = false;
 			
-			availablePositions.RemoveAt(r);
+			availablePositions.RemoveAt(laneIndex);
 			laneTaken = true;
 		}
 	}
@@ -82,14 +82,14 @@ public class Worm : MonoBehaviour {
 			timer -= Time.deltaTime;
 
 			Vector3 v;
-			switch (pos) {
+			switch (spawnPoint) {
 			case WormSpawnPoint.BOTTOM:
 				v = warning.transform.position;
 				v.y = Camera.main.transform.position.y - 100f;
 				v.z = Player.Singleton.Position.z;
 				warning.transform.position = v;
 				
-				v.x = position;
+				v.x = lane;
 				// The marker eases toward its lane by a fraction of deltaTime each frame, so it
 				// drifts there rather than snapping.
 				warning.transform.position = Vector3.Lerp(warning.transform.position, v, Time.deltaTime);
@@ -126,7 +126,7 @@ public class Worm : MonoBehaviour {
 			}
 		}
 		else {			
-			switch (pos) {
+			switch (spawnPoint) {
 			case WormSpawnPoint.BOTTOM:
 				Vector3 localDirection = direction * speed;
 				transform.Translate(localDirection * Time.deltaTime);
@@ -167,7 +167,7 @@ public class Worm : MonoBehaviour {
 		}
 		// Only a lane that was taken is returned.
 		if (laneTaken)
-			availablePositions.Add(position);
+			availablePositions.Add(lane);
 	}
 
 	void RemoveWarning() {
@@ -176,11 +176,11 @@ public class Worm : MonoBehaviour {
 		}
 	}
 	
-	public void Initialize(WormSpawnPoint position, float wormSpeed) {
+	public void Initialize(WormSpawnPoint point, float wormSpeed) {
 		speed = wormSpeed;
-		pos = position;
+		spawnPoint = point;
 
-		switch (pos) {
+		switch (spawnPoint) {
 		case WormSpawnPoint.BOTTOM:
 			transform.position = Camera.main.transform.position - (Vector3.up * 200);
 			break;
