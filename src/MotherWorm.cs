@@ -164,14 +164,14 @@ public class MotherWorm : MonoBehaviour
 		// no need to continue if we are not in motherworm mode
 		if( Player.Singleton.currentMode != GameMode.MOTHERWORM ) return;
 
-		Vector3 tmp = head.position;
+		Vector3 goal = head.position;
 		
 		// The head tracks the player's x with the body's original offset; each segment then
 		// follows the one ahead.
-		tmp.x = Player.Singleton.Position.x + baseOffset;
+		goal.x = Player.Singleton.Position.x + baseOffset;
 		head.position = Vector3.Lerp(
 			head.position,
-			tmp,
+			goal,
 			Time.deltaTime);
 		
 		// make head point towards player
@@ -181,29 +181,29 @@ public class MotherWorm : MonoBehaviour
 			head.rotation = Quaternion.identity;
 
 		// move body part 1
-		tmp = body1.position;
-		tmp.x = head.position.x;
+		goal = body1.position;
+		goal.x = head.position.x;
 		body1.position = Vector3.Lerp(
 			body1.position,
-			tmp,
+			goal,
 			Time.deltaTime);
 		body1.rotation = Quaternion.Euler(0, 0, MathUtils.AbsoluteAngleBetween(Vector3.up, body1.position - head.position));
 
 		// move body part 2
-		tmp = body2.position;
-		tmp.x = body1.position.x;
+		goal = body2.position;
+		goal.x = body1.position.x;
 		body2.position = Vector3.Lerp(
 			body2.position,
-			tmp,
+			goal,
 			Time.deltaTime);
 		body2.rotation = Quaternion.Euler(0, 0, MathUtils.AbsoluteAngleBetween(Vector3.up, body2.position - body1.position));
 
 		// move body part 3
-		tmp = body3.position;
-		tmp.x = body2.position.x;
+		goal = body3.position;
+		goal.x = body2.position.x;
 		body3.position = Vector3.Lerp(
 			body3.position,
-			tmp,
+			goal,
 			Time.deltaTime);
 		body3.rotation = Quaternion.Euler(0, 0, MathUtils.AbsoluteAngleBetween(Vector3.up, body3.position - body2.position));
 	}
@@ -290,9 +290,9 @@ public class MotherWorm : MonoBehaviour
 			ObjectiveData.currentRun.motherWormNearMiss++;
 			Debug.LogError(ObjectiveData.currentRun.motherWormNearMiss);
 			Debug.LogError(ObjectiveData.runningTotals.motherWormNearMiss);
-			GameObject o = (GameObject)FloatingText.Create("Near Miss!", Player.Singleton.Position - Vector3.up * 50, 0.14f);
+			GameObject nearMissText = FloatingText.Create("Near Miss!", Player.Singleton.Position - Vector3.up * 50, 0.14f);
 			// Parenting to the level makes the text scroll with the world.
-			o.transform.parent = Level.Singleton.transform;
+			nearMissText.transform.parent = Level.Singleton.transform;
 		}
 		
 		playerCollision = 0;

@@ -13,10 +13,10 @@ public class NearMissObstacle : MonoBehaviour
 			!Ground.HeadstartActive)
 		{
 			ObjectiveData.currentRun.flamePillarsNearMiss++;
-			GameObject o = (GameObject)FloatingText.Create("Near Miss!",
+			GameObject nearMissText = FloatingText.Create("Near Miss!",
 				other.transform.position - Vector3.up * 50,
 				0.14f);
-			o.transform.parent = Level.Singleton.transform;
+			nearMissText.transform.parent = Level.Singleton.transform;
 		}
 	}
 }

@@ -14,10 +14,10 @@ public class NearMissWorm : MonoBehaviour
 		{
 			ObjectiveData.currentRun.wormNearMiss++;
 			hit = true;
-			GameObject o = (GameObject)FloatingText.Create("Near Miss!",
+			GameObject nearMissText = FloatingText.Create("Near Miss!",
 				other.transform.position - Vector3.up * 50,
 				0.14f);
-			o.transform.parent = Level.Singleton.transform;
+			nearMissText.transform.parent = Level.Singleton.transform;
 		}
 	}
 }
