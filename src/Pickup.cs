@@ -50,7 +50,7 @@ public class Pickup : MonoBehaviour
 	public GameObject Diamond;
 	public GameObject Nugget;
 	
-	private const float PERCENT_CHANGE_OF_DIAMONDS = 40f;
+	private const float PERCENT_CHANCE_OF_DIAMONDS = 40f;
 	private static int numberOfDiamonds = 0;
 	
 	public static GameObject Create()
@@ -107,7 +107,7 @@ public class Pickup : MonoBehaviour
 		this.index = index;
 		
 		// Diamonds only appear for RICHDUDE, at about a 40 in 100 chance per activation.
-		if( Player.Singleton.Character == Character.RICHDUDE && Random.Range( 0f, 100f ) <= PERCENT_CHANGE_OF_DIAMONDS)
+		if( Player.Singleton.Character == Character.RICHDUDE && Random.Range( 0f, 100f ) <= PERCENT_CHANCE_OF_DIAMONDS)
 		{
 			MakeDiamond();
 		}
@@ -204,9 +204,9 @@ public class Pickup : MonoBehaviour
 		if( PauseManager.Paused )
 			return;
 		
-		if( p == null )
+		if( player == null )
 		{
-			p = Player.Singleton;
+			player = Player.Singleton;
 		}
 		
 		if( deactivateTimer > 0 )
@@ -236,7 +236,7 @@ public class Pickup : MonoBehaviour
 			// pullTime rises by 2 per second and is squared, so the lerp weight reaches 1 after
 			// half a second; an example: 0.25s gives 0.25.
 			pullTime += Time.deltaTime * 2;
-			T.position = Vector3.Lerp( T.position, p.Position, Mathf.Pow( pullTime, 2 ) );
+			T.position = Vector3.Lerp( T.position, player.Position, Mathf.Pow( pullTime, 2 ) );
 		}
 	}
 	
@@ -244,15 +244,15 @@ public class Pickup : MonoBehaviour
 	private float pullTime = 0;
 	
 	private bool checkCollision = false;
-	private static Player p = null;
+	private static Player player = null;
 	
 	void LateUpdate()
 	{
-		if( !checkCollision || PauseManager.Paused || !Player.Started || (p && p.Falling) )
+		if( !checkCollision || PauseManager.Paused || !Player.Started || (player && player.Falling) )
 			return;
 		
 		// Magnet pickups only start the pull; gold is paid when a drill chain reaches the pickup.
-		if( !pullToPlayer && !p.Falling && p.magnetActive && Vector3.Distance( T.position, p.Position ) < p.MagnetSize + 10 )
+		if( !pullToPlayer && !player.Falling && player.magnetActive && Vector3.Distance( T.position, player.Position ) < player.MagnetSize + 10 )
 		{
 			//we can pick up the pickup without technically hitting it.
 			Collect();
@@ -260,11 +260,11 @@ public class Pickup : MonoBehaviour
 		}
 		
 		// Cheap distance check before testing every drill chain.
-		if( Vector3.Distance( T.position, p.Position ) < 50 )
+		if( Vector3.Distance( T.position, player.Position ) < 50 )
 		{
-			for( int i = 0; i < p.drillChains.Count; i++ )
+			for( int i = 0; i < player.drillChains.Count; i++ )
 			{
-				if( ( Vector3.Distance( T.position, p.drillChains[i].position ) <= 15 ) )
+				if( ( Vector3.Distance( T.position, player.drillChains[i].position ) <= 15 ) )
 				{
 					if( goldValue == 2 )
 					{
