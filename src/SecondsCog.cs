@@ -12,7 +12,7 @@ public class SecondsCog : MonoBehaviour
 
 	private static Object secondsPrefab;
     
-    private static List<SecondsCog> seconds = new List<SecondsCog>();
+    private static List<SecondsCog> cogs = new List<SecondsCog>();
 
     public ParticleSystem particles;
     private static AudioClip clip;
@@ -25,13 +25,13 @@ public class SecondsCog : MonoBehaviour
     /// </summary>
     public static void Spawn()
     {
-        for(int j = 0; j < seconds.Count; j++)
+        for(int j = 0; j < cogs.Count; j++)
         {
-            if(!seconds[j].gameObject.active)
+            if(!cogs[j].gameObject.active)
             {
-                seconds[j].gameObject.SetActiveRecursively(true);
-                seconds[j].gameObject.transform.parent = (Object.FindObjectOfType(typeof(Level))as Level).transform;
-                seconds[j].Initialize();
+                cogs[j].gameObject.SetActiveRecursively(true);
+                cogs[j].gameObject.transform.parent = (Object.FindObjectOfType(typeof(Level))as Level).transform;
+                cogs[j].Initialize();
                 return;
             }
         }
@@ -42,7 +42,7 @@ public class SecondsCog : MonoBehaviour
         if(clip == null)
             clip = Resources.Load("Sfx/New_17_October/GD_lifeheart2") as AudioClip;
 
-        seconds.Add(this);
+        cogs.Add(this);
 
         T = transform;
         
@@ -79,8 +79,8 @@ public class SecondsCog : MonoBehaviour
             secondsPrefab = Resources.Load("Prefabs/SecondsCog");
             for (int i = 0; i < 5; i++)   
             {
-                GameObject gameObject = Instantiate(secondsPrefab) as GameObject;
-                gameObject.SetActiveRecursively(false);
+                GameObject cog = Instantiate(secondsPrefab) as GameObject;
+                cog.SetActiveRecursively(false);
             }        
 
             gameObject.SetActiveRecursively(false);
@@ -122,48 +122,48 @@ public class SecondsCog : MonoBehaviour
         if(PauseManager.Paused || Player.Singleton.Dead)
             return;
 
-        p = T.position;
+        position = T.position;
         
         if(pullToPlayer)
         {
             pullTime += Time.deltaTime*2;
             // pullTime grows 2 per second and is squared, so the cog snaps to the player within
             // about half a second.
-            p = Vector3.Lerp(p, Player.Singleton.Position, Mathf.Pow(pullTime, 2));            
+            position = Vector3.Lerp(position, Player.Singleton.Position, Mathf.Pow(pullTime, 2));            
         }
         else
         {
             movementTime += Time.deltaTime*xSpeed;
             // Sideways position is absolute: a sine of amplitude 110 around x = 0.
-            p.x = Mathf.Sin(movementTime)*110;
+            position.x = Mathf.Sin(movementTime)*110;
         
-            p.y += Time.deltaTime*(-groundSpeed+ySpeed);
+            position.y += Time.deltaTime*(-groundSpeed+ySpeed);
 
             // Cogs rising above y = 300 leave play and go back to the pool.
-            if(p.y > 300)
+            if(position.y > 300)
                 Deactivate();
             else if(!pullToPlayer && Player.UpgradeActive(Upgrade.TIME_ATTRACTOR, false))
             {
-                // Attraction radius by upgrade level: 100, 150 or 200; r stays 0 for an unknown
+                // Attraction radius by upgrade level: 100, 150 or 200; radius stays 0 for an unknown
                 // level.
-                int r = 0;
+                int radius = 0;
                 switch(Inventory.GetUpgradeLevel(Upgrade.TIME_ATTRACTOR))
                 {
                     case 1:
-                        r = 100;
+                        radius = 100;
                         break;
                     case 2:
-                        r = 150;
+                        radius = 150;
                         break;
                     case 3:
-                        r = 200;
+                        radius = 200;
                         break;
                     default:
                         Debug.LogError("Equipped upgrade (time attractor), but no level active in inventory");
                         break;
                 }
 
-                if(Vector3.Distance(p, Player.Singleton.Position) <= r)
+                if(Vector3.Distance(position, Player.Singleton.Position) <= radius)
                 {
                     Player.Singleton.ShowMagnet();
                     Collect();
@@ -171,7 +171,7 @@ public class SecondsCog : MonoBehaviour
             }
         }
 
-        T.position = p;
+        T.position = position;
     }
 
     private float xSpeed;
@@ -183,7 +183,7 @@ public class SecondsCog : MonoBehaviour
     private Transform spriteT;
     private PackedSprite sprite;
     private TronTrail trail;
-    private Vector3 p;
+    private Vector3 position;
 
     private float groundSpeed;
     
@@ -217,7 +217,7 @@ public class SecondsCog : MonoBehaviour
 
     void OnDestroy()
     {
-        seconds.Remove(this);
+        cogs.Remove(this);
         PoolManager.resetPools -= Deactivate;
     }
 
