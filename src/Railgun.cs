@@ -68,15 +68,15 @@ public class Railgun : MonoBehaviour
 
         // A fresh instance also runs Awake, which adds it to instances and calls Init; the Init
         // and Add below repeat that, Init being guarded by initialized.
-        GameObject gameObject = Instantiate(prefab) as GameObject;
+        GameObject beam = Instantiate(prefab) as GameObject;
 
-        Railgun r = gameObject.GetComponent<Railgun>();
+        Railgun r = beam.GetComponent<Railgun>();
         r.Init();
 
         if(GameObject.FindWithTag("RailgunDummy"))
         {
             r.dummy = GameObject.FindWithTag("RailgunDummy").transform;
-            gameObject.transform.position = r.dummy.position;
+            beam.transform.position = r.dummy.position;
         }
 
         if(GameObject.FindWithTag("RailgunTurret"))
@@ -201,12 +201,12 @@ public class Railgun : MonoBehaviour
         T.localScale = new Vector3(MIN_SCALE, LENGTH, 1);
 
         float angle = MathUtils.AbsoluteAngleBetween(Vector3.up, target.position - T.position);
-        float angle2 = MathUtils.AbsoluteAngleBetween(-Vector3.up, target.position - T.position);
+        float turretAngle = MathUtils.AbsoluteAngleBetween(-Vector3.up, target.position - T.position);
                 
         T.rotation = Quaternion.Euler(0, 0, angle);
         // Turret angle is measured from -up, so the turret faces the opposite way to the beam's up
         // axis, the same direction as the beam.
-        Turret.rotation = Quaternion.Euler(0, 0, angle2);
+        Turret.rotation = Quaternion.Euler(0, 0, turretAngle);
 
         if(railgunShoot)
         {
@@ -234,14 +234,14 @@ public class Railgun : MonoBehaviour
             T.position = dummy.position;
 
         float angle = MathUtils.AbsoluteAngleBetween(Vector3.up, target.position - T.position);
-        float angle2 = MathUtils.AbsoluteAngleBetween(-Vector3.up, target.position - T.position);
+        float turretAngle = MathUtils.AbsoluteAngleBetween(-Vector3.up, target.position - T.position);
 
         T.rotation = Quaternion.Euler(0, 0, angle);
-        Turret.rotation = Quaternion.Euler(0, 0, angle2);
-        Vector3 p = target.position;
+        Turret.rotation = Quaternion.Euler(0, 0, turretAngle);
+        Vector3 hitPosition = target.position;
         // Hit sprite is placed one unit nearer the camera than the beam so it draws on top.
-        p.z = T.position.z - 1;
-        railHit.position = p; 
+        hitPosition.z = T.position.z - 1;
+        railHit.position = hitPosition; 
 
         timer += Time.deltaTime;
 
