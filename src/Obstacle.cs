@@ -52,26 +52,26 @@ public class Obstacle : MonoBehaviour {
 		if (inactiveObjects.Count == 0) {
 			Spawn();
 		}
-		GameObject temp = inactiveObjects[0];
+		GameObject pillar = inactiveObjects[0];
 		inactiveObjects.RemoveAt(0);
 		
-		temp.SetActiveRecursively(true);
-		temp.transform.position = position;
-		temp.transform.rotation = rotation;
-		Obstacle tempOb = temp.GetComponent<Obstacle>();
-		tempOb.dead = false;
-		tempOb.explosion.renderer.enabled = false;
-		tempOb.collider.enabled = true;
+		pillar.SetActiveRecursively(true);
+		pillar.transform.position = position;
+		pillar.transform.rotation = rotation;
+		Obstacle obstacle = pillar.GetComponent<Obstacle>();
+		obstacle.dead = false;
+		obstacle.explosion.renderer.enabled = false;
+		obstacle.collider.enabled = true;
 		// Both the white overlay and its pulsing are enabled only while the drill upgrade is
 		// owned; Update hides it once the pillar is dead.
-		tempOb.animateWhite = tempOb.centerWhite.renderer.enabled = Player.UpgradeActive(Upgrade.ADAMANTITE_DRILL, false);
+		obstacle.animateWhite = obstacle.centerWhite.renderer.enabled = Player.UpgradeActive(Upgrade.ADAMANTITE_DRILL, false);
 		// Revive and clearing ignoreDeath must happen on every reuse, or a pillar recycled after
 		// being destroyed would start out dead.
-		temp.GetComponentInChildren<Destructible>().Revive();
-		temp.GetComponentInChildren<Destructible>().ignoreDeath = false;
-		activeObjects.Add(temp);
+		pillar.GetComponentInChildren<Destructible>().Revive();
+		pillar.GetComponentInChildren<Destructible>().ignoreDeath = false;
+		activeObjects.Add(pillar);
 		
-		return temp;
+		return pillar;
 	}
 	
 	public static GameObject Create () {
@@ -102,9 +102,9 @@ public class Obstacle : MonoBehaviour {
 	/// Moves the object from the active list to the inactive list; both checks keep a second call
 	/// from adding a duplicate pool entry.
 	/// </summary>
-	private void Deactivate (GameObject obj) {
-		if (activeObjects.Contains(obj)) {
-			activeObjects.Remove(obj);
+	private void Deactivate (GameObject pillar) {
+		if (activeObjects.Contains(pillar)) {
+			activeObjects.Remove(pillar);
 		}
 		collider.enabled = false;
 		centerPart.gameObject.active = false;
@@ -115,8 +115,8 @@ public class Obstacle : MonoBehaviour {
 		// The object is hidden only after the explosion animation ends, so it still renders while
 		// exploding.
 		InvokeManager.Invoke(new CallBack(SetInactive), explosion.GetAnim("Explosion").GetDuration());
-		if (!inactiveObjects.Contains(obj)) {
-			inactiveObjects.Add(obj);
+		if (!inactiveObjects.Contains(pillar)) {
+			inactiveObjects.Add(pillar);
 		}
 	}
 	
@@ -129,9 +129,9 @@ public class Obstacle : MonoBehaviour {
 	
 	private static void Spawn () {
 		Debug.LogError("SPAWNING OBSTACLE");
-		GameObject obj = Instantiate(staticPrefab) as GameObject;
-		obj.SetActiveRecursively(false);
-		inactiveObjects.Add(obj);
+		GameObject pillar = Instantiate(staticPrefab) as GameObject;
+		pillar.SetActiveRecursively(false);
+		inactiveObjects.Add(pillar);
 	}
 	
 	private IEnumerator Start () {
@@ -143,9 +143,9 @@ public class Obstacle : MonoBehaviour {
 			inactiveObjects = new List<GameObject>();
 			activeObjects = new List<GameObject>();
 			for (int i = 0; i < amountToSpawn; i++) {
-				GameObject obj = Instantiate(prefab) as GameObject;
-				obj.SetActiveRecursively(false);
-				inactiveObjects.Add(obj);
+				GameObject pillar = Instantiate(prefab) as GameObject;
+				pillar.SetActiveRecursively(false);
+				inactiveObjects.Add(pillar);
 			}
 			PoolManager.resetPools += ResetPool;
 			// This seeding instance only exists to fill the pool, so it is removed after a second.
@@ -256,12 +256,12 @@ public class Obstacle : MonoBehaviour {
 	/// section, width 60. Each section needs two flame entries, so flames must have at least 2 *
 	/// numSections elements.
 	/// </summary>
-	private void SetWidth (float rand) {
+	private void SetWidth (float requestedWidth) {
 		for (int i = 0; i < flames.Length; i++) {
 			flames[i].gameObject.active = false;
 		}
-		rand -= 20;
-		int numSections = (int) (rand * 0.025f);
+		requestedWidth -= 20;
+		int numSections = (int) (requestedWidth * 0.025f);
 		width = (numSections * 40) + 20;
 		for (int i = 1; i <= numSections; i++) {
 			flames[(i - 1) * 2].gameObject.active = true;
