@@ -35,7 +35,7 @@ public class Minigame : MonoBehaviour
 	bool gotItem;
 	int gotNothing;
 	
-	Ray r;
+	Ray ray;
 	RaycastHit hitInfo;
 	float timer;
 	Vector3 startPosition;
@@ -181,7 +181,7 @@ public class Minigame : MonoBehaviour
 			// Taps only count while time remains; the sound plays even when the tap misses.
 			if( MouseInputManager.MouseReleased(false) && time > 0 )
 			{				
-				r = Camera.main.ScreenPointToRay(MouseInputManager.MousePosition);
+				ray = Camera.main.ScreenPointToRay(MouseInputManager.MousePosition);
 				if( SFX.Enabled )
 				{
 					lightningSource.pitch = 1 + Random.Range(-0.1f, 0.1f);
@@ -189,11 +189,11 @@ public class Minigame : MonoBehaviour
 					SFX.Play(ref Pickup.pickupSound, 0.5f);
 				}
 				// Only colliders on layer 22 count as a gold hit.
-				if(Physics.Raycast(r, out hitInfo, float.PositiveInfinity, 1 << 22) )
+				if(Physics.Raycast(ray, out hitInfo, float.PositiveInfinity, 1 << 22) )
 				{
-					GoldManager.Gold += 3;
-					goldCollected += 3;
-					ObjectiveData.currentRun.goldCollected += 3;
+					GoldManager.Gold += GOLD_PER_TAP;
+					goldCollected += GOLD_PER_TAP;
+					ObjectiveData.currentRun.goldCollected += GOLD_PER_TAP;
 				
 					lightning.renderer.enabled = true;
 					if(lightning.renderer.enabled)
