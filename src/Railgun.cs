@@ -70,22 +70,22 @@ public class Railgun : MonoBehaviour
         // and Add below repeat that, Init being guarded by initialized.
         GameObject beam = Instantiate(prefab) as GameObject;
 
-        Railgun r = beam.GetComponent<Railgun>();
-        r.Init();
+        Railgun railgun = beam.GetComponent<Railgun>();
+        railgun.Init();
 
         if(GameObject.FindWithTag("RailgunDummy"))
         {
-            r.dummy = GameObject.FindWithTag("RailgunDummy").transform;
-            beam.transform.position = r.dummy.position;
+            railgun.dummy = GameObject.FindWithTag("RailgunDummy").transform;
+            beam.transform.position = railgun.dummy.position;
         }
 
         if(GameObject.FindWithTag("RailgunTurret"))
         {
-            r.Turret = GameObject.FindWithTag("RailgunTurret").transform;
+            railgun.Turret = GameObject.FindWithTag("RailgunTurret").transform;
         }
-        instances.Add(r);
+        instances.Add(railgun);
 
-        return r;
+        return railgun;
     }
 	
 	/// <summary>
